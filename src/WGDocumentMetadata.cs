@@ -104,11 +104,11 @@ namespace IDRSNET
 			}
 			if (m_objarrGetBookmarks == null)
 			{
-				m_objarrGetBookmarks = new CIDRSObjArray<CPageBookmark>(ptr, blnCreateFromFunction: true);
+				m_objarrGetBookmarks = new CIDRSObjArray<CPageBookmark>(ptr, isFromCreate: true);
 			}
 			else if (m_objarrGetBookmarks.IsArrayPtrDifferent(ptr))
 			{
-				CIDRSObjArray<CPageBookmark> cIDRSObjArray = new CIDRSObjArray<CPageBookmark>(ptr, blnCreateFromFunction: true);
+				CIDRSObjArray<CPageBookmark> cIDRSObjArray = new CIDRSObjArray<CPageBookmark>(ptr, isFromCreate: true);
 				m_objarrGetBookmarks = cIDRSObjArray;
 			}
 			else
@@ -142,11 +142,11 @@ namespace IDRSNET
 			}
 			if (m_objarrGetDigitalSignatures == null)
 			{
-				m_objarrGetDigitalSignatures = new CIDRSObjArray<CDigitalSignature>(ptr, blnCreateFromFunction: true);
+				m_objarrGetDigitalSignatures = new CIDRSObjArray<CDigitalSignature>(ptr, isFromCreate: true);
 			}
 			else if (m_objarrGetDigitalSignatures.IsArrayPtrDifferent(ptr))
 			{
-				CIDRSObjArray<CDigitalSignature> cIDRSObjArray = new CIDRSObjArray<CDigitalSignature>(ptr, blnCreateFromFunction: true);
+				CIDRSObjArray<CDigitalSignature> cIDRSObjArray = new CIDRSObjArray<CDigitalSignature>(ptr, isFromCreate: true);
 				m_objarrGetDigitalSignatures = cIDRSObjArray;
 			}
 			else
@@ -180,11 +180,11 @@ namespace IDRSNET
 			}
 			if (m_objarrGetAttachments == null)
 			{
-				m_objarrGetAttachments = new CIDRSObjArray<CAttachment>(ptr, blnCreateFromFunction: true);
+				m_objarrGetAttachments = new CIDRSObjArray<CAttachment>(ptr, isFromCreate: true);
 			}
 			else if (m_objarrGetAttachments.IsArrayPtrDifferent(ptr))
 			{
-				CIDRSObjArray<CAttachment> cIDRSObjArray = new CIDRSObjArray<CAttachment>(ptr, blnCreateFromFunction: true);
+				CIDRSObjArray<CAttachment> cIDRSObjArray = new CIDRSObjArray<CAttachment>(ptr, isFromCreate: true);
 				m_objarrGetAttachments = cIDRSObjArray;
 			}
 			else

@@ -99,7 +99,7 @@ namespace IDRSNET
 			throw new CIDRSException(exception);
 			}
 
-			using (WGidrs_string retval = new WGidrs_string(retval_native, isNativeOwnedObject:true))
+			using (WGidrs_string retval = new WGidrs_string(retval_native, isFromCreate:true))
 			return retval.GetBuffer();
 		}
 
@@ -115,7 +115,7 @@ namespace IDRSNET
 			throw new CIDRSException(exception);
 			}
 
-			using (WGidrs_string retval = new WGidrs_string(retval_native, isNativeOwnedObject:true))
+			using (WGidrs_string retval = new WGidrs_string(retval_native, isFromCreate:true))
 			return retval.GetBuffer();
 		}
 

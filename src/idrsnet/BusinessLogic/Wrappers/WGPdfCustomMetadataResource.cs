@@ -71,7 +71,7 @@ namespace IDRSNET
 			throw new CIDRSException(exception);
 			}
 
-			using (WGidrs_string retval = new WGidrs_string(retval_native, isNativeOwnedObject:true))
+			using (WGidrs_string retval = new WGidrs_string(retval_native, isFromCreate:true))
 			return retval.GetBuffer();
 		}
 
@@ -101,7 +101,7 @@ namespace IDRSNET
 			throw new CIDRSException(exception);
 			}
 
-			using (WGidrs_string retval = new WGidrs_string(retval_native, isNativeOwnedObject:true))
+			using (WGidrs_string retval = new WGidrs_string(retval_native, isFromCreate:true))
 			return retval.GetBuffer();
 		}
 
@@ -146,7 +146,7 @@ namespace IDRSNET
 			throw new CIDRSException(exception);
 			}
 
-			using (WGidrs_string retval = new WGidrs_string(retval_native, isNativeOwnedObject:true))
+			using (WGidrs_string retval = new WGidrs_string(retval_native, isFromCreate:true))
 			return retval.GetBuffer();
 		}
 

@@ -1,0 +1,257 @@
+using System;
+
+namespace IDRSNET
+{
+    public enum AttachmentType
+    {
+    }
+
+    public enum BarcodeCapability
+    {
+    }
+
+    public enum BarcodeEncoding
+    {
+    }
+
+    public enum BarcodeEngineIdentifier
+    {
+    }
+
+    public enum BarcodeSessionParameter
+    {
+    }
+
+    public enum BarcodeType
+    {
+    }
+
+    public enum ColorMode
+    {
+    }
+
+    public enum CompressionLevel
+    {
+    }
+
+    public enum CompressionQuality
+    {
+    }
+
+    public enum DespeckleType
+    {
+    }
+
+    public enum DimensionAdjust
+    {
+    }
+
+    public enum EditPermission
+    {
+    }
+
+    public enum EncryptionAlgorithm
+    {
+    }
+
+    public enum Extension
+    {
+        AdvancedImageProcessing = 0,
+        DocumentOutput = 1,
+    }
+
+    public enum FontFamilyType
+    {
+    }
+
+    public enum FontInfoComputation
+    {
+    }
+
+    public enum FormActionType
+    {
+    }
+
+    public enum FormFieldBorderStyle
+    {
+    }
+
+    public enum FormFieldEventType
+    {
+    }
+
+    public enum FormFieldTextAlignment
+    {
+    }
+
+    public enum GraphicShapeType
+    {
+    }
+
+    public enum HorizontalAlignment
+    {
+    }
+
+    public enum Hyperlink
+    {
+    }
+
+    public enum ImageFormat
+    {
+    }
+
+    public enum ImageSource
+    {
+    }
+
+    public enum Language
+    {
+    }
+
+    public enum LicenseType
+    {
+        Software = 0,
+    }
+
+    public enum ListStyle
+    {
+    }
+
+    public enum ListType
+    {
+    }
+
+    public enum Module
+    {
+        Prepro = 0,
+        Ocr = 1,
+        Barcode = 2,
+        DocumentOutput = 3,
+    }
+
+    public enum OutputFormat
+    {
+    }
+
+    public enum PageCollectionType
+    {
+    }
+
+    public enum PageDisplay
+    {
+    }
+
+    public enum PageLayout
+    {
+    }
+
+    public enum PageOrientation
+    {
+    }
+
+    public enum PageSize
+    {
+    }
+
+    public enum PageZoneGraphicSource
+    {
+    }
+
+    public enum PaperOrientation
+    {
+    }
+
+    public enum ParagraphType
+    {
+    }
+
+    public enum PdfCustomMetadataResourceType
+    {
+    }
+
+    public enum PdfInputBlackAndWhiteDetection
+    {
+    }
+
+    public enum PdfVersion
+    {
+    }
+
+    public enum PngTransparencyMode
+    {
+    }
+
+    public enum PrintPermission
+    {
+    }
+
+    public enum RecognitionType
+    {
+    }
+
+    public enum SeekPosition
+    {
+        Begin = 0,
+        Current = 1,
+        End = 2,
+    }
+
+    public enum SeverityLevel
+    {
+        Debug = 0,
+        Info = 1,
+        Warning = 2,
+        Error = 3,
+    }
+
+    public enum SkewDetection
+    {
+    }
+
+    public enum SlideSize
+    {
+    }
+
+    public enum TableDetectionMode
+    {
+    }
+
+    public enum TabulationLeader
+    {
+    }
+
+    public enum TextDetectionSensivity
+    {
+    }
+
+    public enum TextDirection
+    {
+    }
+
+    public enum TextType
+    {
+    }
+
+    public enum ThreadingMode
+    {
+    }
+
+    public enum TiffCompression
+    {
+    }
+
+    public enum VerticalAlignment
+    {
+    }
+
+    public enum Workdepth
+    {
+    }
+
+    public enum ZoneType
+    {
+        Text = 1,
+        Table = 2,
+        Graphic = 3,
+    }
+}
