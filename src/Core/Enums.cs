@@ -28,6 +28,9 @@ namespace IDRSNET
 
     public enum ColorMode
     {
+        Bitonal = 1,
+        Greyscale = 8,
+        Color = 24,
     }
 
     public enum CompressionLevel

@@ -105,6 +105,26 @@ long long arr_int(obj *a, unsigned i, idrs_exception *e, const char *fn);
 void arr_clear(obj *a);
 obj *prop_arr(obj *o, const char *name, const char *item_cls, int value_items);
 
+/* images (image.c): pixels in obj->data, rows of img_byte_width() bytes, no padding; props Width,
+   Height, ColorMode (the bits per pixel: 1 bitonal, 1 bit = black; 8 greyscale; 24 RGB) and Resolution */
+enum { MODE_BITONAL = 1, MODE_GREYSCALE = 8, MODE_COLOR = 24 };
+unsigned img_byte_width(unsigned width, int mode);
+int img_alloc(obj *img, unsigned width, unsigned height, int mode, unsigned resolution, idrs_exception *e, const char *fn);
+obj *img_new(obj *idrs, unsigned width, unsigned height, int mode, unsigned resolution, idrs_exception *e, const char *fn);
+obj *img_copy(obj *img);
+obj *image_of(void *p, idrs_exception *e, const char *fn);
+unsigned img_w(obj *img);
+unsigned img_h(obj *img);
+int img_mode(obj *img);
+IDRS_COLOR img_get(obj *img, unsigned x, unsigned y);
+void img_set(obj *img, unsigned x, unsigned y, IDRS_COLOR c);
+int img_extract(obj *target, obj *img, IDRS_RECT rc, idrs_exception *e, const char *fn);
+
+/* polygons (polygon.c): a CPolygon holds its PointArray in the property Points */
+unsigned poly_points(obj *poly, IDRS_POINT *out, unsigned max);
+IDRS_RECT poly_bounds(obj *poly);
+obj *poly_from_rect(IDRS_RECT rc);
+
 /* logging: reported to the registered loggers at or above their level */
 void idrs_log(int severity, const char *fmt, ...);
 
