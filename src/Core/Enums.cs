@@ -55,6 +55,7 @@ namespace IDRSNET
 
     public enum EncryptionAlgorithm
     {
+        Aes256 = 3,
     }
 
     public enum Extension
@@ -170,6 +171,8 @@ namespace IDRSNET
 
     public enum PdfCustomMetadataResourceType
     {
+        Property = 0,
+        PropertyList = 1,
     }
 
     public enum PdfInputBlackAndWhiteDetection
