@@ -73,6 +73,7 @@ namespace IDRSNET
 
     public enum FormActionType
     {
+        JavaScript = 0,
     }
 
     public enum FormFieldBorderStyle
@@ -81,6 +82,8 @@ namespace IDRSNET
 
     public enum FormFieldEventType
     {
+        MouseDown = 0,
+        MouseUp = 1,
     }
 
     public enum FormFieldTextAlignment

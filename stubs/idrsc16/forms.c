@@ -1,0 +1,347 @@
+/*
+ * idrsc16 stand-in: a plain stand-in for the IDRS engine (idrsc16), which cannot be had here.
+ * forms.c: interactive forms (job 14). A list box's selections and default selections are arrays of
+ * the field's own option items, which the selection calls add to, remove from and clear; a radio group
+ * keeps its items and marks the state of the one selected; a radio item's actions are unbound per
+ * event. The other form calls are generated (kept and read back), but for the form field styles and
+ * the JavaScript actions, whose glue declares its entry points unsafe, which gen.cs does not read:
+ * they are kept and read back here.
+ */
+#include <stdio.h>
+#include "idrs.h"
+#include "generated.h"
+
+/* FormActionType, as src/Core/Enums.cs gives it */
+#define ACTION_JAVASCRIPT 0
+
+#define OPTION_ITEM "CFormFieldOptionItem"
+#define RADIO_ITEM "CFormRadioButtonItem"
+
+/* The position of item among the objects of the array a, or -1. */
+static int index_of(obj *a, void *item)
+{
+    for (unsigned i = 0; i < a->count; i++)
+        if (arr_obj(a, i) == item)
+            return (int)i;
+    return -1;
+}
+
+/* The position of item among the option items of a list box; an error if it is none of them. */
+static int option_index(obj *field, void *item, idrs_exception *e, const char *fn)
+{
+    obj *options = prop_arr(field, "OptionItems", OPTION_ITEM, 0);
+    if (!obj_ok(item)) {
+        set_error(e, ERR_NULL_OBJECT, "%s: no option item is given", fn);
+        return -1;
+    }
+    int at = index_of(options, item);
+    if (at < 0)
+        set_error(e, ERR_OUT_OF_RANGE, "%s: the item is none of the field's %u option items", fn, options->count);
+    return at;
+}
+
+/* Adds an option item to the selections kept under list; one that is not multi-select keeps one. */
+static void select_option(void *field, void *item, const char *list, idrs_exception *e, const char *fn)
+{
+    obj *self = self_of(field, e, fn);
+    int option = self ? option_index(self, item, e, fn) : -1;
+    if (option < 0)
+        return;
+    obj *selected = prop_arr(self, list, OPTION_ITEM, 0);
+    if (index_of(selected, item) >= 0) {
+        idrs_log(SEV_DEBUG, "%s: option %d is already selected", fn, option);
+        return;
+    }
+    if (!prop_int(self, "MultiSelect"))
+        arr_clear(selected);
+    arr_add_obj(selected, item);
+    idrs_log(SEV_INFO, "%s: option %d selected (%u selected)", fn, option, selected->count);
+}
+
+static void unselect_option(void *field, void *item, const char *list, idrs_exception *e, const char *fn)
+{
+    obj *self = self_of(field, e, fn);
+    int option = self ? option_index(self, item, e, fn) : -1;
+    if (option < 0)
+        return;
+    obj *selected = prop_arr(self, list, OPTION_ITEM, 0);
+    int at = index_of(selected, item);
+    if (at < 0) {
+        idrs_log(SEV_DEBUG, "%s: option %d is not selected", fn, option);
+        return;
+    }
+    ArrayInterface_RemoveAt(selected, (unsigned)at, 1, e);
+    idrs_log(SEV_INFO, "%s: option %d unselected (%u selected)", fn, option, selected->count);
+}
+
+static void reset_options(void *field, const char *list, idrs_exception *e, const char *fn)
+{
+    obj *self = self_of(field, e, fn);
+    if (!self)
+        return;
+    obj *selected = prop_arr(self, list, OPTION_ITEM, 0);
+    unsigned count = selected->count;
+    arr_clear(selected);
+    idrs_log(SEV_INFO, "%s: %u selections cleared", fn, count);
+}
+
+EXPORT void CFormListBoxField_SetSelectedItem(void *argCFormListBoxField, void *argOptionItem, idrs_exception *pargException)
+{
+    select_option(argCFormListBoxField, argOptionItem, "SelectedItems", pargException, "CFormListBoxField_SetSelectedItem");
+}
+
+EXPORT void CFormListBoxField_SetDefaultSelectedItem(void *argCFormListBoxField, void *argOptionItem, idrs_exception *pargException)
+{
+    select_option(argCFormListBoxField, argOptionItem, "DefaultSelectedItems", pargException,
+                  "CFormListBoxField_SetDefaultSelectedItem");
+}
+
+EXPORT void CFormListBoxField_RemoveSelectedItem(void *argCFormListBoxField, void *argOptionItem, idrs_exception *pargException)
+{
+    unselect_option(argCFormListBoxField, argOptionItem, "SelectedItems", pargException, "CFormListBoxField_RemoveSelectedItem");
+}
+
+EXPORT void CFormListBoxField_RemoveDefaultSelectedItem(void *argCFormListBoxField, void *argOptionItem, idrs_exception *pargException)
+{
+    unselect_option(argCFormListBoxField, argOptionItem, "DefaultSelectedItems", pargException,
+                    "CFormListBoxField_RemoveDefaultSelectedItem");
+}
+
+EXPORT void CFormListBoxField_ResetSelectedItems(void *argCFormListBoxField, idrs_exception *pargException)
+{
+    reset_options(argCFormListBoxField, "SelectedItems", pargException, "CFormListBoxField_ResetSelectedItems");
+}
+
+EXPORT void CFormListBoxField_ResetDefaultSelectedItems(void *argCFormListBoxField, idrs_exception *pargException)
+{
+    reset_options(argCFormListBoxField, "DefaultSelectedItems", pargException, "CFormListBoxField_ResetDefaultSelectedItems");
+}
+
+/* ---- radio groups ---- */
+
+EXPORT void *CFormRadioButtonField_GetRadioButtonItems(void *argCFormRadioButtonField, idrs_exception *pargException)
+{
+    obj *self = self_of(argCFormRadioButtonField, pargException, "CFormRadioButtonField_GetRadioButtonItems");
+    if (!self)
+        return NULL;
+    return ret_obj(prop_arr(self, "RadioButtonItems", RADIO_ITEM, 0));
+}
+
+/* Selects one item of the group (none when item is null), kept under name; state is set on that item
+   and cleared on the others. */
+static void select_radio(void *field, void *item, const char *name, const char *state, idrs_exception *e, const char *fn)
+{
+    obj *self = self_of(field, e, fn);
+    if (!self)
+        return;
+    obj *items = prop_arr(self, "RadioButtonItems", RADIO_ITEM, 0);
+    int at = item ? index_of(items, item) : -1;
+    if (item && at < 0) {
+        set_error(e, ERR_OUT_OF_RANGE, "%s: the item is none of the group's %u items", fn, items->count);
+        return;
+    }
+    if (item)
+        prop_set_ptr(self, name, item);
+    else
+        prop_del(self, name);
+    for (unsigned i = 0; i < items->count; i++)
+        prop_set_int(arr_obj(items, i), state, (int)i == at);
+    if (item)
+        idrs_log(SEV_INFO, "%s: item %d of %u selected", fn, at, items->count);
+    else
+        idrs_log(SEV_INFO, "%s: no item of %u selected", fn, items->count);
+}
+
+EXPORT void CFormRadioButtonField_SetSelectedItem(void *argCFormRadioButtonField, void *objRadioButton, idrs_exception *pargException)
+{
+    select_radio(argCFormRadioButtonField, objRadioButton, "SelectedItem", "State", pargException,
+                 "CFormRadioButtonField_SetSelectedItem");
+}
+
+EXPORT void CFormRadioButtonField_SetDefaultSelectedItem(void *argCFormRadioButtonField, void *objRadioButton, idrs_exception *pargException)
+{
+    select_radio(argCFormRadioButtonField, objRadioButton, "DefaultSelectedItem", "DefaultState", pargException,
+                 "CFormRadioButtonField_SetDefaultSelectedItem");
+}
+
+/* The generated SetFormAction and GetFormAction keep an item's action for an event under "FormAction#<event>". */
+EXPORT void CFormRadioButtonItem_UnbindFormAction(void *argCFormRadioButtonItem, int argEvent, idrs_exception *pargException)
+{
+    obj *self = self_of(argCFormRadioButtonItem, pargException, "CFormRadioButtonItem_UnbindFormAction");
+    if (!self)
+        return;
+    char key[48];
+    snprintf(key, sizeof key, "FormAction#%lld", (long long)argEvent);
+    if (!prop_find(self, key)) {
+        idrs_log(SEV_DEBUG, "CFormRadioButtonItem_UnbindFormAction: no action is bound to event %d", argEvent);
+        return;
+    }
+    prop_del(self, key);
+    idrs_log(SEV_INFO, "CFormRadioButtonItem_UnbindFormAction: the action of event %d is unbound", argEvent);
+}
+
+/* ---- form field styles ---- */
+
+static IDRS_COLOR2 style_color(void *style, const char *name, idrs_exception *e, const char *fn)
+{
+    IDRS_COLOR2 c = { 0, 0, 0 };
+    obj *self = self_of(style, e, fn);
+    if (self)
+        prop_blob(self, name, &c, sizeof c);
+    return c;
+}
+
+static void set_style_color(void *style, const char *name, IDRS_COLOR *c, idrs_exception *e, const char *fn)
+{
+    obj *self = self_of(style, e, fn);
+    if (self && c)
+        prop_set_blob(self, name, c, sizeof *c);
+}
+
+static int style_int(void *style, const char *name, idrs_exception *e, const char *fn)
+{
+    obj *self = self_of(style, e, fn);
+    return self ? (int)prop_int(self, name) : 0;
+}
+
+static void set_style_int(void *style, const char *name, int value, idrs_exception *e, const char *fn)
+{
+    obj *self = self_of(style, e, fn);
+    if (self)
+        prop_set_int(self, name, value);
+}
+
+EXPORT void *CFormFieldStyle_Create(idrs_exception *pargException)
+{
+    (void)pargException;
+    return obj_new("CFormFieldStyle");
+}
+
+EXPORT void CFormFieldStyle_Destroy(void *argCFormFieldStyle, idrs_exception *pargException)
+{
+    (void)pargException;
+    obj_release(argCFormFieldStyle);
+}
+
+EXPORT IDRS_COLOR2 CFormFieldStyle_GetTextColor_internal(void *argCFormFieldStyle, idrs_exception *pargException)
+{
+    return style_color(argCFormFieldStyle, "TextColor", pargException, "CFormFieldStyle_GetTextColor");
+}
+
+EXPORT IDRS_COLOR2 CFormFieldStyle_GetBorderColor_internal(void *argCFormFieldStyle, idrs_exception *pargException)
+{
+    return style_color(argCFormFieldStyle, "BorderColor", pargException, "CFormFieldStyle_GetBorderColor");
+}
+
+EXPORT IDRS_COLOR2 CFormFieldStyle_GetBackgroundColor_internal(void *argCFormFieldStyle, idrs_exception *pargException)
+{
+    return style_color(argCFormFieldStyle, "BackgroundColor", pargException, "CFormFieldStyle_GetBackgroundColor");
+}
+
+EXPORT void CFormFieldStyle_SetTextColor(void *argCFormFieldStyle, IDRS_COLOR *argColor, idrs_exception *pargException)
+{
+    set_style_color(argCFormFieldStyle, "TextColor", argColor, pargException, "CFormFieldStyle_SetTextColor");
+}
+
+EXPORT void CFormFieldStyle_SetBorderColor(void *argCFormFieldStyle, IDRS_COLOR *argColor, idrs_exception *pargException)
+{
+    set_style_color(argCFormFieldStyle, "BorderColor", argColor, pargException, "CFormFieldStyle_SetBorderColor");
+}
+
+EXPORT void CFormFieldStyle_SetBackgroundColor(void *argCFormFieldStyle, IDRS_COLOR *argColor, idrs_exception *pargException)
+{
+    set_style_color(argCFormFieldStyle, "BackgroundColor", argColor, pargException, "CFormFieldStyle_SetBackgroundColor");
+}
+
+EXPORT int CFormFieldStyle_GetHasTextColor(void *argCFormFieldStyle, idrs_exception *pargException)
+{
+    return style_int(argCFormFieldStyle, "HasTextColor", pargException, "CFormFieldStyle_GetHasTextColor");
+}
+
+EXPORT int CFormFieldStyle_GetHasBorderColor(void *argCFormFieldStyle, idrs_exception *pargException)
+{
+    return style_int(argCFormFieldStyle, "HasBorderColor", pargException, "CFormFieldStyle_GetHasBorderColor");
+}
+
+EXPORT int CFormFieldStyle_GetHasBackgroundColor(void *argCFormFieldStyle, idrs_exception *pargException)
+{
+    return style_int(argCFormFieldStyle, "HasBackgroundColor", pargException, "CFormFieldStyle_GetHasBackgroundColor");
+}
+
+EXPORT int CFormFieldStyle_GetBorderStyle(void *argCFormFieldStyle, idrs_exception *pargException)
+{
+    return style_int(argCFormFieldStyle, "BorderStyle", pargException, "CFormFieldStyle_GetBorderStyle");
+}
+
+EXPORT int CFormFieldStyle_GetBorderWidth(void *argCFormFieldStyle, idrs_exception *pargException)
+{
+    return style_int(argCFormFieldStyle, "BorderWidth", pargException, "CFormFieldStyle_GetBorderWidth");
+}
+
+EXPORT int CFormFieldStyle_GetTextAlignment(void *argCFormFieldStyle, idrs_exception *pargException)
+{
+    return style_int(argCFormFieldStyle, "TextAlignment", pargException, "CFormFieldStyle_GetTextAlignment");
+}
+
+EXPORT void CFormFieldStyle_SetHasTextColor(void *argCFormFieldStyle, int argValue, idrs_exception *pargException)
+{
+    set_style_int(argCFormFieldStyle, "HasTextColor", argValue, pargException, "CFormFieldStyle_SetHasTextColor");
+}
+
+EXPORT void CFormFieldStyle_SetHasBorderColor(void *argCFormFieldStyle, int argValue, idrs_exception *pargException)
+{
+    set_style_int(argCFormFieldStyle, "HasBorderColor", argValue, pargException, "CFormFieldStyle_SetHasBorderColor");
+}
+
+EXPORT void CFormFieldStyle_SetHasBackgroundColor(void *argCFormFieldStyle, int argValue, idrs_exception *pargException)
+{
+    set_style_int(argCFormFieldStyle, "HasBackgroundColor", argValue, pargException, "CFormFieldStyle_SetHasBackgroundColor");
+}
+
+EXPORT void CFormFieldStyle_SetBorderStyle(void *argCFormFieldStyle, int *argBorderStyle, idrs_exception *pargException)
+{
+    if (argBorderStyle)
+        set_style_int(argCFormFieldStyle, "BorderStyle", *argBorderStyle, pargException, "CFormFieldStyle_SetBorderStyle");
+}
+
+EXPORT void CFormFieldStyle_SetBorderWidth(void *argCFormFieldStyle, int argWidth, idrs_exception *pargException)
+{
+    set_style_int(argCFormFieldStyle, "BorderWidth", argWidth, pargException, "CFormFieldStyle_SetBorderWidth");
+}
+
+EXPORT void CFormFieldStyle_SetTextAlignment(void *argCFormFieldStyle, int *argTextAlignement, idrs_exception *pargException)
+{
+    if (argTextAlignement)
+        set_style_int(argCFormFieldStyle, "TextAlignment", *argTextAlignement, pargException, "CFormFieldStyle_SetTextAlignment");
+}
+
+/* ---- JavaScript actions: form actions of the type JavaScript, with their script ---- */
+
+EXPORT void *CFormJavaScriptAction_Create(idrs_exception *pargException)
+{
+    (void)pargException;
+    obj *o = obj_new("CFormJavaScriptAction");
+    prop_set_int(o, "FormActionType", ACTION_JAVASCRIPT);
+    return o;
+}
+
+EXPORT void CFormJavaScriptAction_Destroy(void *argCFormJavaScriptAction, idrs_exception *pargException)
+{
+    (void)pargException;
+    obj_release(argCFormJavaScriptAction);
+}
+
+EXPORT void *CFormJavaScriptAction_GetScript(void *argCFormJavaScriptAction, idrs_exception *pargException)
+{
+    obj *self = self_of(argCFormJavaScriptAction, pargException, "CFormJavaScriptAction_GetScript");
+    if (!self)
+        return NULL;
+    return ret_obj(prop_obj(self, "Script"));
+}
+
+EXPORT void CFormJavaScriptAction_SetScript(void *argCFormJavaScriptAction, void *strScript, idrs_exception *pargException)
+{
+    obj *self = self_of(argCFormJavaScriptAction, pargException, "CFormJavaScriptAction_SetScript");
+    if (self)
+        prop_set_str(self, "Script", str_of(strScript));
+}
