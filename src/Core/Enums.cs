@@ -74,6 +74,7 @@ namespace IDRSNET
 
     public enum FormActionType
     {
+        JavaScript = 0,
     }
 
     public enum FormFieldBorderStyle
@@ -82,6 +83,8 @@ namespace IDRSNET
 
     public enum FormFieldEventType
     {
+        MouseDown = 0,
+        MouseUp = 1,
     }
 
     public enum FormFieldTextAlignment
