@@ -30,7 +30,7 @@ foreach (var file in Directory.GetFiles(srcDir, "*.cs", SearchOption.AllDirector
     var delegates = new Dictionary<string, Sig>();
     foreach (Match m in Regex.Matches(text, @"delegate\s+([\w.]+)\s+(\w+)\s*\(([^)]*)\)\s*;"))
         delegates[m.Groups[2].Value] = new Sig(Clean(m.Groups[1].Value), ParseParams(m.Groups[3].Value));
-    var decl = new Regex(@"\[DllImport\(([^\]]*)\)\]\s*(?:\[return:[^\]]*\]\s*)?((?:private|internal|public|static|extern|\s)+)([\w.\[\]]+)\s+(\w+)\s*\(([^;]*?)\)\s*;", RegexOptions.Singleline);
+    var decl = new Regex(@"\[DllImport\(([^\]]*)\)\]\s*(?:\[return:[^\]]*\]\s*)?((?:private|internal|public|static|extern|unsafe|\s)+)([\w.\[\]]+)\s+(\w+)\s*\(([^;]*?)\)\s*;", RegexOptions.Singleline);
     foreach (Match m in decl.Matches(text))
     {
         var ep = Regex.Match(m.Groups[1].Value, "EntryPoint\\s*=\\s*\"(\\w+)\"");
@@ -41,7 +41,7 @@ foreach (var file in Directory.GetFiles(srcDir, "*.cs", SearchOption.AllDirector
         foreach (var p in e.Params)
             if (delegates.TryGetValue(p.Type, out var d))
                 e.Delegates[p.Name] = (p.Type, d);
-        e.ArrayItem = ArrayItemOf(text, m.Groups[4].Value, m.Index + m.Length);
+        e.ArrayItem = ArrayItemOf(text, m.Groups[4].Value, m.Index, m.Index + m.Length);
         entries[name] = e;
     }
 }
@@ -113,11 +113,13 @@ static List<Param> ParseParams(string text)
 }
 
 // The item type of the CIDRSObjArray that the glue builds from what this entry point returns.
-static string ArrayItemOf(string text, string csName, int from)
+static string ArrayItemOf(string text, string csName, int declStart, int declEnd)
 {
-    foreach (Match call in Regex.Matches(text.Substring(from), @"\b" + csName + @"\s*\("))
+    foreach (Match call in Regex.Matches(text, @"\b" + csName + @"\s*\("))
     {
-        var rest = text.Substring(from + call.Index + call.Length);
+        if (call.Index >= declStart && call.Index < declEnd)
+            continue;
+        var rest = text.Substring(call.Index + call.Length);
         var end = Regex.Match(rest, @"\n\s*(internal|public|private|protected)\s");
         var body = end.Success ? rest.Substring(0, end.Index) : rest;
         var arr = Regex.Match(body, @"CIDRSObjArray\s*<\s*([\w.]+)\s*>");
