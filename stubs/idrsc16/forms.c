@@ -3,9 +3,8 @@
  * forms.c: interactive forms (job 14). A list box's selections and default selections are arrays of
  * the field's own option items, which the selection calls add to, remove from and clear; a radio group
  * keeps its items and marks the state of the one selected; a radio item's actions are unbound per
- * event. The other form calls are generated (kept and read back), but for the form field styles and
- * the JavaScript actions, whose glue declares its entry points unsafe, which gen.cs does not read:
- * they are kept and read back here.
+ * event; a JavaScript action is a form action of that type. The other form calls are generated (kept
+ * and read back).
  */
 #include <stdio.h>
 #include "idrs.h"
@@ -180,142 +179,7 @@ EXPORT void CFormRadioButtonItem_UnbindFormAction(void *argCFormRadioButtonItem,
     idrs_log(SEV_INFO, "CFormRadioButtonItem_UnbindFormAction: the action of event %d is unbound", argEvent);
 }
 
-/* ---- form field styles ---- */
-
-static IDRS_COLOR2 style_color(void *style, const char *name, idrs_exception *e, const char *fn)
-{
-    IDRS_COLOR2 c = { 0, 0, 0 };
-    obj *self = self_of(style, e, fn);
-    if (self)
-        prop_blob(self, name, &c, sizeof c);
-    return c;
-}
-
-static void set_style_color(void *style, const char *name, IDRS_COLOR *c, idrs_exception *e, const char *fn)
-{
-    obj *self = self_of(style, e, fn);
-    if (self && c)
-        prop_set_blob(self, name, c, sizeof *c);
-}
-
-static int style_int(void *style, const char *name, idrs_exception *e, const char *fn)
-{
-    obj *self = self_of(style, e, fn);
-    return self ? (int)prop_int(self, name) : 0;
-}
-
-static void set_style_int(void *style, const char *name, int value, idrs_exception *e, const char *fn)
-{
-    obj *self = self_of(style, e, fn);
-    if (self)
-        prop_set_int(self, name, value);
-}
-
-EXPORT void *CFormFieldStyle_Create(idrs_exception *pargException)
-{
-    (void)pargException;
-    return obj_new("CFormFieldStyle");
-}
-
-EXPORT void CFormFieldStyle_Destroy(void *argCFormFieldStyle, idrs_exception *pargException)
-{
-    (void)pargException;
-    obj_release(argCFormFieldStyle);
-}
-
-EXPORT IDRS_COLOR2 CFormFieldStyle_GetTextColor_internal(void *argCFormFieldStyle, idrs_exception *pargException)
-{
-    return style_color(argCFormFieldStyle, "TextColor", pargException, "CFormFieldStyle_GetTextColor");
-}
-
-EXPORT IDRS_COLOR2 CFormFieldStyle_GetBorderColor_internal(void *argCFormFieldStyle, idrs_exception *pargException)
-{
-    return style_color(argCFormFieldStyle, "BorderColor", pargException, "CFormFieldStyle_GetBorderColor");
-}
-
-EXPORT IDRS_COLOR2 CFormFieldStyle_GetBackgroundColor_internal(void *argCFormFieldStyle, idrs_exception *pargException)
-{
-    return style_color(argCFormFieldStyle, "BackgroundColor", pargException, "CFormFieldStyle_GetBackgroundColor");
-}
-
-EXPORT void CFormFieldStyle_SetTextColor(void *argCFormFieldStyle, IDRS_COLOR *argColor, idrs_exception *pargException)
-{
-    set_style_color(argCFormFieldStyle, "TextColor", argColor, pargException, "CFormFieldStyle_SetTextColor");
-}
-
-EXPORT void CFormFieldStyle_SetBorderColor(void *argCFormFieldStyle, IDRS_COLOR *argColor, idrs_exception *pargException)
-{
-    set_style_color(argCFormFieldStyle, "BorderColor", argColor, pargException, "CFormFieldStyle_SetBorderColor");
-}
-
-EXPORT void CFormFieldStyle_SetBackgroundColor(void *argCFormFieldStyle, IDRS_COLOR *argColor, idrs_exception *pargException)
-{
-    set_style_color(argCFormFieldStyle, "BackgroundColor", argColor, pargException, "CFormFieldStyle_SetBackgroundColor");
-}
-
-EXPORT int CFormFieldStyle_GetHasTextColor(void *argCFormFieldStyle, idrs_exception *pargException)
-{
-    return style_int(argCFormFieldStyle, "HasTextColor", pargException, "CFormFieldStyle_GetHasTextColor");
-}
-
-EXPORT int CFormFieldStyle_GetHasBorderColor(void *argCFormFieldStyle, idrs_exception *pargException)
-{
-    return style_int(argCFormFieldStyle, "HasBorderColor", pargException, "CFormFieldStyle_GetHasBorderColor");
-}
-
-EXPORT int CFormFieldStyle_GetHasBackgroundColor(void *argCFormFieldStyle, idrs_exception *pargException)
-{
-    return style_int(argCFormFieldStyle, "HasBackgroundColor", pargException, "CFormFieldStyle_GetHasBackgroundColor");
-}
-
-EXPORT int CFormFieldStyle_GetBorderStyle(void *argCFormFieldStyle, idrs_exception *pargException)
-{
-    return style_int(argCFormFieldStyle, "BorderStyle", pargException, "CFormFieldStyle_GetBorderStyle");
-}
-
-EXPORT int CFormFieldStyle_GetBorderWidth(void *argCFormFieldStyle, idrs_exception *pargException)
-{
-    return style_int(argCFormFieldStyle, "BorderWidth", pargException, "CFormFieldStyle_GetBorderWidth");
-}
-
-EXPORT int CFormFieldStyle_GetTextAlignment(void *argCFormFieldStyle, idrs_exception *pargException)
-{
-    return style_int(argCFormFieldStyle, "TextAlignment", pargException, "CFormFieldStyle_GetTextAlignment");
-}
-
-EXPORT void CFormFieldStyle_SetHasTextColor(void *argCFormFieldStyle, int argValue, idrs_exception *pargException)
-{
-    set_style_int(argCFormFieldStyle, "HasTextColor", argValue, pargException, "CFormFieldStyle_SetHasTextColor");
-}
-
-EXPORT void CFormFieldStyle_SetHasBorderColor(void *argCFormFieldStyle, int argValue, idrs_exception *pargException)
-{
-    set_style_int(argCFormFieldStyle, "HasBorderColor", argValue, pargException, "CFormFieldStyle_SetHasBorderColor");
-}
-
-EXPORT void CFormFieldStyle_SetHasBackgroundColor(void *argCFormFieldStyle, int argValue, idrs_exception *pargException)
-{
-    set_style_int(argCFormFieldStyle, "HasBackgroundColor", argValue, pargException, "CFormFieldStyle_SetHasBackgroundColor");
-}
-
-EXPORT void CFormFieldStyle_SetBorderStyle(void *argCFormFieldStyle, int *argBorderStyle, idrs_exception *pargException)
-{
-    if (argBorderStyle)
-        set_style_int(argCFormFieldStyle, "BorderStyle", *argBorderStyle, pargException, "CFormFieldStyle_SetBorderStyle");
-}
-
-EXPORT void CFormFieldStyle_SetBorderWidth(void *argCFormFieldStyle, int argWidth, idrs_exception *pargException)
-{
-    set_style_int(argCFormFieldStyle, "BorderWidth", argWidth, pargException, "CFormFieldStyle_SetBorderWidth");
-}
-
-EXPORT void CFormFieldStyle_SetTextAlignment(void *argCFormFieldStyle, int *argTextAlignement, idrs_exception *pargException)
-{
-    if (argTextAlignement)
-        set_style_int(argCFormFieldStyle, "TextAlignment", *argTextAlignement, pargException, "CFormFieldStyle_SetTextAlignment");
-}
-
-/* ---- JavaScript actions: form actions of the type JavaScript, with their script ---- */
+/* ---- JavaScript actions: form actions of the type JavaScript ---- */
 
 EXPORT void *CFormJavaScriptAction_Create(idrs_exception *pargException)
 {
@@ -323,25 +187,4 @@ EXPORT void *CFormJavaScriptAction_Create(idrs_exception *pargException)
     obj *o = obj_new("CFormJavaScriptAction");
     prop_set_int(o, "FormActionType", ACTION_JAVASCRIPT);
     return o;
-}
-
-EXPORT void CFormJavaScriptAction_Destroy(void *argCFormJavaScriptAction, idrs_exception *pargException)
-{
-    (void)pargException;
-    obj_release(argCFormJavaScriptAction);
-}
-
-EXPORT void *CFormJavaScriptAction_GetScript(void *argCFormJavaScriptAction, idrs_exception *pargException)
-{
-    obj *self = self_of(argCFormJavaScriptAction, pargException, "CFormJavaScriptAction_GetScript");
-    if (!self)
-        return NULL;
-    return ret_obj(prop_obj(self, "Script"));
-}
-
-EXPORT void CFormJavaScriptAction_SetScript(void *argCFormJavaScriptAction, void *strScript, idrs_exception *pargException)
-{
-    obj *self = self_of(argCFormJavaScriptAction, pargException, "CFormJavaScriptAction_SetScript");
-    if (self)
-        prop_set_str(self, "Script", str_of(strScript));
 }

@@ -229,7 +229,8 @@ string Zero(string ret)
 string Body(Entry e, bool hasCallback)
 {
     var (cls, self) = ClassOf(e);
-    var method = self || e.Name.Length <= cls.Length ? e.Name.Substring(Math.Min(cls.Length + 1, e.Name.Length)) : e.Name.Substring(cls.Length + 1);
+    // A getter declared under another entry name (GetFoo_internal) reads the property that SetFoo stores.
+    var method = Regex.Replace(e.Name.Substring(Math.Min(cls.Length + 1, e.Name.Length)), "_internal$", "");
     var exc = e.Params.FirstOrDefault(p => Kind(p.Type) == "exc")?.Name ?? "NULL";
     var values = e.Params.Skip(self ? 1 : 0).Where(p => Kind(p.Type) != "exc").ToList();
     var retKind = Kind(e.Ret);
@@ -317,7 +318,8 @@ string Body(Entry e, bool hasCallback)
             if (retKind == "void")
             {
                 var o = outs[0];
-                b.Append($"    if ({o.Name})\n        prop_blob({target}, {nameExpr}, {o.Name}, sizeof *{o.Name});\n");
+                b.Append(Kind(o.Type) == "refint" ? $"    if ({o.Name})\n        *{o.Name} = ({CType(o.Type.Substring(4), false)})prop_int({target}, {nameExpr});\n"
+                    : $"    if ({o.Name})\n        prop_blob({target}, {nameExpr}, {o.Name}, sizeof *{o.Name});\n");
             }
             else if (retKind == "ptr" && e.ArrayItem != null)
             {
@@ -364,7 +366,8 @@ string Store(string target, string name, Param p, bool nameIsExpr = false)
         case "dbl": return $"    prop_set_dbl({target}, {n}, {p.Name});\n";
         case "ptr": return $"    prop_set_ptr({target}, {n}, {p.Name});\n";
         case "struct": return $"    prop_set_blob({target}, {n}, &{p.Name}, sizeof {p.Name});\n";
-        case "refstruct": case "refint": return $"    if ({p.Name})\n        prop_set_blob({target}, {n}, {p.Name}, sizeof *{p.Name});\n";
+        case "refint": return $"    if ({p.Name})\n        prop_set_int({target}, {n}, (long long)*{p.Name});\n";
+        case "refstruct": return $"    if ({p.Name})\n        prop_set_blob({target}, {n}, {p.Name}, sizeof *{p.Name});\n";
         default: return $"    (void){p.Name};\n";
     }
 }
