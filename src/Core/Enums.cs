@@ -134,6 +134,13 @@ namespace IDRSNET
 
     public enum OutputFormat
     {
+        Pdf = 0,
+        Docx = 1,
+        Pptx = 2,
+        Rtf = 3,
+        Html = 4,
+        Epub = 5,
+        Odt = 6,
     }
 
     public enum PageCollectionType
