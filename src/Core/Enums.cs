@@ -101,6 +101,12 @@ namespace IDRSNET
 
     public enum ImageFormat
     {
+        Tiff = 0,
+        Jpeg = 1,
+        Png = 2,
+        Jpeg2000 = 3,
+        Pdf = 4,
+        Pnm = 5,
     }
 
     public enum ImageSource
