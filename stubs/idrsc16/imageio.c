@@ -1,11 +1,14 @@
 /*
  * idrsc16 stand-in: a plain stand-in for the IDRS engine (idrsc16), which cannot be had here.
  * imageio.c: image files and streams (job 4). The stand-in reads and writes binary PNM only (P4
- * bitonal, P5 greyscale, P6 colour): EVERY FORMAT ASKED FOR (TIFF, JPEG, PNG, PDF, ...) IS WRITTEN AS
- * PNM. It reads from a file or through the caller's IByteStream; a file or stream may hold several
- * PNM images one after the other, which are its pages. A missing or unreadable file is an error.
+ * bitonal, P5 greyscale, P6 colour): every format asked for (TIFF, JPEG, PNG, JPEG 2000, PDF) is
+ * written as PNM. It reads from a file or through the caller's IByteStream; a file or stream may hold
+ * several PNM images one after the other, which are its pages. A missing or unreadable file is an error.
+ * Registered image plug-ins (plugins.c) are asked first: a plug-in whose CanLoadFile claims the data
+ * loads it (or counts its pages); one whose capabilities can save the format asked for saves it.
  * Byte streams are either the caller's (its functions are called back) or made by the engine over
- * bytes in memory (a file's bytes, or what is to be written to a file).
+ * bytes in memory (a file's bytes, or what is to be written to a file); a plug-in gets the one read or
+ * written. The save options set on a CImageIO are kept, and handed to the plug-in that saves their format.
  */
 #include <errno.h>
 #include <stdio.h>
@@ -17,8 +20,15 @@
 #define MEMORY_STREAM "IByteStream (engine memory)"
 #define CHUNK 65536u
 
-/* SeekPosition, as the C# enum gives it. */
+/* SeekPosition and ImageFormat, as the C# enums give them. */
 enum { SEEK_POS_BEGIN = 0, SEEK_POS_CURRENT = 1, SEEK_POS_END = 2 };
+enum { FORMAT_TIFF = 0, FORMAT_JPEG = 1, FORMAT_PNG = 2, FORMAT_JPEG2000 = 3, FORMAT_PDF = 4 };
+
+/* plugins.c */
+obj **plugins_snapshot(unsigned *n);
+void plugins_release(obj **items, unsigned n);
+int plugin_can(obj *plugin, int format, const char *flag);
+int plugin_load_format(obj *plugin);
 
 /* ---- byte streams ---- */
 
@@ -406,8 +416,123 @@ static unsigned char *bs_bytes(obj *s, size_t *n)
     return bytes;
 }
 
+/* ---- plug-ins ---- */
+
+/* The first plug-in whose CanLoadFile claims the stream (left at its position), or NULL; *options are the load
+   options handed to it: those of the format that its capabilities load, if any. */
+static obj *plugin_claiming(obj *stream, obj ***list, unsigned *count, obj **options, idrs_exception *e)
+{
+    unsigned long long start = bs_seek(stream, 0, SEEK_POS_CURRENT);
+    obj *found = NULL;
+    *list = plugins_snapshot(count);
+    *options = NULL;
+    for (unsigned i = 0; i < *count && !found; i++) {
+        if (cb_IBaseImagePlugin_CanLoadFile((*list)[i], stream))
+            found = (*list)[i];
+        bs_seek(stream, (long long)start, SEEK_POS_BEGIN);
+    }
+    if (found && plugin_load_format(found) >= 0)
+        *options = CImageLoadOptions_Create(plugin_load_format(found), e);
+    return found;
+}
+
+static unsigned plugin_number(obj **list, unsigned count, obj *plugin)
+{
+    unsigned i = 0;
+    while (i < count && list[i] != plugin)
+        i++;
+    return i;
+}
+
+/* Loads through the plug-in that claims the stream; *claimed says whether one did. */
+static obj *plugin_load(obj *io, obj *stream, unsigned index, const char *what, int *claimed, idrs_exception *e, const char *fn)
+{
+    obj **list, *options;
+    unsigned count;
+    obj *plugin = plugin_claiming(stream, &list, &count, &options, e);
+    obj *img = NULL;
+    *claimed = plugin != NULL;
+    if (plugin) {
+        unsigned long long start = bs_seek(stream, 0, SEEK_POS_CURRENT);
+        img = obj_new("CImage");
+        prop_set_ptr(img, "IDRS", prop_obj(io, "Idrs"));
+        int ok = cb_IBaseImagePlugin_LoadImage(plugin, img, stream, index, options);
+        bs_seek(stream, (long long)start, SEEK_POS_BEGIN);
+        if (!ok || !img->data) {
+            set_error(e, ERR_FORMAT, "%s: plug-in %u takes %s but loads no image %u from it", fn,
+                      plugin_number(list, count, plugin), what, index);
+            obj_release(img);
+            img = NULL;
+        } else {
+            idrs_log(SEV_INFO, "%s: loaded image %u of %s with plug-in %u: %u x %u pixels, %d bits per pixel", fn, index,
+                     what, plugin_number(list, count, plugin), img_w(img), img_h(img), img_mode(img));
+        }
+    }
+    obj_release(options);
+    plugins_release(list, count);
+    return img;
+}
+
+static unsigned plugin_count_pages(obj *stream, const char *what, int *claimed, idrs_exception *e, const char *fn)
+{
+    obj **list, *options;
+    unsigned count, pages = 0;
+    obj *plugin = plugin_claiming(stream, &list, &count, &options, e);
+    *claimed = plugin != NULL;
+    if (plugin) {
+        unsigned long long start = bs_seek(stream, 0, SEEK_POS_CURRENT);
+        pages = cb_IBaseImagePlugin_GetPageCount(plugin, stream, options);
+        bs_seek(stream, (long long)start, SEEK_POS_BEGIN);
+        idrs_log(SEV_INFO, "%s: %s holds %u image(s), says plug-in %u", fn, what, pages, plugin_number(list, count, plugin));
+    }
+    obj_release(options);
+    plugins_release(list, count);
+    return pages;
+}
+
+/* The save options of the format: those kept on the CImageIO, or new ones. */
+static obj *save_options(obj *io, int format, idrs_exception *e)
+{
+    static const struct { int format; const char *name; } kept[] = {
+        { FORMAT_TIFF, "TiffSaveOptions" }, { FORMAT_JPEG, "JpegSaveOptions" }, { FORMAT_PNG, "PngSaveOptions" },
+        { FORMAT_JPEG2000, "Jpeg2000SaveOptions" }, { FORMAT_PDF, "PdfSaveOptions" } };
+    for (size_t i = 0; i < sizeof kept / sizeof kept[0]; i++)
+        if (kept[i].format == format && prop_obj(io, kept[i].name))
+            return obj_retain(prop_obj(io, kept[i].name));
+    return CImageSaveOptions_Create(format, e);
+}
+
+/* Saves through the first plug-in whose capabilities can save the format; *claimed says whether there was one. */
+static int plugin_save(obj *io, obj *img, obj *stream, int format, char *how, size_t how_size, int *claimed,
+                       idrs_exception *e, const char *fn)
+{
+    unsigned count, i;
+    obj **list = plugins_snapshot(&count);
+    for (i = 0; i < count && !plugin_can(list[i], format, "CanSave"); i++)
+        ;
+    *claimed = i < count;
+    int ok = 0;
+    if (*claimed) {
+        obj *options = save_options(io, format, e);
+        ok = cb_IBaseImagePlugin_SaveImage(list[i], img, stream, options);
+        obj_release(options);
+        if (ok)
+            snprintf(how, how_size, "in format %d with plug-in %u", format, i);
+        else
+            set_error(e, ERR_FORMAT, "%s: plug-in %u saves format %d but does not save the image", fn, i, format);
+    }
+    plugins_release(list, count);
+    return ok;
+}
+
+/* ---- the operations ---- */
+
 static obj *io_load(obj *io, obj *stream, unsigned index, const char *what, idrs_exception *e, const char *fn)
 {
+    int claimed;
+    obj *loaded = plugin_load(io, stream, index, what, &claimed, e, fn);
+    if (claimed)
+        return loaded;
     size_t n;
     unsigned char *bytes = bs_bytes(stream, &n);
     obj *img = pnm_load(prop_obj(io, "Idrs"), bytes, n, index, what, e, fn);
@@ -418,9 +543,12 @@ static obj *io_load(obj *io, obj *stream, unsigned index, const char *what, idrs
     return img;
 }
 
-static unsigned io_count(obj *io, obj *stream, const char *what, idrs_exception *e, const char *fn)
+static unsigned io_count(obj *stream, const char *what, idrs_exception *e, const char *fn)
 {
-    (void)io;
+    int claimed;
+    unsigned pages = plugin_count_pages(stream, what, &claimed, e, fn);
+    if (claimed)
+        return pages;
     size_t n;
     unsigned count;
     const char *why;
@@ -431,7 +559,7 @@ static unsigned io_count(obj *io, obj *stream, const char *what, idrs_exception 
         set_error(e, ERR_FORMAT, "%s: %s cannot be read: %s", fn, what, why);
         return 0;
     }
-    idrs_log(SEV_INFO, "%s: %s holds %u PNM images", fn, what, count);
+    idrs_log(SEV_INFO, "%s: %s holds %u PNM image(s)", fn, what, count);
     return count;
 }
 
@@ -439,7 +567,10 @@ static unsigned io_count(obj *io, obj *stream, const char *what, idrs_exception 
 static int io_save(obj *io, obj *img, obj *stream, int format, char *how, size_t how_size, const char *what,
                    idrs_exception *e, const char *fn)
 {
-    (void)io;
+    int claimed;
+    int saved = plugin_save(io, img, stream, format, how, how_size, &claimed, e, fn);
+    if (claimed)
+        return saved;
     if (!pnm_save(img, stream)) {
         set_error(e, ERR_FILE, "%s: %s does not take what is written to it", fn, what);
         return 0;
@@ -566,7 +697,7 @@ EXPORT unsigned CImageIO_GetPageCount(void *argCImageIO, void *strFileName, idrs
         return 0;
     char what[1024];
     what_file(what, sizeof what, strFileName);
-    unsigned count = io_count(io, s, what, e, "CImageIO_GetPageCount");
+    unsigned count = io_count(s, what, e, "CImageIO_GetPageCount");
     obj_release(s);
     return count;
 }
@@ -575,5 +706,52 @@ EXPORT unsigned CImageIO_GetPageCount2(void *argCImageIO, void *argInputStream, 
 {
     obj *io = self_of(argCImageIO, e, "CImageIO_GetPageCount2");
     obj *s = io ? self_of(argInputStream, e, "CImageIO_GetPageCount2") : NULL;
-    return s ? io_count(io, s, "the stream", e, "CImageIO_GetPageCount2") : 0;
+    return s ? io_count(s, "the stream", e, "CImageIO_GetPageCount2") : 0;
+}
+
+/* ---- save options: each kind says its format, as a plug-in that is handed them reads it ---- */
+
+static obj *save_options_new(const char *cls, int format)
+{
+    obj *o = obj_new(cls);
+    prop_set_int(o, "ImageFormat", format);
+    return o;
+}
+
+EXPORT void *CImageSaveOptionsJpeg_Create(idrs_exception *e)
+{
+    (void)e;
+    return save_options_new("CImageSaveOptionsJpeg", FORMAT_JPEG);
+}
+
+EXPORT void *CImageSaveOptionsJpeg2000_Create(idrs_exception *e)
+{
+    (void)e;
+    return save_options_new("CImageSaveOptionsJpeg2000", FORMAT_JPEG2000);
+}
+
+EXPORT void *CImageSaveOptionsPng_Create(idrs_exception *e)
+{
+    (void)e;
+    return save_options_new("CImageSaveOptionsPng", FORMAT_PNG);
+}
+
+EXPORT void *CImageSaveOptionsPdf_Create(idrs_exception *e)
+{
+    (void)e;
+    return save_options_new("CImageSaveOptionsPdf", FORMAT_PDF);
+}
+
+EXPORT void *CImageSaveOptionsTiff_Create(idrs_exception *e)
+{
+    (void)e;
+    return save_options_new("CImageSaveOptionsTiff", FORMAT_TIFF);
+}
+
+EXPORT void *CImageSaveOptionsTiff_Create2(int bAppendIfExists, idrs_exception *e)
+{
+    (void)e;
+    obj *o = save_options_new("CImageSaveOptionsTiff", FORMAT_TIFF);
+    prop_set_int(o, "AppendIfExists", bAppendIfExists);
+    return o;
 }

@@ -77,7 +77,7 @@ namespace IDRSNET.Tests
             Assert.Equal(new byte[] { 10 }, Engine.Pixels(raw));
 
             Assert.Throws<CIDRSException>(() => io.LoadImage(new MemoryStream(Pnm("P5 2 2 255\n", 1, 2, 3)), 0));
-            Assert.Throws<CIDRSException>(() => io.LoadImage(new MemoryStream(Pnm("P2 1 1 255\n7\n")), 0));
+            Assert.Throws<CIDRSException>(() => io.LoadImage(new MemoryStream(Pnm("P3 1 1 255\n7 7 7\n")), 0));
             Assert.Throws<CIDRSException>(() => io.LoadImage(new MemoryStream(Pnm("P5 1 1 255\n", 7)), 1));
             Assert.Throws<CIDRSException>(() => io.GetPageCount(new MemoryStream(Pnm("P5 1 1 255\n", 7, 7))));
         }
