@@ -110,11 +110,13 @@ EXPORT void CImagePluginManager_RemoveAt(unsigned uiIndex, idrs_exception *e)
 {
     obj *list = registered();
     lock_engine();
-    if (index_ok(list, uiIndex, e, "CImagePluginManager_RemoveAt")) {
+    int ok = index_ok(list, uiIndex, e, "CImagePluginManager_RemoveAt");
+    if (ok)
         ArrayInterface_RemoveAt(list, uiIndex, 1, e);
-        idrs_log(SEV_INFO, "CImagePluginManager_RemoveAt: plug-in %u removed, %u left", uiIndex, list->count);
-    }
+    unsigned left = list->count;
     unlock_engine();
+    if (ok)
+        idrs_log(SEV_INFO, "CImagePluginManager_RemoveAt: plug-in %u removed, %u left", uiIndex, left);
 }
 
 EXPORT void CImagePluginManager_RemoveAll(idrs_exception *e)
