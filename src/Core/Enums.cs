@@ -89,6 +89,7 @@ namespace IDRSNET
 
     public enum GraphicShapeType
     {
+        Line = 1,
     }
 
     public enum HorizontalAlignment
@@ -158,6 +159,7 @@ namespace IDRSNET
 
     public enum PageZoneGraphicSource
     {
+        ExternalImage = 1,
     }
 
     public enum PaperOrientation
