@@ -93,6 +93,7 @@ namespace IDRSNET
 
     public enum GraphicShapeType
     {
+        Line = 1,
     }
 
     public enum HorizontalAlignment
@@ -175,6 +176,7 @@ namespace IDRSNET
 
     public enum PageZoneGraphicSource
     {
+        ExternalImage = 1,
     }
 
     public enum PaperOrientation
