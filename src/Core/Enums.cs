@@ -16,14 +16,22 @@ namespace IDRSNET
 
     public enum BarcodeEngineIdentifier
     {
+        Custom1 = 1,
+        Custom2 = 2,
     }
 
     public enum BarcodeSessionParameter
     {
+        MinimumPixelsHeight = 1,
+        MaximumPixelsHeight = 2,
+        StopOnFirstResult = 3,
+        Timeout = 4,
     }
 
     public enum BarcodeType
     {
+        Code128 = 1,
+        QrCode = 2,
     }
 
     public enum ColorMode
