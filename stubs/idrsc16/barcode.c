@@ -573,6 +573,11 @@ static void run_engines(search *d, obj *img, obj *context, int dx, int dy, idrs_
         obj *config = config_of(d, engine);
         if (!obj_is(engine, "IBarcodeEngine") || (config && !prop_int(config, "Enabled")))
             continue;
+        if (engine->refs <= 1) {
+            /* its caller destroyed the callback object: the registry's reference is the last */
+            idrs_log(SEV_WARNING, DETECT ": barcode engine %d is no longer held by its caller and is not run", engine_id(engine));
+            continue;
+        }
         if (d->progress && cb_IProgressPageProcessing_GetAbortFlag(d->progress)) {
             set_error(e, ERR_ABORTED, DETECT ": aborted by the progress callback");
             break;

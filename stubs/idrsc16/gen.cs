@@ -30,7 +30,7 @@ foreach (var file in Directory.GetFiles(srcDir, "*.cs", SearchOption.AllDirector
     var delegates = new Dictionary<string, Sig>();
     foreach (Match m in Regex.Matches(text, @"delegate\s+([\w.]+)\s+(\w+)\s*\(([^)]*)\)\s*;"))
         delegates[m.Groups[2].Value] = new Sig(Clean(m.Groups[1].Value), ParseParams(m.Groups[3].Value));
-    var decl = new Regex(@"\[DllImport\(([^\]]*)\)\]\s*(?:\[return:[^\]]*\]\s*)?((?:private|internal|public|static|extern|unsafe|\s)+)([\w.\[\]]+)\s+(\w+)\s*\(([^;]*?)\)\s*;", RegexOptions.Singleline);
+    var decl = new Regex(@"\[(?:System\.Runtime\.InteropServices\.)?DllImport\(([^\]]*)\)\]\s*(?:\[return:[^\]]*\]\s*)?((?:private|internal|public|static|extern|unsafe|\s)+)([\w.\[\]]+)\s+(\w+)\s*\(([^;]*?)\)\s*;", RegexOptions.Singleline);
     foreach (Match m in decl.Matches(text))
     {
         var ep = Regex.Match(m.Groups[1].Value, "EntryPoint\\s*=\\s*\"(\\w+)\"");
