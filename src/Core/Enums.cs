@@ -109,6 +109,8 @@ namespace IDRSNET
 
     public enum Language
     {
+        English = 0,
+        French = 2,
     }
 
     public enum LicenseType
@@ -150,6 +152,8 @@ namespace IDRSNET
 
     public enum PageOrientation
     {
+        Rotation0 = 0,
+        Rotation90 = 90,
     }
 
     public enum PageSize
