@@ -194,6 +194,8 @@ namespace IDRSNET
 
     public enum RecognitionType
     {
+        Page = 0,
+        Zonal = 1,
     }
 
     public enum SeekPosition
