@@ -128,6 +128,8 @@ namespace IDRSNET
 
     public enum Language
     {
+        English = 0,
+        French = 2,
     }
 
     public enum LicenseType
@@ -176,6 +178,8 @@ namespace IDRSNET
 
     public enum PageOrientation
     {
+        Rotation0 = 0,
+        Rotation90 = 90,
     }
 
     public enum PageSize
@@ -219,6 +223,8 @@ namespace IDRSNET
 
     public enum RecognitionType
     {
+        Page = 0,
+        Zonal = 1,
     }
 
     public enum SeekPosition
