@@ -31,15 +31,6 @@ static int has_int(obj *a, long long v)
     return 0;
 }
 
-/* ---- CBarcode: the type is handed in by reference ---- */
-
-EXPORT void CBarcode_SetBarcodeType(void *argCBarcode, int *evBarcodeType, idrs_exception *e)
-{
-    obj *barcode = self_of(argCBarcode, e, "CBarcode_SetBarcodeType");
-    if (barcode && evBarcodeType)
-        prop_set_int(barcode, "BarcodeType", *evBarcodeType);
-}
-
 /* ---- CBarcodeEngineManager: the registered engines, process-wide, in the order of registration ---- */
 
 static obj *registered(void)

@@ -3,9 +3,8 @@
  * content.c: page content and styles (job 11). The content is what the caller builds (sections,
  * zones, paragraphs, lines, words, text elements, styles, graphic shapes); the generated entry
  * points keep and hand it back. Written here: the zone kinds that each zone class's Create gives,
- * QueryPageZones (the page's zones of a kind, each once, in zone order), Clear, a line's bounding
- * box, the blob clean-up rectangles of a text element style (indexed), and the getters whose
- * property the generated code would read under another name, in another form, or not as an array.
+ * QueryPageZones (the page's zones, each once, in zone order), Clear, a line's bounding box and the
+ * blob clean-up rectangles of a text element style (indexed).
  */
 #include <stdlib.h>
 #include <string.h>
@@ -135,31 +134,6 @@ EXPORT void CPageContent_Clear(void *argCPageContent, idrs_exception *e)
              prop_int(content, "PageWidth"), prop_int(content, "PageHeight"));
 }
 
-/* The arrays of a section and of a page style: an empty one until the caller adds to it. */
-EXPORT void *CPageSection_GetZones(void *argCPageSection, idrs_exception *e)
-{
-    obj *section = self_of(argCPageSection, e, "CPageSection_GetZones");
-    return section ? ret_obj(prop_arr(section, "Zones", "CPageZone", 0)) : NULL;
-}
-
-EXPORT void *CPageSection_GetColumns(void *argCPageSection, idrs_exception *e)
-{
-    obj *section = self_of(argCPageSection, e, "CPageSection_GetColumns");
-    return section ? ret_obj(prop_arr(section, "Columns", "CPageColumn", 0)) : NULL;
-}
-
-EXPORT void *CPageStyle_GetPageParagraphLists(void *argCPageStyle, idrs_exception *e)
-{
-    obj *style = self_of(argCPageStyle, e, "CPageStyle_GetPageParagraphLists");
-    return style ? ret_obj(prop_arr(style, "PageParagraphLists", "CPageStyleParagraphList", 0)) : NULL;
-}
-
-EXPORT int CPageSection_HasLineBetweenColumns(void *argCPageSection, idrs_exception *e)
-{
-    obj *section = self_of(argCPageSection, e, "CPageSection_HasLineBetweenColumns");
-    return section ? (int)prop_int(section, "HasLineBetweenColumns") : 0;
-}
-
 /* ---- graphic shapes ---- */
 
 EXPORT void *CPageGraphicShapeLine_Create(idrs_exception *e)
@@ -184,50 +158,6 @@ EXPORT IDRS_RECT CPageGraphicShape_GetBoundingBox(void *argCPageGraphicShape, id
     rc.Top = a.Y < b.Y ? a.Y : b.Y;
     rc.Bottom = a.Y > b.Y ? a.Y : b.Y;
     return rc;
-}
-
-/* ---- colours: the glue reads them through the entry points named *_internal ---- */
-
-static IDRS_COLOR2 color_of(void *p, const char *name, idrs_exception *e, const char *fn)
-{
-    IDRS_COLOR2 c = { 0, 0, 0 };
-    obj *o = self_of(p, e, fn);
-    if (o)
-        prop_blob(o, name, &c, sizeof c);
-    return c;
-}
-
-EXPORT IDRS_COLOR2 CPageGraphicShapeLine_GetDrawingColor_internal(void *argCPageGraphicShapeLine, idrs_exception *e)
-{
-    return color_of(argCPageGraphicShapeLine, "DrawingColor", e, "CPageGraphicShapeLine_GetDrawingColor_internal");
-}
-
-EXPORT IDRS_COLOR2 CPageStyleParagraph_GetForegroundColor_internal(void *argCPageStyleParagraph, idrs_exception *e)
-{
-    return color_of(argCPageStyleParagraph, "ForegroundColor", e, "CPageStyleParagraph_GetForegroundColor_internal");
-}
-
-EXPORT IDRS_COLOR2 CPageStyleParagraph_GetBackgroundColor_internal(void *argCPageStyleParagraph, idrs_exception *e)
-{
-    return color_of(argCPageStyleParagraph, "BackgroundColor", e, "CPageStyleParagraph_GetBackgroundColor_internal");
-}
-
-EXPORT IDRS_COLOR2 CPageStyleTextElement_GetForegroundColor_internal(void *argCPageStyleTextElement, idrs_exception *e)
-{
-    return color_of(argCPageStyleTextElement, "ForegroundColor", e, "CPageStyleTextElement_GetForegroundColor_internal");
-}
-
-EXPORT IDRS_COLOR2 CPageStyleTextElement_GetBackgroundColor_internal(void *argCPageStyleTextElement, idrs_exception *e)
-{
-    return color_of(argCPageStyleTextElement, "BackgroundColor", e, "CPageStyleTextElement_GetBackgroundColor_internal");
-}
-
-/* The glue hands the family type by reference; it is kept as the value that GetFamilyType returns. */
-EXPORT void CPageFont_SetFamilyType(void *argCPageFont, int *evFamilyType, idrs_exception *e)
-{
-    obj *font = self_of(argCPageFont, e, "CPageFont_SetFamilyType");
-    if (font && evFamilyType)
-        prop_set_int(font, "FamilyType", *evFamilyType);
 }
 
 /* ---- blob clean-up rectangles of a text element style ---- */

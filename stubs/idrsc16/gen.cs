@@ -305,10 +305,10 @@ string Body(Entry e, bool hasCallback)
             return b.ToString();
         }
     }
-    var get = Regex.Match(method, "^(Get|Is)([A-Z].*)$");
+    var get = Regex.Match(method, "^(Get|Is|Has)([A-Z].*)$");
     if (get.Success)
     {
-        var name = get.Groups[2].Value;
+        var name = get.Groups[1].Value == "Has" ? method : get.Groups[2].Value;
         var outs = values.Where(p => Kind(p.Type) is "refstruct" or "refint").ToList();
         var keys = values.Where(p => !outs.Contains(p)).ToList();
         if (keys.All(k => Kind(k.Type) == "int") && (retKind != "void" || outs.Count == 1))

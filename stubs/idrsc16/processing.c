@@ -18,9 +18,6 @@ enum { ZONE_TEXT = 1, ZONE_TABLE = 2, ZONE_GRAPHIC = 3 }; /* ZoneType */
 int progress_step(obj *progress, unsigned percent, idrs_exception *e, const char *fn);
 obj *analysis_run(obj *params, obj *progress, void *target, int update_page, idrs_exception *e, const char *fn);
 
-/* Barcode detection on a page (job 9), declared weak: a build of the stand-in without it skips it. */
-void CBarcodeDetection_DetectBarcodes2(void *argCBarcodeDetection, void *argPage, idrs_exception *pargException) __attribute__((weak));
-
 /* ---- COcrContext: its languages in the property that GetLanguages reads ---- */
 
 static obj *context_new(const int *languages, unsigned count)
@@ -229,16 +226,12 @@ static int recognise(obj *page, obj *img, obj *params, obj *progress, unsigned *
     return going && !failed(e);
 }
 
-static void detect_barcodes(obj *self, obj *page, idrs_exception *e, const char *fn)
+/* Barcode detection on the page (job 9), with the barcode params of the processing. */
+static void detect_barcodes(obj *self, obj *page, idrs_exception *e)
 {
-    if (!CBarcodeDetection_DetectBarcodes2) {
-        idrs_log(SEV_WARNING, "%s: barcode detection is not in this build of the stand-in", fn);
-        return;
-    }
-    obj *detection = obj_new("CBarcodeDetection");
-    prop_set_ptr(detection, "Idrs", prop_obj(self, "Idrs"));
-    prop_set_ptr(detection, "BarcodeParams", prop_obj(self, "BarcodeParams"));
-    CBarcodeDetection_DetectBarcodes2(detection, page, e);
+    obj *detection = CBarcodeDetection_Create2(prop_obj(self, "Idrs"), prop_obj(self, "BarcodeParams"), e);
+    if (detection)
+        CBarcodeDetection_DetectBarcodes2(detection, page, e);
     obj_release(detection);
 }
 
@@ -267,7 +260,7 @@ EXPORT void CPageProcessing_ProcessPage(void *argCPageProcessing, void *argPage,
     if (prop_int(self, "RunTextRecognition") && !recognise(page, img, params, progress, &done, total, e, fn))
         return;
     if (barcodes) {
-        detect_barcodes(self, page, e, fn);
+        detect_barcodes(self, page, e);
         if (!progress_step(progress, percent(++done, total), e, fn))
             return;
     }
