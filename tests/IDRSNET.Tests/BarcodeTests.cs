@@ -119,19 +119,18 @@ namespace IDRSNET.Tests
     {
         /// <summary>
         /// A white greyscale image of 40 x 30 pixels with three black bands: (5, 2)-(35, 10), (10, 14)-(20, 17)
-        /// and (0, 21)-(10, 27), right and bottom excluded. Made in memory: loading image files is not this job's.
+        /// and (0, 21)-(10, 27), right and bottom excluded, loaded from a PGM stream.
         /// </summary>
         internal static CImage NewBands(CIDRS idrs)
         {
-            CImage image = Engine.NewImage(idrs, 40, 30, ColorMode.Greyscale);
             byte[] pixels = Enumerable.Repeat((byte)255, 40 * 30).ToArray();
             foreach ((int left, int top, int right, int bottom) in new[] { (5, 2, 35, 10), (10, 14, 20, 17), (0, 21, 10, 27) })
                 for (int y = top; y < bottom; y++)
                     for (int x = left; x < right; x++)
                         pixels[y * 40 + x] = 0;
-            using CImagePixels access = image.m_wgInstance.GetImagePixels();
-            access.m_wgInstance.SetPixelsBuffer(pixels);
-            return image;
+            using WGImageIO io = new WGImageIO(IntPtr.Zero);
+            io.Create(idrs);
+            return io.LoadImage(new MemoryStream(ImageIOTests.Pnm("P5 40 30 255\n", pixels)), 0);
         }
 
         /// <summary>Runs the body with the engine registered; engines are process-wide, so it is always unregistered.</summary>

@@ -30,6 +30,15 @@ namespace IDRSNET.Tests
             return image;
         }
 
+        /// <summary>A greyscale page loaded from a PGM stream through the image I/O.</summary>
+        internal static CPage LoadPage(CIDRS idrs, uint width, uint height, byte level = 255)
+        {
+            using WGImageIO io = new WGImageIO(IntPtr.Zero);
+            io.Create(idrs);
+            byte[] pixels = Enumerable.Repeat(level, (int)(width * height)).ToArray();
+            return io.LoadPage(new MemoryStream(ImageIOTests.Pnm($"P5 {width} {height} 255\n", pixels)), 0);
+        }
+
         internal static byte[] Pixels(CImage image)
         {
             using CImagePixels access = image.m_wgInstance.GetImagePixels();

@@ -9,8 +9,7 @@ namespace IDRSNET.Tests
         public void AnalysisOfAPageReportsItsProgressAndFindsNoLanguageOrSkew()
         {
             using CIDRS idrs = Engine.NewIdrs();
-            using CImage image = Engine.NewImage(idrs, 40, 30, ColorMode.Greyscale);
-            using CPage page = new CPage(new WGPage(IntPtr.Zero).Create(image), true);
+            using CPage page = Engine.LoadPage(idrs, 40, 30);
             using CPageAnalysisParams choices = new CPageAnalysisParams(new WGPageAnalysisParams(IntPtr.Zero).Create(), true);
             choices.m_wgInstance.SetDetectOrientation(true);
             choices.m_wgInstance.GetOrientations().Add(PageOrientation.Rotation90);

@@ -9,8 +9,7 @@ namespace IDRSNET.Tests
         public void ProcessingGivesThePageItsZonesReportsProgressAndHonoursAbort()
         {
             using CIDRS idrs = Engine.NewIdrs();
-            using CImage image = Engine.NewImage(idrs, 200, 100, ColorMode.Bitonal);
-            using CPage page = new CPage(new WGPage(IntPtr.Zero).Create(image), true);
+            using CPage page = Engine.LoadPage(idrs, 200, 100);
             using COcrContext context = new COcrContext(new WGOcrContext(IntPtr.Zero).Create(new[] { Language.English, Language.French }), true);
             using CPolygon area = new CPolygon(new WGPolygon(IntPtr.Zero).Create(new CIDRSRect { Left = 10, Top = 20, Right = 110, Bottom = 60 }), true);
             using COcrZoneDescription zone = new COcrZoneDescription(new WGOcrZoneDescription(IntPtr.Zero).Create(ZoneType.Text, area), true);

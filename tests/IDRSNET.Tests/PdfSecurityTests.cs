@@ -9,7 +9,7 @@ namespace IDRSNET.Tests
         private static readonly byte[] s_issuer = { 0x30, 0x0A, 0x31 };
         private static readonly byte[] s_serial = { 0x01, 0xAB, 0xFF };
 
-        // A document of the document writer (job 12) is still to come; a small text document stands in.
+        // A small document to sign in place and through streams.
         private const string Document = "page 1\nhello world\n";
 
         // What signing appends for the signature of NewSignature.
@@ -60,10 +60,16 @@ namespace IDRSNET.Tests
             Assert.Equal(EncryptionAlgorithm.Aes256, encryption.m_wgInstance.GetEncryptionLevel());
 
             using CDigitalSignature signature = NewSignature();
-            string input = Path.Combine(m_folder, "document.txt"), output = Path.Combine(m_folder, "signed.txt");
-            File.WriteAllText(input, Document);
+            string input = Path.Combine(m_folder, "document.pdf"), output = Path.Combine(m_folder, "signed.pdf");
+            using (CIDRS idrs = Engine.NewIdrs())
+            using (CPage written = Pages.New(idrs, "hello world"))
+            using (WGDocumentWriter writer = new WGDocumentWriter(IntPtr.Zero))
+            {
+                writer.Create(idrs);
+                writer.Save(input, new[] { written });
+            }
             WGPdfOperation.ApplySignature(input, output, "", signature, null);
-            Assert.Equal(Document + Fields, File.ReadAllText(output));
+            Assert.Equal("hello world\n" + Fields, File.ReadAllText(output));
             Assert.Throws<CIDRSException>(() => WGPdfOperation.ApplySignature(Path.Combine(m_folder, "none.txt"), output, "", signature, null));
 
             using CPdfCustomMetadataProperty title = NewProperty("title", "Report");

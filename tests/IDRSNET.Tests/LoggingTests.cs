@@ -1,0 +1,71 @@
+using IDRSNET;
+using Xunit;
+
+namespace IDRSNET.Tests
+{
+    public class LoggingTests
+    {
+        private class RecordingLogger : ILogger
+        {
+            internal readonly List<(SeverityLevel Level, string Text)> Lines = new List<(SeverityLevel, string)>();
+
+            public void OnReceivedMessage(SeverityLevel evSeverityLevel, string strMessage)
+            {
+                Lines.Add((evSeverityLevel, strMessage));
+            }
+        }
+
+        /// <summary>Hands the engine's lines on to the engine's own file logger.</summary>
+        private class ToFileLogger : ILogger
+        {
+            private readonly WGFileLogger m_objFile;
+
+            internal ToFileLogger(WGFileLogger objFile)
+            {
+                m_objFile = objFile;
+            }
+
+            public void OnReceivedMessage(SeverityLevel evSeverityLevel, string strMessage)
+            {
+                m_objFile.OnReceivedMessage(evSeverityLevel, strMessage);
+            }
+        }
+
+        private static void LoadAnImage(CIDRS idrs)
+        {
+            using WGImageIO io = new WGImageIO(IntPtr.Zero);
+            io.Create(idrs);
+            using CImage image = io.LoadImage(new MemoryStream(ImageIOTests.Pnm("P5 2 1 255\n", 7, 9)), 0);
+        }
+
+        [Fact]
+        public void EngineLinesReachTheCallersLoggerFromItsLevelAndTheFileLogger()
+        {
+            string logFile = Path.Combine(Path.GetTempPath(), "idrs-" + Guid.NewGuid() + ".log");
+            try
+            {
+                using CIDRS idrs = Engine.NewIdrs();
+                RecordingLogger caller = new RecordingLogger();
+                idrs.m_wgInstance.SetLoggerCallback(caller, SeverityLevel.Info);
+                LoadAnImage(idrs);
+                Assert.Contains(caller.Lines, l => l.Level == SeverityLevel.Info && l.Text.StartsWith("CImageIO_LoadImage3: loaded image 0"));
+                Assert.DoesNotContain(caller.Lines, l => l.Level < SeverityLevel.Info);
+                idrs.m_wgInstance.SetLoggerCallback(null, SeverityLevel.Info);
+
+                using WGFileLogger file = new WGFileLogger();
+                file.Create(logFile);
+                WGIDRSSetup.SetLoggerCallback(new ToFileLogger(file), SeverityLevel.Debug);
+                LoadAnImage(idrs);
+                WGIDRSSetup.Unload();
+                string[] written = File.ReadAllLines(logFile);
+                Assert.Contains(written, l => l.StartsWith("[DEBUG] CImageIO_LoadImage3: image of 2 x 1 pixels"));
+                Assert.Contains(written, l => l.StartsWith("[INFO] CImageIO_LoadImage3: loaded image 0"));
+                Assert.Single(caller.Lines, l => l.Text.StartsWith("CImageIO_LoadImage3: loaded image 0"));
+            }
+            finally
+            {
+                File.Delete(logFile);
+            }
+        }
+    }
+}
