@@ -7,9 +7,6 @@
  * parameters, runs the engine's preprocessing, ProcessImage and postprocessing, closes the session,
  * and keeps the barcodes that pass the validation criteria of the engine's configuration. With no
  * engine registered, a detection finds nothing. The built-in preprocessings are plain.
- *
- * The glue declares CBarcodeContext_* and CBarcodeDetection_* as [System.Runtime.InteropServices.
- * DllImport], which gen.cs does not read: every entry point of these two classes is written here.
  */
 #include <stdio.h>
 #include <string.h>
@@ -206,12 +203,6 @@ EXPORT void *CBarcodePageParams_Create2(void *argBarcodeContext, idrs_exception 
 
 /* ---- CBarcodeContext ---- */
 
-EXPORT void *CBarcodeContext_Create(idrs_exception *e)
-{
-    (void)e;
-    return obj_new("CBarcodeContext");
-}
-
 EXPORT void *CBarcodeContext_Create2(int evBarcodeType, idrs_exception *e)
 {
     (void)e;
@@ -228,103 +219,6 @@ EXPORT void *CBarcodeContext_Create3(void *xBarcodeTypes, idrs_exception *e)
     obj *context = obj_new("CBarcodeContext");
     prop_set_ptr(context, "BarcodeTypes", types);
     return context;
-}
-
-EXPORT void CBarcodeContext_Destroy(void *argCBarcodeContext, idrs_exception *e)
-{
-    (void)e;
-    obj_release(argCBarcodeContext);
-}
-
-EXPORT void CBarcodeContext_SetBarcodeTypes(void *argCBarcodeContext, void *xBarcodeTypes, idrs_exception *e)
-{
-    obj *context = self_of(argCBarcodeContext, e, "CBarcodeContext_SetBarcodeTypes");
-    obj *types = context ? self_of(xBarcodeTypes, e, "CBarcodeContext_SetBarcodeTypes") : NULL;
-    if (types)
-        prop_set_ptr(context, "BarcodeTypes", types);
-}
-
-EXPORT void *CBarcodeContext_GetBarcodeTypes(void *argCBarcodeContext, idrs_exception *e)
-{
-    obj *context = self_of(argCBarcodeContext, e, "CBarcodeContext_GetBarcodeTypes");
-    return context ? ret_obj(prop_arr(context, "BarcodeTypes", "BarcodeType", 1)) : NULL;
-}
-
-static unsigned context_get(void *p, const char *name, idrs_exception *e, const char *fn)
-{
-    obj *context = self_of(p, e, fn);
-    return context ? (unsigned)prop_int(context, name) : 0;
-}
-
-static void context_set(void *p, const char *name, long long v, idrs_exception *e, const char *fn)
-{
-    obj *context = self_of(p, e, fn);
-    if (context)
-        prop_set_int(context, name, v);
-}
-
-EXPORT unsigned CBarcodeContext_GetMinimumPixelsHeight(void *argCBarcodeContext, idrs_exception *e)
-{
-    return context_get(argCBarcodeContext, "MinimumPixelsHeight", e, "CBarcodeContext_GetMinimumPixelsHeight");
-}
-
-EXPORT void CBarcodeContext_SetMinimumPixelsHeight(void *argCBarcodeContext, unsigned uiMinimumPixelsHeight, idrs_exception *e)
-{
-    context_set(argCBarcodeContext, "MinimumPixelsHeight", uiMinimumPixelsHeight, e, "CBarcodeContext_SetMinimumPixelsHeight");
-}
-
-EXPORT unsigned CBarcodeContext_GetMaximumPixelsHeight(void *argCBarcodeContext, idrs_exception *e)
-{
-    return context_get(argCBarcodeContext, "MaximumPixelsHeight", e, "CBarcodeContext_GetMaximumPixelsHeight");
-}
-
-EXPORT void CBarcodeContext_SetMaximumPixelsHeight(void *argCBarcodeContext, unsigned uiMaximumPixelsHeight, idrs_exception *e)
-{
-    context_set(argCBarcodeContext, "MaximumPixelsHeight", uiMaximumPixelsHeight, e, "CBarcodeContext_SetMaximumPixelsHeight");
-}
-
-EXPORT unsigned CBarcodeContext_GetMinimumSymbolsLength(void *argCBarcodeContext, idrs_exception *e)
-{
-    return context_get(argCBarcodeContext, "MinimumSymbolsLength", e, "CBarcodeContext_GetMinimumSymbolsLength");
-}
-
-EXPORT void CBarcodeContext_SetMinimumSymbolsLength(void *argCBarcodeContext, unsigned uiMinimumSymbolsLength, idrs_exception *e)
-{
-    context_set(argCBarcodeContext, "MinimumSymbolsLength", uiMinimumSymbolsLength, e, "CBarcodeContext_SetMinimumSymbolsLength");
-}
-
-EXPORT unsigned CBarcodeContext_GetMaximumSymbolsLength(void *argCBarcodeContext, idrs_exception *e)
-{
-    return context_get(argCBarcodeContext, "MaximumSymbolsLength", e, "CBarcodeContext_GetMaximumSymbolsLength");
-}
-
-EXPORT void CBarcodeContext_SetMaximumSymbolsLength(void *argCBarcodeContext, unsigned uiMaximumSymbolsLength, idrs_exception *e)
-{
-    context_set(argCBarcodeContext, "MaximumSymbolsLength", uiMaximumSymbolsLength, e, "CBarcodeContext_SetMaximumSymbolsLength");
-}
-
-EXPORT int CBarcodeContext_GetStopOnFirstResult(void *argCBarcodeContext, idrs_exception *e)
-{
-    return (int)context_get(argCBarcodeContext, "StopOnFirstResult", e, "CBarcodeContext_GetStopOnFirstResult");
-}
-
-EXPORT void CBarcodeContext_SetStopOnFirstResult(void *argCBarcodeContext, int bStopOnFirstResult, idrs_exception *e)
-{
-    context_set(argCBarcodeContext, "StopOnFirstResult", bStopOnFirstResult != 0, e, "CBarcodeContext_SetStopOnFirstResult");
-}
-
-EXPORT void *CBarcodeContext_GetDetectedEncodings(void *argCBarcodeContext, idrs_exception *e)
-{
-    obj *context = self_of(argCBarcodeContext, e, "CBarcodeContext_GetDetectedEncodings");
-    return context ? ret_obj(prop_arr(context, "DetectedEncodings", "BarcodeEncoding", 1)) : NULL;
-}
-
-EXPORT void CBarcodeContext_SetDetectedEncodings(void *argCBarcodeContext, void *argBarcodeEncodingArray, idrs_exception *e)
-{
-    obj *context = self_of(argCBarcodeContext, e, "CBarcodeContext_SetDetectedEncodings");
-    obj *encodings = context ? self_of(argBarcodeEncodingArray, e, "CBarcodeContext_SetDetectedEncodings") : NULL;
-    if (encodings)
-        prop_set_ptr(context, "DetectedEncodings", encodings);
 }
 
 /* The types that the registered engines support, each once, in the order of the engines. */
@@ -345,56 +239,11 @@ EXPORT void *CBarcodeContext_GetRecommendedBarcodeTypes(idrs_exception *e)
 
 /* ---- CBarcodeDetection ---- */
 
-EXPORT void *CBarcodeDetection_Create(void *argIdrs, idrs_exception *e)
-{
-    (void)e;
-    obj *detection = obj_new("CBarcodeDetection");
-    prop_set_ptr(detection, "IDRS", argIdrs);
-    return detection;
-}
-
-EXPORT void *CBarcodeDetection_Create2(void *argIdrs, void *argBarcodeParams, idrs_exception *e)
-{
-    obj *detection = CBarcodeDetection_Create(argIdrs, e);
-    prop_set_ptr(detection, "BarcodeParams", argBarcodeParams);
-    return detection;
-}
-
-EXPORT void CBarcodeDetection_Destroy(void *argCBarcodeDetection, idrs_exception *e)
-{
-    (void)e;
-    obj_release(argCBarcodeDetection);
-}
-
-EXPORT void *CBarcodeDetection_GetBarcodeParams(void *argCBarcodeDetection, idrs_exception *e)
-{
-    obj *detection = self_of(argCBarcodeDetection, e, "CBarcodeDetection_GetBarcodeParams");
-    return detection ? ret_obj(prop_obj(detection, "BarcodeParams")) : NULL;
-}
-
-EXPORT void CBarcodeDetection_SetBarcodeParams(void *argCBarcodeDetection, void *argBarcodeParams, idrs_exception *e)
-{
-    obj *detection = self_of(argCBarcodeDetection, e, "CBarcodeDetection_SetBarcodeParams");
-    if (!detection)
-        return;
-    if (obj_ok(argBarcodeParams))
-        prop_set_ptr(detection, "BarcodeParams", argBarcodeParams);
-    else
-        prop_del(detection, "BarcodeParams");
-}
-
 /* The glue wraps the callback without destroying it: no new reference. */
 EXPORT void *CBarcodeDetection_GetProgressCallback(void *argCBarcodeDetection, idrs_exception *e)
 {
     obj *detection = self_of(argCBarcodeDetection, e, "CBarcodeDetection_GetProgressCallback");
     return detection ? prop_obj(detection, "ProgressCallback") : NULL;
-}
-
-EXPORT void CBarcodeDetection_SetProgressCallback(void *argCBarcodeDetection, void *argpProgressCallback, idrs_exception *e)
-{
-    obj *detection = self_of(argCBarcodeDetection, e, "CBarcodeDetection_SetProgressCallback");
-    if (detection)
-        prop_set_ptr(detection, "ProgressCallback", argpProgressCallback);
 }
 
 /* One detection: its params (may be null: the whole image, all types, no configuration), the caller's
