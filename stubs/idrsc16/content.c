@@ -6,7 +6,6 @@
  * QueryPageZones (the page's zones, each once, in zone order), Clear, a line's bounding box and the
  * blob clean-up rectangles of a text element style (indexed).
  */
-#include <stdlib.h>
 #include <string.h>
 #include "idrs.h"
 #include "generated.h"
@@ -75,14 +74,6 @@ static int has_kind(obj *zone)
     return type == ZONE_TEXT || type == ZONE_TABLE || type == ZONE_GRAPHIC;
 }
 
-static int holds(obj *a, obj *item)
-{
-    for (unsigned i = 0; i < a->count; i++)
-        if (arr_obj(a, i) == item)
-            return 1;
-    return 0;
-}
-
 EXPORT void *CPageContent_QueryPageZones(void *argCPageContent, idrs_exception *e)
 {
     obj *content = self_of(argCPageContent, e, "CPageContent_QueryPageZones");
@@ -95,7 +86,7 @@ EXPORT void *CPageContent_QueryPageZones(void *argCPageContent, idrs_exception *
         obj *zones = prop_obj(arr_obj(sections, s), "Zones");
         for (unsigned z = 0; zones && z < zones->count; z++) {
             obj *zone = arr_obj(zones, z);
-            if (!zone || holds(found, zone))
+            if (!zone || arr_index(found, zone) >= 0)
                 continue;
             if (has_kind(zone))
                 arr_add_obj(found, zone);
@@ -176,21 +167,11 @@ static int cleanup_index_ok(obj *rects, int i, idrs_exception *e, const char *fn
     return 0;
 }
 
-static value rect_value(const IDRS_RECT *rc)
-{
-    value v = { 0 };
-    v.kind = V_BLOB;
-    v.p = malloc(sizeof *rc);
-    memcpy(v.p, rc, sizeof *rc);
-    v.n = sizeof *rc;
-    return v;
-}
-
 EXPORT void CPageStyleTextElement_AddBlobCleanupRectangle(void *argCPageStyleTextElement, IDRS_RECT *stRectangle, idrs_exception *e)
 {
     obj *rects = cleanup_rects(argCPageStyleTextElement, e, "CPageStyleTextElement_AddBlobCleanupRectangle");
     if (rects && stRectangle)
-        arr_add(rects, rect_value(stRectangle));
+        arr_add(rects, blob_value(stRectangle, sizeof *stRectangle));
 }
 
 EXPORT int CPageStyleTextElement_GetBlobCleanupRectanglesCount(void *argCPageStyleTextElement, idrs_exception *e)

@@ -566,7 +566,7 @@ static value obj_value(obj *item)
     return v;
 }
 
-static value blob_value(const void *p, size_t n)
+value blob_value(const void *p, size_t n)
 {
     value v = { 0 };
     v.kind = V_BLOB;
@@ -585,6 +585,14 @@ void arr_add_int(obj *a, long long i)
     v.kind = V_INT;
     v.i = i;
     arr_add(a, v);
+}
+
+int arr_index(obj *a, const void *item)
+{
+    for (unsigned i = 0; obj_ok(a) && i < a->count; i++)
+        if (a->items[i].kind == V_OBJ && a->items[i].p == item)
+            return (int)i;
+    return -1;
 }
 
 obj *arr_obj(obj *a, unsigned i)

@@ -16,15 +16,6 @@
 #define OPTION_ITEM "CFormFieldOptionItem"
 #define RADIO_ITEM "CFormRadioButtonItem"
 
-/* The position of item among the objects of the array a, or -1. */
-static int index_of(obj *a, void *item)
-{
-    for (unsigned i = 0; i < a->count; i++)
-        if (arr_obj(a, i) == item)
-            return (int)i;
-    return -1;
-}
-
 /* The position of item among the option items of a list box; an error if it is none of them. */
 static int option_index(obj *field, void *item, idrs_exception *e, const char *fn)
 {
@@ -33,7 +24,7 @@ static int option_index(obj *field, void *item, idrs_exception *e, const char *f
         set_error(e, ERR_NULL_OBJECT, "%s: no option item is given", fn);
         return -1;
     }
-    int at = index_of(options, item);
+    int at = arr_index(options, item);
     if (at < 0)
         set_error(e, ERR_OUT_OF_RANGE, "%s: the item is none of the field's %u option items", fn, options->count);
     return at;
@@ -47,7 +38,7 @@ static void select_option(void *field, void *item, const char *list, idrs_except
     if (option < 0)
         return;
     obj *selected = prop_arr(self, list, OPTION_ITEM, 0);
-    if (index_of(selected, item) >= 0) {
+    if (arr_index(selected, item) >= 0) {
         idrs_log(SEV_DEBUG, "%s: option %d is already selected", fn, option);
         return;
     }
@@ -64,7 +55,7 @@ static void unselect_option(void *field, void *item, const char *list, idrs_exce
     if (option < 0)
         return;
     obj *selected = prop_arr(self, list, OPTION_ITEM, 0);
-    int at = index_of(selected, item);
+    int at = arr_index(selected, item);
     if (at < 0) {
         idrs_log(SEV_DEBUG, "%s: option %d is not selected", fn, option);
         return;
@@ -134,7 +125,7 @@ static void select_radio(void *field, void *item, const char *name, const char *
     if (!self)
         return;
     obj *items = prop_arr(self, "RadioButtonItems", RADIO_ITEM, 0);
-    int at = item ? index_of(items, item) : -1;
+    int at = item ? arr_index(items, item) : -1;
     if (item && at < 0) {
         set_error(e, ERR_OUT_OF_RANGE, "%s: the item is none of the group's %u items", fn, items->count);
         return;

@@ -97,10 +97,12 @@ const char *str_of(const void *p);
 
 /* arrays */
 obj *arr_new(const char *item_cls, int value_items);
+value blob_value(const void *p, size_t n);
 void arr_add(obj *a, value v);
 void arr_add_obj(obj *a, obj *item);
 void arr_add_int(obj *a, long long v);
 obj *arr_obj(obj *a, unsigned i);
+int arr_index(obj *a, const void *item);
 long long arr_int(obj *a, unsigned i, idrs_exception *e, const char *fn);
 void arr_clear(obj *a);
 obj *prop_arr(obj *o, const char *name, const char *item_cls, int value_items);
@@ -119,6 +121,12 @@ int img_mode(obj *img);
 IDRS_COLOR img_get(obj *img, unsigned x, unsigned y);
 void img_set(obj *img, unsigned x, unsigned y, IDRS_COLOR c);
 int img_extract(obj *target, obj *img, IDRS_RECT rc, idrs_exception *e, const char *fn);
+
+/* byte streams (imageio.c): a caller's IByteStream, or one that the engine makes over bytes in memory */
+obj *mem_stream_new(const void *bytes, size_t n, int writable);
+obj *file_stream(const char *path, idrs_exception *e, const char *fn);
+unsigned char *bs_slurp(obj *s, size_t *n);
+int bs_write_all(obj *s, const unsigned char *p, size_t n);
 
 /* polygons (polygon.c): a CPolygon holds its PointArray in the property Points */
 unsigned poly_points(obj *poly, IDRS_POINT *out, unsigned max);

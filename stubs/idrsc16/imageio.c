@@ -61,7 +61,7 @@ int cb_IByteStream_IsWriteOpen(obj *self) { return call_flag(self, "fn:IsWriteOp
 int cb_IByteStream_IsReadOpen(obj *self) { return call_flag(self, "fn:IsReadOpen"); }
 
 /* A stream made by the engine over a copy of n bytes; the bytes are in s->data, the position in "Position". */
-static obj *mem_stream_new(const void *bytes, size_t n, int writable)
+obj *mem_stream_new(const void *bytes, size_t n, int writable)
 {
     obj *s = obj_new(MEMORY_STREAM);
     s->data = malloc(n ? n : 1);
@@ -122,7 +122,7 @@ static unsigned long long bs_seek(obj *s, long long offset, int from)
 }
 
 /* Every byte from the stream's position to its end, in a malloc'd buffer. */
-static unsigned char *bs_slurp(obj *s, size_t *n)
+unsigned char *bs_slurp(obj *s, size_t *n)
 {
     size_t cap = CHUNK;
     unsigned char *buf = malloc(cap);
@@ -140,7 +140,7 @@ static unsigned char *bs_slurp(obj *s, size_t *n)
     return buf;
 }
 
-static int bs_write_all(obj *s, const unsigned char *p, size_t n)
+int bs_write_all(obj *s, const unsigned char *p, size_t n)
 {
     while (n > 0) {
         unsigned k = n > CHUNK ? CHUNK : (unsigned)n;
@@ -380,7 +380,7 @@ static int pnm_save(obj *img, obj *stream)
 /* ---- CImageIO ---- */
 
 /* An engine stream over the bytes of the file at path. */
-static obj *file_stream(const char *path, idrs_exception *e, const char *fn)
+obj *file_stream(const char *path, idrs_exception *e, const char *fn)
 {
     FILE *f = fopen(path, "rb");
     if (!f) {

@@ -131,17 +131,13 @@ static unsigned count_items(void *list, idrs_exception *e, const char *fn)
 static void *item_at(void *list, unsigned i, idrs_exception *e, const char *fn)
 {
     obj *items = items_of(list, e, fn);
-    if (items && i >= items->count)
-        set_error(e, ERR_OUT_OF_RANGE, "%s: index %u is out of range (%u items)", fn, i, items->count);
-    return items && i < items->count ? ret_obj(arr_obj(items, i)) : NULL;
+    return items ? ArrayInterface_GetAt(items, i, e) : NULL;
 }
 
 static void remove_at(void *list, unsigned i, idrs_exception *e, const char *fn)
 {
     obj *items = items_of(list, e, fn);
-    if (items && i >= items->count)
-        set_error(e, ERR_OUT_OF_RANGE, "%s: index %u is out of range (%u items)", fn, i, items->count);
-    else if (items)
+    if (items)
         ArrayInterface_RemoveAt(items, i, 1, e);
 }
 
@@ -260,28 +256,16 @@ static IDRS_ERROR result_of(const idrs_exception *e)
     return r;
 }
 
-static int read_file(const char *path, bytes *out, idrs_exception *e, const char *fn)
-{
-    FILE *f = fopen(path, "rb");
-    if (!f) {
-        set_error(e, ERR_FILE, "%s: the document '%s' cannot be read", fn, path);
-        return 0;
-    }
-    char buf[65536];
-    size_t n;
-    while ((n = fread(buf, 1, sizeof buf, f)) > 0)
-        bytes_add(out, buf, n);
-    fclose(f);
-    return 1;
-}
-
 /* Reads the input document whole, then writes it with the signature's fields to the output (which may be the input). */
 static void sign_file(void *strInput, void *strOutput, void *argDigitalSignature, idrs_exception *e, const char *fn)
 {
     const char *input = str_of(strInput), *output = str_of(strOutput);
     bytes doc = { NULL, 0 };
     size_t size = 0;
-    if (read_file(input, &doc, e, fn)) {
+    obj *in = file_stream(input, e, fn);
+    if (in) {
+        doc.data = (char *)bs_slurp(in, &doc.size);
+        obj_release(in);
         size = doc.size;
         if (signature_fields(argDigitalSignature, &doc, e, fn)) {
             FILE *f = fopen(output, "wb");
@@ -298,13 +282,8 @@ static void sign_file(void *strInput, void *strOutput, void *argDigitalSignature
 
 static void write_stream(obj *stream, bytes *b, idrs_exception *e, const char *fn)
 {
-    for (size_t at = 0; at < b->size && !failed(e);) {
-        unsigned n = (unsigned)(b->size - at < 65536 ? b->size - at : 65536);
-        unsigned written = cb_IByteStream_Write(stream, b->data + at, n);
-        if (written == 0 || written > n)
-            set_error(e, ERR_FILE, "%s: the output stream took %u of %u bytes", fn, written, n);
-        at += written;
-    }
+    if (!bs_write_all(stream, (const unsigned char *)b->data, b->size))
+        set_error(e, ERR_FILE, "%s: the output stream did not take the %zu bytes", fn, b->size);
 }
 
 EXPORT IDRS_ERROR CPdfOperation_ApplySignature(void *strInputFilePath, void *strOutputFilePath, void *strPassword, void *argDigitalSignature, void *argPdfUpdateParams, idrs_exception *e)
@@ -329,11 +308,8 @@ EXPORT IDRS_ERROR CPdfOperation_ApplySignature3(void *argInputStream, void *argO
     obj *out = in ? self_of(argOutputStream, e, fn) : NULL;
     bytes doc = { NULL, 0 };
     if (out) {
-        char buf[65536];
-        unsigned n;
         cb_IByteStream_Seek(in, 0, POS_BEGIN);
-        while ((n = cb_IByteStream_Read(in, buf, sizeof buf)) > 0 && n <= sizeof buf)
-            bytes_add(&doc, buf, n);
+        doc.data = (char *)bs_slurp(in, &doc.size);
         size_t size = doc.size;
         if (signature_fields(argDigitalSignature, &doc, e, fn))
             write_stream(out, &doc, e, fn);

@@ -77,14 +77,7 @@ typedef struct {
     text text;      /* the words of the page */
 } reading;
 
-/* The font data provider writes to this engine stream; the stand-in only counts the bytes. */
-static _Thread_local unsigned long long g_font_bytes;
-static unsigned font_read(void *mem, unsigned n) { (void)mem; (void)n; return 0; }
-static unsigned font_write(void *mem, unsigned n) { (void)mem; g_font_bytes += n; return n; }
-static unsigned long long font_seek(long long offset, int pos) { (void)offset; (void)pos; return g_font_bytes; }
-static int font_yes(void) { return 1; }
-static int font_no(void) { return 0; }
-
+/* The font data provider writes into an engine memory stream; the stand-in only counts the bytes. */
 static void ask_font(reading *r, obj *font)
 {
     idrs_exception x = { 0, NULL };
@@ -98,14 +91,12 @@ static void ask_font(reading *r, obj *font)
     if (i == r->asked->count && (*str_of(name) || *str_of(family))) {
         obj *asked = str_new(key), *ps = str_new(str_of(name)), *fam = str_new(str_of(family));
         arr_add_obj(r->asked, asked);
-        obj *sink = IByteStream_Create((void *)font_read, (void *)font_write, (void *)font_seek, (void *)font_yes,
-                                       (void *)font_yes, (void *)font_no, &x);
-        g_font_bytes = 0;
+        obj *sink = mem_stream_new(NULL, 0, 1);
         if (cb_IFontDataProviderCallback_GetFontData(r->provider, ps, fam, bold, italic, sink))
-            idrs_log(SEV_DEBUG, "%s: font %s (%s) given by the font data provider: %llu bytes", r->fn, str_of(ps), str_of(fam), g_font_bytes);
+            idrs_log(SEV_DEBUG, "%s: font %s (%s) given by the font data provider: %zu bytes", r->fn, str_of(ps), str_of(fam), sink->size);
         else
             idrs_log(SEV_WARNING, "%s: the font data provider has no font %s (%s)", r->fn, str_of(ps), str_of(fam));
-        IByteStream_Destroy(sink, &x);
+        obj_release(sink);
         obj_release(asked);
         obj_release(ps);
         obj_release(fam);
