@@ -1,4 +1,5 @@
 // idrsc16 stand-in: the generator of its repetitive entry points.
+#:property PublishAot=false
 #nullable disable
 // Reads every [DllImport("idrsc16.dll")] declaration of the glue (src/**/*.cs) and writes
 //   generated.h  the C prototype of each entry point, as the declaration gives it;
