@@ -1,3 +1,4 @@
+using System.Runtime.InteropServices;
 using IDRSNET;
 using Xunit;
 
@@ -15,21 +16,11 @@ namespace IDRSNET.Tests
             }
         }
 
-        /// <summary>Hands the engine's lines on to the engine's own file logger.</summary>
-        private class ToFileLogger : ILogger
-        {
-            private readonly WGFileLogger m_objFile;
+        [DllImport("libc", SetLastError = true)]
+        private static extern int dup(int fd);
 
-            internal ToFileLogger(WGFileLogger objFile)
-            {
-                m_objFile = objFile;
-            }
-
-            public void OnReceivedMessage(SeverityLevel evSeverityLevel, string strMessage)
-            {
-                m_objFile.OnReceivedMessage(evSeverityLevel, strMessage);
-            }
-        }
+        [DllImport("libc", SetLastError = true)]
+        private static extern int dup2(int oldfd, int newfd);
 
         private static void LoadAnImage(CIDRS idrs)
         {
@@ -52,9 +43,8 @@ namespace IDRSNET.Tests
                 Assert.DoesNotContain(caller.Lines, l => l.Level < SeverityLevel.Info);
                 idrs.m_wgInstance.SetLoggerCallback(null, SeverityLevel.Info);
 
-                using WGFileLogger file = new WGFileLogger();
-                file.Create(logFile);
-                WGIDRSSetup.SetLoggerCallback(new ToFileLogger(file), SeverityLevel.Debug);
+                using CFileLogger file = new CFileLogger(new WGFileLogger().Create(logFile), true);
+                WGIDRSSetup.SetLoggerCallback(file, SeverityLevel.Debug);
                 LoadAnImage(idrs);
                 WGIDRSSetup.Unload();
                 string[] written = File.ReadAllLines(logFile);
@@ -66,6 +56,31 @@ namespace IDRSNET.Tests
             {
                 File.Delete(logFile);
             }
+        }
+
+        [Fact]
+        public void TheConsoleLoggerPrintsTheEngineLinesOfItsCIDRS()
+        {
+            string outFile = Path.Combine(Path.GetTempPath(), "idrs-" + Guid.NewGuid() + ".out");
+            using CIDRS idrs = Engine.NewIdrs();
+            using CConsoleLogger console = new CConsoleLogger(new WGConsoleLogger().Create(), true);
+            idrs.m_wgInstance.SetLoggerCallback(console, SeverityLevel.Info);
+            int stdout = dup(1);
+            using (FileStream captured = new FileStream(outFile, FileMode.Create))
+            {
+                dup2((int)captured.SafeFileHandle.DangerousGetHandle(), 1);
+                try
+                {
+                    LoadAnImage(idrs);
+                }
+                finally
+                {
+                    dup2(stdout, 1);
+                    idrs.m_wgInstance.SetLoggerCallback(null, SeverityLevel.Info);
+                }
+            }
+            Assert.Contains(File.ReadAllLines(outFile), l => l.StartsWith("[INFO] CImageIO_LoadImage3: loaded image 0"));
+            File.Delete(outFile);
         }
     }
 }
