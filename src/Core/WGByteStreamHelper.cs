@@ -47,9 +47,10 @@ namespace IDRSNET
             GC.SuppressFinalize(this);
         }
 
+        /// <returns>the engine's own stream where the caller's stream is one (WGStreamImplement), else the callback object</returns>
         internal IntPtr GetPointer()
         {
-            return m_wgByteStream.GetPointer();
+            return m_objUserStream is WGStreamImplement objEngineStream ? objEngineStream.GetPointer() : m_wgByteStream.GetPointer();
         }
 
         internal Stream GetInstance()

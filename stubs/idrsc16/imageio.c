@@ -643,8 +643,11 @@ static void save_file(void *argCImageIO, void *argImage, void *strFileName, int 
     char what[1024], how[256];
     what_file(what, sizeof what, strFileName);
     obj *s = mem_stream_new(NULL, 0, 1);
+    obj *options = save_options(io, format, e);
+    int append = (int)prop_int(options, "AppendIfExists"); /* the TIFF and PDF options: pages added after the file's */
+    obj_release(options);
     if (io_save(io, img, s, format, how, sizeof how, what, e, fn)) {
-        FILE *f = fopen(path, "wb");
+        FILE *f = fopen(path, append ? "ab" : "wb");
         int ok = f && fwrite(s->data, 1, s->size, f) == s->size;
         int err = errno;
         if (f && fclose(f) != 0 && ok) {

@@ -49,6 +49,23 @@ namespace IDRSNET.Tests
 
                 Assert.Equal(2u, io.GetPageCount(output));
                 Assert.Equal(1u, io.GetPageCount(saved));
+                io.SaveImage(grey, saved, ImageFormat.Tiff);
+                Assert.Equal(1u, io.GetPageCount(saved));
+                io.SetTiffSaveOptions(new CImageSaveOptionsTiff(new WGImageSaveOptionsTiff().Create(true), true));
+                io.SaveImage(grey, saved, ImageFormat.Tiff);
+                Assert.Equal(2u, io.GetPageCount(saved));
+
+                // A stream made through the engine's stream factory is closed by the caller's factory.
+                StreamFactory callerFactory = new StreamFactory();
+                using WGStreamFactoryHelper helper = new WGStreamFactoryHelper(callerFactory);
+                WGStreamFactory factory = new WGStreamFactory(helper.GetPointer());
+                Stream made = factory.CreateStream();
+                io.SaveImage(grey, made, ImageFormat.Png);
+                factory.CloseStream(made);
+                MemoryStream closed = Assert.Single(callerFactory.Closed);
+                closed.Position = 0;
+                using CImage greyClosed = io.LoadImage(closed, 0);
+                Assert.Equal(levels, Engine.Pixels(greyClosed));
                 Assert.Throws<CIDRSException>(() => io.LoadImage(pgm + ".missing", 0));
             }
             finally
