@@ -175,6 +175,24 @@ string PropName(string paramName)
     return char.ToUpperInvariant(paramName[0]) + paramName.Substring(1);
 }
 
+// A Create keeps each argument under the name of the getter that hands it back: the argument's own name, else
+// the getter whose name ends its name (argPdfSignatureCompressionOptions, GetSignatureCompressionOptions), else
+// the one getter that returns its enum (evEncryptionAlgorithm, GetEncryptionLevel).
+string CreateProp(string cls, Param p)
+{
+    var name = PropName(p.Name);
+    var getters = entries.Values.Where(g => g.Name.StartsWith(cls + "_Get") && g.Params.Count == 2)
+        .Select(g => (prop: Regex.Replace(g.Name.Substring(cls.Length + 4), "_internal$", ""), type: g.Ret)).ToList();
+    if (getters.Any(g => g.prop == name))
+        return name;
+    var ending = getters.Where(g => name.EndsWith(g.prop)).ToList();
+    var typed = getters.Where(g => g.type == p.Type).ToList();
+    if (ending.Count == 1)
+        return ending[0].prop;
+    var isEnum = Kind(p.Type) == "int" && !Regex.IsMatch(p.Type, "^(U?Int\\d+|u?int|u?long|u?short|s?byte|Byte|bool|Boolean)$");
+    return isEnum && typed.Count == 1 ? typed[0].prop : name;
+}
+
 (string cls, bool self) ClassOf(Entry e)
 {
     if (e.Params.Count > 0 && Kind(e.Params[0].Type) == "ptr" && e.Params[0].Name.StartsWith("arg")
@@ -274,7 +292,7 @@ string Body(Entry e, bool hasCallback)
         }
         b.Append($"    (void){exc};\n    obj *o = obj_new(\"{cls}\");\n");
         foreach (var p in values)
-            b.Append(Store("o", PropName(p.Name), p));
+            b.Append(Store("o", CreateProp(cls, p), p));
         b.Append("    return o;\n");
         return b.ToString();
     }

@@ -16,14 +16,6 @@
 enum { RES_PROPERTY = 0, RES_PROPERTY_LIST = 1 };
 enum { POS_BEGIN = 0, POS_END = 2 };
 
-/* ---- CEncryptionOptions: Create keeps the algorithm, which GetEncryptionLevel returns ---- */
-
-EXPORT int CEncryptionOptions_GetEncryptionLevel(void *argCEncryptionOptions, idrs_exception *e)
-{
-    obj *o = self_of(argCEncryptionOptions, e, "CEncryptionOptions_GetEncryptionLevel");
-    return o ? (int)prop_int(o, "EncryptionAlgorithm") : 0;
-}
-
 /* ---- CDigitalCertificate: its data cross as memory buffers ---- */
 
 /* The setter takes over the buffer that the glue made for it; a null buffer clears the data. */

@@ -58,6 +58,12 @@ namespace IDRSNET.Tests
             using CEncryptionOptions encryption = new CEncryptionOptions(IntPtr.Zero);
             encryption.m_wgInstance.Create(EncryptionAlgorithm.Aes256);
             Assert.Equal(EncryptionAlgorithm.Aes256, encryption.m_wgInstance.GetEncryptionLevel());
+            using CPdfCompressionOptions compression = new CPdfCompressionOptions(new WGPdfCompressionOptions().Create(), true);
+            using WGPdfUpdateParams update = new WGPdfUpdateParams();
+            update.Create(true, compression);
+            Assert.True(update.GetEmbedSignatureFonts());
+            using (CPdfCompressionOptions kept = update.GetSignatureCompressionOptions())
+                Assert.Equal(compression.GetPointer(), kept?.GetPointer());
 
             using CDigitalSignature signature = NewSignature();
             string input = Path.Combine(m_folder, "document.pdf"), output = Path.Combine(m_folder, "signed.pdf");
