@@ -3,25 +3,25 @@ using System;
 namespace IDRSNET
 {
     /// <summary>
-    /// CFormFieldOptionItem: handle on the engine's CFormFieldOptionItem object, which the glue only hands on.
+    /// CFormFieldOptionItem: handle on the engine's CFormFieldOptionItem object, through its glue WGFormFieldOptionItem.
     /// </summary>
     public class CFormFieldOptionItem : CIDRSObj
     {
-        private IntPtr m_classPointer;
+        internal WGFormFieldOptionItem m_wgInstance;
 
         internal CFormFieldOptionItem(IntPtr ptr, bool isFromCreate = false)
         {
-            m_classPointer = ptr;
+            m_wgInstance = new WGFormFieldOptionItem(ptr, isFromCreate);
         }
 
         internal override IntPtr GetPointer()
         {
-            return m_classPointer;
+            return m_wgInstance.GetPointer();
         }
 
         public override void Dispose()
         {
-            m_classPointer = IntPtr.Zero;
+            m_wgInstance.Dispose();
             GC.SuppressFinalize(this);
         }
     }

@@ -1,10 +1,11 @@
 /*
  * idrsc16 stand-in: a plain stand-in for the IDRS engine (idrsc16), which cannot be had here.
- * forms.c: interactive forms (job 14). A list box's selections and default selections are arrays of
- * the field's own option items, which the selection calls add to, remove from and clear; a radio group
- * keeps its items and marks the state of the one selected; a radio item's actions are unbound per
- * event; a JavaScript action is a form action of that type. The other form calls are generated (kept
- * and read back).
+ * forms.c: interactive forms (job 14). An option item holds its text; a list box's selections and
+ * default selections are arrays of the field's own option items, which the selection calls add to,
+ * remove from and clear; a dropdown's value is its selected item's text; a radio group keeps its items
+ * and marks the state of the one selected, and each of its items answers it as parent; a radio item's
+ * actions are unbound per event; a JavaScript action is a form action of that type. The other form
+ * calls are generated (kept and read back).
  */
 #include <stdio.h>
 #include "idrs.h"
@@ -107,14 +108,50 @@ EXPORT void CFormListBoxField_ResetDefaultSelectedItems(void *argCFormListBoxFie
     reset_options(argCFormListBoxField, "DefaultSelectedItems", pargException, "CFormListBoxField_ResetDefaultSelectedItems");
 }
 
+EXPORT void CFormDropdownField_SetSelectedItem(void *argCFormDropdownField, void *argOptionItem, idrs_exception *pargException)
+{
+    obj *self = self_of(argCFormDropdownField, pargException, "CFormDropdownField_SetSelectedItem");
+    if (!self)
+        return;
+    prop_set_ptr(self, "SelectedItem", argOptionItem);
+    prop_set_ptr(self, "Value", prop_obj(argOptionItem, "Text"));
+}
+
 /* ---- radio groups ---- */
+
+/* The radio fields whose items were handed out, kept by address only (a released object stays, marked dead). */
+static obj *radio_fields;
 
 EXPORT void *CFormRadioButtonField_GetRadioButtonItems(void *argCFormRadioButtonField, idrs_exception *pargException)
 {
     obj *self = self_of(argCFormRadioButtonField, pargException, "CFormRadioButtonField_GetRadioButtonItems");
     if (!self)
         return NULL;
+    lock_engine();
+    if (!radio_fields)
+        radio_fields = arr_new("CFormRadioButtonField", 1);
+    if (!prop_int(self, "Listed")) {
+        prop_set_int(self, "Listed", 1);
+        arr_add_int(radio_fields, (long long)(intptr_t)self);
+    }
+    unlock_engine();
     return ret_obj(prop_arr(self, "RadioButtonItems", RADIO_ITEM, 0));
+}
+
+/* An item answers the radio field among whose items it is. */
+EXPORT void *CFormRadioButtonItem_GetParent(void *argCFormRadioButtonItem, idrs_exception *pargException)
+{
+    if (!self_of(argCFormRadioButtonItem, pargException, "CFormRadioButtonItem_GetParent"))
+        return NULL;
+    obj *parent = NULL;
+    lock_engine();
+    for (unsigned i = 0; radio_fields && i < radio_fields->count && !parent; i++) {
+        obj *field = (obj *)(intptr_t)radio_fields->items[i].i;
+        if (obj_ok(field) && arr_index(prop_arr(field, "RadioButtonItems", RADIO_ITEM, 0), argCFormRadioButtonItem) >= 0)
+            parent = ret_obj(field);
+    }
+    unlock_engine();
+    return parent;
 }
 
 /* Selects one item of the group (none when item is null), kept under name; state is set on that item

@@ -70,15 +70,20 @@ namespace IDRSNET.Tests
             Assert.Equal(2, items.Count);
             Assert.Equal("No", items[1].m_wgInstance.GetName());
             Assert.Equal(new[] { false, true }, new[] { items[0].m_wgInstance.GetState(), items[1].m_wgInstance.GetState() });
+            Assert.Equal(new[] { radio.GetPointer(), radio.GetPointer() },
+                new[] { items[0].m_wgInstance.GetParent().GetPointer(), items[1].m_wgInstance.GetParent().GetPointer() });
             using CFormAction action = items[0].m_wgInstance.GetFormAction(FormFieldEventType.MouseUp);
             Assert.Equal(FormActionType.JavaScript, action.m_wgInstance.GetFormActionType());
             Assert.Equal("app.alert('yes');", new WGFormJavaScriptAction(action.GetPointer()).GetScript());
             Assert.Null(items[0].m_wgInstance.GetFormAction(FormFieldEventType.MouseDown));
 
             WGFormListBoxField box = new WGFormListBoxField(read[3].GetPointer());
+            CIDRSObjArray<CFormFieldOptionItem> all = box.GetOptionItems();
+            Assert.Equal(new[] { "red", "green", "blue" }, new[] { all[0].m_wgInstance.GetText(), all[1].m_wgInstance.GetText(), all[2].m_wgInstance.GetText() });
             CIDRSObjArray<CFormFieldOptionItem> selected = box.GetSelectedItems();
             Assert.Equal(2, selected.Count);
             Assert.Equal(new[] { options[2].GetPointer(), options[1].GetPointer() }, new[] { selected[0].GetPointer(), selected[1].GetPointer() });
+            Assert.Equal("blue", selected[0].m_wgInstance.GetText());
             Assert.Throws<CIDRSException>(() => box.RemoveSelectedItem(Option("black")));
         }
 
@@ -105,15 +110,19 @@ namespace IDRSNET.Tests
             using CFormRadioButtonItem stray = new CFormRadioButtonItem(new WGFormRadioButtonItem().Create(), true);
             Assert.Throws<CIDRSException>(() => radio.SetSelectedItem(stray));
             Assert.Null(radio.GetSelectedItem());
+            Assert.Null(stray.m_wgInstance.GetParent());
+
+            using WGFormDropdownField dropdown = new WGFormDropdownField();
+            dropdown.Create();
+            dropdown.GetOptionItems().Add(Option("yes"));
+            dropdown.SetSelectedItem(dropdown.GetOptionItems()[0]);
+            Assert.Equal("yes", dropdown.GetValue());
         }
 
-        /// <summary>
-        /// An option item of a list: the glue has no CFormFieldOptionItem of its own (it only hands the
-        /// engine's items on), so an engine string stands for one.
-        /// </summary>
+        /// <summary>An option item of a list or dropdown, made through its glue.</summary>
         private static CFormFieldOptionItem Option(string text)
         {
-            return new CFormFieldOptionItem(new WGidrs_string(text).GetPointer());
+            return new CFormFieldOptionItem(new WGFormFieldOptionItem().Create(text), true);
         }
     }
 }
