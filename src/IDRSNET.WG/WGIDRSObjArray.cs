@@ -249,6 +249,9 @@ namespace IDRSNET
 
         #endregion
 
+        // The helpers that carry a caller's pre- and post-processing to the engine, kept with the array.
+        private readonly List<object> m_objCallbackHelpers = new List<object>();
+
         public WGIDRSObjArray()
         {
             SetDllImportResolver();
@@ -452,7 +455,7 @@ namespace IDRSNET
             idrs_exception pargException = new idrs_exception();
             System.Type retType = typeof(T);
 
-            if (retType.IsSubclassOf(typeof(CIDRSObj)))
+            if (retType.IsSubclassOf(typeof(CIDRSObj)) || retType == typeof(IBarcodeEnginePreprocess) || retType == typeof(IBarcodeEnginePostprocess))
             {
                 for (uint i = 0; i < GetCount(); ++i)
                 {
@@ -718,10 +721,9 @@ namespace IDRSNET
             idrs_exception pargException = new idrs_exception();
 
             System.Type retType = typeof(T);
-            if (retType.IsSubclassOf(typeof(CIDRSObj)))
+            if (retType.IsSubclassOf(typeof(CIDRSObj)) || retType == typeof(IBarcodeEnginePreprocess) || retType == typeof(IBarcodeEnginePostprocess))
             {
-                CIDRSObj preTreatment = (CIDRSObj)(object)toSet;
-                ArrayInterface_SetAt(m_classPointer, uiIndex, preTreatment.GetPointer(), ref pargException);
+                ArrayInterface_SetAt(m_classPointer, uiIndex, GetItemPointer(toSet), ref pargException);
                 if (pargException.ErrorCode > 0)
                 {
                     throw new CIDRSException(pargException);
@@ -803,10 +805,9 @@ namespace IDRSNET
             idrs_exception pargException = new idrs_exception();
 
             System.Type retType = typeof(T);
-            if (retType.IsSubclassOf(typeof(CIDRSObj)))
+            if (retType.IsSubclassOf(typeof(CIDRSObj)) || retType == typeof(IBarcodeEnginePreprocess) || retType == typeof(IBarcodeEnginePostprocess))
             {
-                CIDRSObj preTreatment = (CIDRSObj)(object)toAdd;
-                ArrayInterface_AddTail(m_classPointer, preTreatment.GetPointer(), ref pargException);
+                ArrayInterface_AddTail(m_classPointer, GetItemPointer(toAdd), ref pargException);
                 if (pargException.ErrorCode > 0)
                 {
                     throw new CIDRSException(pargException);
@@ -890,10 +891,9 @@ namespace IDRSNET
             idrs_exception pargException = new idrs_exception();
 
             System.Type retType = typeof(T);
-            if (retType.IsSubclassOf(typeof(CIDRSObj)))
+            if (retType.IsSubclassOf(typeof(CIDRSObj)) || retType == typeof(IBarcodeEnginePreprocess) || retType == typeof(IBarcodeEnginePostprocess))
             {
-                CIDRSObj preTreatment = (CIDRSObj)(object)toInsert;
-                ArrayInterface_InsertAt(m_classPointer, uiIndex, preTreatment.GetPointer(), ref pargException);
+                ArrayInterface_InsertAt(m_classPointer, uiIndex, GetItemPointer(toInsert), ref pargException);
                 if (pargException.ErrorCode > 0)
                 {
                     throw new CIDRSException(pargException);
@@ -968,6 +968,24 @@ namespace IDRSNET
                     }
                 }
             }
+        }
+
+        // A handle's own pointer; for a caller's pre- or post-processing, the callback object of its helper.
+        private IntPtr GetItemPointer<T>(T item)
+        {
+            if (typeof(T) == typeof(IBarcodeEnginePreprocess))
+            {
+                WGBarcodeEnginePreprocessHelper objPreprocessHelper = new WGBarcodeEnginePreprocessHelper((IBarcodeEnginePreprocess)item);
+                m_objCallbackHelpers.Add(objPreprocessHelper);
+                return objPreprocessHelper.GetPointer();
+            }
+            if (typeof(T) == typeof(IBarcodeEnginePostprocess))
+            {
+                WGBarcodeEnginePostprocessHelper objPostprocessHelper = new WGBarcodeEnginePostprocessHelper((IBarcodeEnginePostprocess)item);
+                m_objCallbackHelpers.Add(objPostprocessHelper);
+                return objPostprocessHelper.GetPointer();
+            }
+            return ((CIDRSObj)(object)item).GetPointer();
         }
 
         internal uint GetCount()

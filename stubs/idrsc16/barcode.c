@@ -15,6 +15,7 @@
 
 /* The members of the C# enums that the stand-in names (src/Core/Enums.cs). */
 enum { BARCODE_CODE128 = 1 };
+enum { RECOGNITION_PAGE = 0, RECOGNITION_ZONAL = 1 };     /* RecognitionType */
 enum { SESSION_MINIMUM_PIXELS_HEIGHT = 1, SESSION_MAXIMUM_PIXELS_HEIGHT = 2, SESSION_STOP_ON_FIRST_RESULT = 3,
        SESSION_TIMEOUT = 4 };
 
@@ -199,6 +200,14 @@ EXPORT void *CBarcodePageParams_Create2(void *argBarcodeContext, idrs_exception 
     obj *params = obj_new("CBarcodePageParams");
     prop_set_ptr(params, "Context", argBarcodeContext);
     return params;
+}
+
+/* ---- CBarcodeParams: page or zonal, after the params' own class ---- */
+
+EXPORT int CBarcodeParams_GetType(void *argCBarcodeParams, idrs_exception *e)
+{
+    obj *params = self_of(argCBarcodeParams, e, "CBarcodeParams_GetType");
+    return obj_is(params, "CBarcodeZonalParams") ? RECOGNITION_ZONAL : RECOGNITION_PAGE;
 }
 
 /* ---- CBarcodeContext ---- */

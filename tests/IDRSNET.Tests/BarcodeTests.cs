@@ -29,6 +29,10 @@ namespace IDRSNET.Tests
                     "Parameter MaximumPixelsHeight 20", "Parameter StopOnFirstResult 0", "Parameter Timeout 0", "ProcessImage 40x30",
                     "CloseSession" }, engine.Calls);
 
+                // A second engine leaves the first registered and run: three bands read by each.
+                Barcodes.Registered(new BandEngine(BarcodeEngineIdentifier.Custom2), () =>
+                    Assert.Equal(6, Barcodes.Detect(idrs, new CBarcodeParams(pageParams.GetPointer()), image).Count));
+
                 WGBarcodeEngineManager.UnregisterBarcodeEngine(BarcodeEngineIdentifier.Custom1);
                 Assert.Equal(0u, WGBarcodeEngineManager.GetBarcodeEngineCount());
             });
@@ -62,6 +66,12 @@ namespace IDRSNET.Tests
                 CIDRSObjArray<CBarcodeValidationCriteria> criteria = new CIDRSObjArray<CBarcodeValidationCriteria>();
                 criteria.Add(criterion);
                 config.SetValidationCriteria(criteria);
+                CIDRSObjArray<IBarcodeEnginePreprocess> preprocess = new CIDRSObjArray<IBarcodeEnginePreprocess>();
+                preprocess.Add(engine);
+                config.SetPreprocessOperations(preprocess);
+                CIDRSObjArray<IBarcodeEnginePostprocess> postprocess = new CIDRSObjArray<IBarcodeEnginePostprocess>();
+                postprocess.Add(engine);
+                config.SetPostprocessOperations(postprocess);
                 CIDRSObjArray<CBarcodeEngineConfig> configs = new CIDRSObjArray<CBarcodeEngineConfig>();
                 configs.Add(new CBarcodeEngineConfig(config.GetPointer()));
                 barcodeParams.m_wgInstance.SetEngineConfigs(configs);
@@ -70,6 +80,9 @@ namespace IDRSNET.Tests
                 CIDRSObjArray<CBarcode> found = Barcodes.Detect(idrs, barcodeParams, image);
                 Assert.Equal(new[] { "Code128 30x8", "QrCode 10x3" }, Barcodes.Describe(found));
                 Assert.Equal(17, found[1].m_wgInstance.GetBoundingBox().Bottom);
+                Assert.Equal(new[] { "Preprocess 40x30", "ProcessImage 40x30", "Postprocess 3 Custom1", "CloseSession" }, engine.Calls.TakeLast(4));
+                config.GetPreprocessOperations()[0].Preprocess(image);
+                Assert.Equal("Preprocess 40x30", engine.Calls.Last());
 
                 using WGBarcodeDetection detection = new WGBarcodeDetection();
                 detection.Create(idrs, barcodeParams);
@@ -98,6 +111,7 @@ namespace IDRSNET.Tests
                 zonalParams.Create();
                 zonalParams.SetZonalSettings(allSettings);
                 CBarcodeParams barcodeParams = new CBarcodeParams(zonalParams.GetPointer());
+                Assert.Equal(RecognitionType.Zonal, barcodeParams.m_wgInstance.GetType());
 
                 CIDRSObjArray<CBarcode> found = Barcodes.Detect(idrs, barcodeParams, image);
                 Assert.Contains("ProcessImage 20x18", engine.Calls);
@@ -165,20 +179,22 @@ namespace IDRSNET.Tests
     }
 
     /// <summary>
-    /// A caller's barcode engine (Custom1) that records its calls and reads each band of dark rows as a barcode:
-    /// its bounding box, the value "width x height", the confidence 10 per row, the enabled types in turn.
+    /// A caller's barcode engine (Custom1 unless told) that records its calls and reads each band of dark rows as a barcode:
+    /// its bounding box, the value "width x height", the confidence 10 per row, the enabled types in turn; it records its
+    /// use as a pre- and post-processing too.
     /// </summary>
-    internal class BandEngine : IBarcodeEngine
+    internal class BandEngine : IBarcodeEngine, IBarcodeEnginePreprocess, IBarcodeEnginePostprocess
     {
         internal readonly List<string> Calls = new List<string>();
         internal uint Failure;
-        private readonly BarcodeEngineIdentifier m_id = BarcodeEngineIdentifier.Custom1;
+        private readonly BarcodeEngineIdentifier m_id;
         private readonly CIDRSObjArray<BarcodeType> m_types = new CIDRSObjArray<BarcodeType>();
         private readonly CIDRSObjArray<BarcodeCapability> m_capabilities = new CIDRSObjArray<BarcodeCapability>();
         private readonly List<BarcodeType> m_enabled = new List<BarcodeType>();
 
-        internal BandEngine()
+        internal BandEngine(BarcodeEngineIdentifier id = BarcodeEngineIdentifier.Custom1)
         {
+            m_id = id;
             m_types.Add(BarcodeType.Code128);
             m_types.Add(BarcodeType.QrCode);
         }
@@ -257,6 +273,18 @@ namespace IDRSNET.Tests
                 }
             }
             return new IDRS_ERROR { Code = Failure };
+        }
+
+        public IDRS_ERROR Preprocess(CImage argImage)
+        {
+            Calls.Add($"Preprocess {argImage.m_wgInstance.GetWidth()}x{argImage.m_wgInstance.GetHeight()}");
+            return new IDRS_ERROR();
+        }
+
+        public IDRS_ERROR Postprocess(CIDRSObjArray<CBarcode> argResults, BarcodeEngineIdentifier uiSourceEngine)
+        {
+            Calls.Add($"Postprocess {argResults.Count} {uiSourceEngine}");
+            return new IDRS_ERROR();
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 namespace IDRSNET
@@ -21,7 +22,7 @@ internal class WGBarcodeEngineManager : WrapperGlue
     #endregion
 
     #region WGExternalFields
-    private static WGBarcodeEngineHelper m_objBarcodeEngineHelper_static;
+    private static Dictionary<BarcodeEngineIdentifier, WGBarcodeEngineHelper> m_objBarcodeEngineHelpers_static = new Dictionary<BarcodeEngineIdentifier, WGBarcodeEngineHelper>();
     #endregion
 
     #region WGExternalMethodsList
@@ -29,14 +30,9 @@ internal class WGBarcodeEngineManager : WrapperGlue
     internal static IDRS_ERROR RegisterBarcodeEngine(IBarcodeEngine argBarcodeEngine) 
     {
         WrapperGlue.SetDllImportResolver();
-        if (m_objBarcodeEngineHelper_static!=null)
-        {
-            m_objBarcodeEngineHelper_static.Destroy();
-            m_objBarcodeEngineHelper_static = null;    
-        }
-        m_objBarcodeEngineHelper_static= new WGBarcodeEngineHelper(argBarcodeEngine);
+        WGBarcodeEngineHelper objBarcodeEngineHelper = new WGBarcodeEngineHelper(argBarcodeEngine);
         idrs_exception PinvokeArgException = new idrs_exception();
-        var result=CBarcodeEngineManager_RegisterBarcodeEngine(m_objBarcodeEngineHelper_static.GetPointer()
+        var result=CBarcodeEngineManager_RegisterBarcodeEngine(objBarcodeEngineHelper.GetPointer()
     
             
         ,ref PinvokeArgException);
@@ -44,6 +40,7 @@ internal class WGBarcodeEngineManager : WrapperGlue
         {
             throw new CIDRSException(PinvokeArgException);
         }        
+        m_objBarcodeEngineHelpers_static[objBarcodeEngineHelper.GetBarcodeEngineUniqueIdentifier()] = objBarcodeEngineHelper;
         return result;
     }
 
@@ -59,6 +56,10 @@ internal class WGBarcodeEngineManager : WrapperGlue
         {
             throw new CIDRSException(PinvokeArgException);
         }        
+        if (m_objBarcodeEngineHelpers_static.Remove(evBarcodeUID, out WGBarcodeEngineHelper objBarcodeEngineHelper))
+        {
+            objBarcodeEngineHelper.Destroy();
+        }
         return result;
     }
 
