@@ -60,10 +60,18 @@ namespace IDRSNET
             return m_objUserPageCollection.GetType();
         }
 
+        /// <returns>the page, or none past the last one (the engine asks until no page comes back)</returns>
         internal IntPtr GetAt(uint uiPageIndex)
         {
-            CPage objPage = m_objUserPageCollection.GetAt(uiPageIndex);
-            return objPage == null ? IntPtr.Zero : objPage.GetPointer();
+            try
+            {
+                CPage objPage = m_objUserPageCollection.GetAt(uiPageIndex);
+                return objPage == null ? IntPtr.Zero : objPage.GetPointer();
+            }
+            catch (CIDRSException)
+            {
+                return IntPtr.Zero;
+            }
         }
 
         internal void SetAt(uint uiPageIndex, IntPtr argPage)

@@ -8,7 +8,8 @@
  * provider, when one is set, once for each font that the words use (the data is counted, not embedded).
  * Through a stream factory, PDF output params with document separation options (job 15) ask the
  * separation callback before each page, with the sizes and page count of the current output, and start
- * a new stream where it says so; a file or a single stream gets the whole document.
+ * a new stream where it says so or where the page would take the output past the maximum document size;
+ * a file or a single stream gets the whole document.
  */
 #include <stdio.h>
 #include <stdlib.h>
@@ -230,9 +231,11 @@ static IDRS_ERROR save(void *argWriter, output *out, pages *src, idrs_exception 
         return result(e);
     obj *params = prop_obj(w, "OutputParams");
     obj *progress = prop_obj(w, "OutputProgressCallback");
-    obj *separation = NULL;
+    obj *options = NULL, *separation = NULL;
     if (out->factory && obj_is(params, "CPdfOutputParams"))
-        separation = prop_obj(prop_obj(params, "DocumentSeparationOptions"), "DocumentSeparationCallback");
+        options = prop_obj(params, "DocumentSeparationOptions");
+    separation = prop_obj(options, "DocumentSeparationCallback");
+    unsigned long long max_size = (unsigned long long)prop_int(options, "MaxDocumentSize");
     reading r = { out->fn, prop_obj(w, "FontDataProvider"), arr_new("idrs_string", 0), { NULL, 0, 0 } };
     unsigned i;
     obj *page;
@@ -248,8 +251,8 @@ static IDRS_ERROR save(void *argWriter, output *out, pages *src, idrs_exception 
         obj *content = get(page, CPage_GetPageContent);
         read_down(&r, content, 0);
         obj_release(content);
-        if (separation && cb_IDocumentSeparationCallback_SeparateDocument(separation, out->size, out->size + r.text.n, out->pages)
-            && out->pages > 0) {
+        int separate = separation && cb_IDocumentSeparationCallback_SeparateDocument(separation, out->size, out->size + r.text.n, out->pages);
+        if ((separate || (max_size > 0 && out->size + r.text.n > max_size)) && out->pages > 0) {
             out_close(out);
             if (!out_open(out, e))
                 break;

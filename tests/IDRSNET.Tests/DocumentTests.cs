@@ -46,6 +46,21 @@ namespace IDRSNET.Tests
             writer.Save(memory, ownDocument);
             Assert.Equal("own page\n", Encoding.UTF8.GetString(memory.ToArray()));
 
+            // The engine's own collection given as a caller's; a maximum size, with no callback, separates.
+            using CDefaultPageCollection engineCollection = new CDefaultPageCollection(new WGDefaultPageCollection(IntPtr.Zero).Create(idrs, false), true);
+            engineCollection.AddTail(Pages.New(idrs, "first page"));
+            engineCollection.AddTail(Pages.New(idrs, "second page"));
+            engineCollection.AddTail(Pages.New(idrs, "third page"));
+            using CDocument overEngine = new CDocument(IntPtr.Zero);
+            overEngine.m_wgInstance.Create(engineCollection);
+            using CDocumentSeparationOptions bySize = new CDocumentSeparationOptions(IntPtr.Zero);
+            bySize.m_wgInstance.Create();
+            bySize.m_wgInstance.SetMaxDocumentSize(20);
+            pdf.SetDocumentSeparationOptions(bySize);
+            factory = new StreamFactory();
+            writer.Save(factory, overEngine);
+            Assert.Equal(new[] { "first page\n", "second page\n", "third page\n" }, factory.Closed.Select(s => Encoding.UTF8.GetString(s.ToArray())));
+
             Assert.Throws<CIDRSException>(() => pages.GetAt(3));
         }
     }
