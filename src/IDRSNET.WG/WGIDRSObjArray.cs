@@ -455,7 +455,7 @@ namespace IDRSNET
             idrs_exception pargException = new idrs_exception();
             System.Type retType = typeof(T);
 
-            if (retType.IsSubclassOf(typeof(CIDRSObj)) || retType == typeof(IBarcodeEnginePreprocess) || retType == typeof(IBarcodeEnginePostprocess))
+            if (HoldsObjects(retType))
             {
                 for (uint i = 0; i < GetCount(); ++i)
                 {
@@ -721,7 +721,7 @@ namespace IDRSNET
             idrs_exception pargException = new idrs_exception();
 
             System.Type retType = typeof(T);
-            if (retType.IsSubclassOf(typeof(CIDRSObj)) || retType == typeof(IBarcodeEnginePreprocess) || retType == typeof(IBarcodeEnginePostprocess))
+            if (HoldsObjects(retType))
             {
                 ArrayInterface_SetAt(m_classPointer, uiIndex, GetItemPointer(toSet), ref pargException);
                 if (pargException.ErrorCode > 0)
@@ -805,7 +805,7 @@ namespace IDRSNET
             idrs_exception pargException = new idrs_exception();
 
             System.Type retType = typeof(T);
-            if (retType.IsSubclassOf(typeof(CIDRSObj)) || retType == typeof(IBarcodeEnginePreprocess) || retType == typeof(IBarcodeEnginePostprocess))
+            if (HoldsObjects(retType))
             {
                 ArrayInterface_AddTail(m_classPointer, GetItemPointer(toAdd), ref pargException);
                 if (pargException.ErrorCode > 0)
@@ -891,7 +891,7 @@ namespace IDRSNET
             idrs_exception pargException = new idrs_exception();
 
             System.Type retType = typeof(T);
-            if (retType.IsSubclassOf(typeof(CIDRSObj)) || retType == typeof(IBarcodeEnginePreprocess) || retType == typeof(IBarcodeEnginePostprocess))
+            if (HoldsObjects(retType))
             {
                 ArrayInterface_InsertAt(m_classPointer, uiIndex, GetItemPointer(toInsert), ref pargException);
                 if (pargException.ErrorCode > 0)
@@ -968,6 +968,12 @@ namespace IDRSNET
                     }
                 }
             }
+        }
+
+        // Items that cross as engine objects: handles, and a caller's pre- and post-processing.
+        private static bool HoldsObjects(System.Type retType)
+        {
+            return retType.IsSubclassOf(typeof(CIDRSObj)) || retType == typeof(IBarcodeEnginePreprocess) || retType == typeof(IBarcodeEnginePostprocess);
         }
 
         // A handle's own pointer; for a caller's pre- or post-processing, the callback object of its helper.

@@ -15,7 +15,6 @@
 
 /* The members of the C# enums that the stand-in names (src/Core/Enums.cs). */
 enum { BARCODE_CODE128 = 1 };
-enum { RECOGNITION_PAGE = 0, RECOGNITION_ZONAL = 1 };     /* RecognitionType */
 enum { SESSION_MINIMUM_PIXELS_HEIGHT = 1, SESSION_MAXIMUM_PIXELS_HEIGHT = 2, SESSION_STOP_ON_FIRST_RESULT = 3,
        SESSION_TIMEOUT = 4 };
 

@@ -186,9 +186,9 @@ string CreateProp(string cls, Param p)
     if (getters.Any(g => g.prop == name))
         return name;
     var ending = getters.Where(g => name.EndsWith(g.prop)).ToList();
-    var typed = getters.Where(g => g.type == p.Type).ToList();
     if (ending.Count == 1)
         return ending[0].prop;
+    var typed = getters.Where(g => g.type == p.Type).ToList();
     var isEnum = Kind(p.Type) == "int" && !Regex.IsMatch(p.Type, "^(U?Int\\d+|u?int|u?long|u?short|s?byte|Byte|bool|Boolean)$");
     return isEnum && typed.Count == 1 ? typed[0].prop : name;
 }

@@ -35,6 +35,9 @@ enum { ERR_NULL_OBJECT = 1, ERR_BAD_ARGUMENT = 2, ERR_OUT_OF_RANGE = 3, ERR_FILE
 /* Severity levels, as the C# enum SeverityLevel gives them. */
 enum { SEV_DEBUG = 0, SEV_INFO = 1, SEV_WARNING = 2, SEV_ERROR = 3 };
 
+/* Page or zonal params, as the C# enum RecognitionType gives them. */
+enum { RECOGNITION_PAGE = 0, RECOGNITION_ZONAL = 1 };
+
 typedef struct obj obj;
 
 enum { V_NONE, V_INT, V_DBL, V_OBJ, V_PTR, V_BLOB };

@@ -12,7 +12,6 @@
 #include "idrs.h"
 #include "generated.h"
 
-enum { RECOGNITION_PAGE = 0, RECOGNITION_ZONAL = 1 };     /* RecognitionType */
 enum { ZONE_TEXT = 1, ZONE_TABLE = 2, ZONE_GRAPHIC = 3 }; /* ZoneType */
 
 int progress_step(obj *progress, unsigned percent, idrs_exception *e, const char *fn);

@@ -231,10 +231,10 @@ static IDRS_ERROR save(void *argWriter, output *out, pages *src, idrs_exception 
         return result(e);
     obj *params = prop_obj(w, "OutputParams");
     obj *progress = prop_obj(w, "OutputProgressCallback");
-    obj *options = NULL, *separation = NULL;
+    obj *options = NULL;
     if (out->factory && obj_is(params, "CPdfOutputParams"))
         options = prop_obj(params, "DocumentSeparationOptions");
-    separation = prop_obj(options, "DocumentSeparationCallback");
+    obj *separation = prop_obj(options, "DocumentSeparationCallback");
     unsigned long long max_size = (unsigned long long)prop_int(options, "MaxDocumentSize");
     reading r = { out->fn, prop_obj(w, "FontDataProvider"), arr_new("idrs_string", 0), { NULL, 0, 0 } };
     unsigned i;
