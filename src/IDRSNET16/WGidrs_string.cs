@@ -118,6 +118,7 @@ namespace IDRSNET
                 throw new CIDRSException(idrs_exception_obj);
             }
             m_classPointer = result_;
+            m_isClassPointerFromCreate = true;
             m_disposedValue = false;
         }
 
