@@ -29,6 +29,12 @@ namespace IDRSNET.Tests
                     "Parameter MaximumPixelsHeight 20", "Parameter StopOnFirstResult 0", "Parameter Timeout 0", "ProcessImage 40x30",
                     "CloseSession" }, engine.Calls);
 
+                // The engine found runs a session of its own with the handle it gave.
+                object session = found.CreateSession();
+                Assert.Equal(new IDRS_ERROR(), found.SessionEnableBarcodeType(session, BarcodeType.Code128, true));
+                found.CloseSession(session);
+                Assert.Equal(new[] { "CreateSession", "Enable Code128", "CloseSession" }, engine.Calls);
+
                 // A second engine leaves the first registered and run: three bands read by each.
                 Barcodes.Registered(new BandEngine(BarcodeEngineIdentifier.Custom2), () =>
                     Assert.Equal(6, Barcodes.Detect(idrs, new CBarcodeParams(pageParams.GetPointer()), image).Count));

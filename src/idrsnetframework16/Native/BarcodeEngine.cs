@@ -178,7 +178,7 @@ namespace IDRSNET
         {
             idrs_exception exc = new idrs_exception();
             GCHandle hBarcodeSessionHandle = GCHandle.Alloc(hBarcodeSession, GCHandleType.Pinned);
-            IBarcodeEngine_CloseSession(m_classPointer, hBarcodeSessionHandle.AddrOfPinnedObject(), ref exc);
+            IBarcodeEngine_CloseSession(m_classPointer, (IntPtr)hBarcodeSession, ref exc);
             if (exc.ErrorCode > 0) { throw new CIDRSException(exc); }
             hBarcodeSessionHandle.Free();
         }
@@ -187,7 +187,7 @@ namespace IDRSNET
         {
             idrs_exception exc = new idrs_exception();
             GCHandle hBarcodeHandleHandle = GCHandle.Alloc(hBarcodeHandle, GCHandleType.Pinned);
-            IDRS_ERROR rt = IBarcodeEngine_SessionEnableBarcodeType(m_classPointer, hBarcodeHandleHandle.AddrOfPinnedObject(), evBarcodeType, bEnable ? 1 : 0, ref exc);
+            IDRS_ERROR rt = IBarcodeEngine_SessionEnableBarcodeType(m_classPointer, (IntPtr)hBarcodeHandle, evBarcodeType, bEnable ? 1 : 0, ref exc);
             if (exc.ErrorCode > 0) { throw new CIDRSException(exc); }
             hBarcodeHandleHandle.Free();
             return rt;
@@ -198,7 +198,7 @@ namespace IDRSNET
             idrs_exception exc = new idrs_exception();
             GCHandle hBarcodeHandleHandle = GCHandle.Alloc(hBarcodeHandle, GCHandleType.Pinned);
             BarcodeAdvancedParameters stAdvancedParametersLocal = new BarcodeAdvancedParameters(stAdvancedParameters);
-            IDRS_ERROR rt = IBarcodeEngine_SessionSetBarcodeProperties(m_classPointer, hBarcodeHandleHandle.AddrOfPinnedObject(), evBarcodeType, ref stAdvancedParametersLocal, ref exc);
+            IDRS_ERROR rt = IBarcodeEngine_SessionSetBarcodeProperties(m_classPointer, (IntPtr)hBarcodeHandle, evBarcodeType, ref stAdvancedParametersLocal, ref exc);
             if (exc.ErrorCode > 0) { throw new CIDRSException(exc); }
             hBarcodeHandleHandle.Free();
             stAdvancedParameters.Update(stAdvancedParametersLocal);
@@ -209,7 +209,7 @@ namespace IDRSNET
         {
             idrs_exception exc = new idrs_exception();
             GCHandle hBarcodeHandleHandle = GCHandle.Alloc(hBarcodeHandle, GCHandleType.Pinned);
-            IDRS_ERROR rt = IBarcodeEngine_SessionSetParameters(m_classPointer, hBarcodeHandleHandle.AddrOfPinnedObject(), evParameter, uiValue, ref exc);
+            IDRS_ERROR rt = IBarcodeEngine_SessionSetParameters(m_classPointer, (IntPtr)hBarcodeHandle, evParameter, uiValue, ref exc);
             if (exc.ErrorCode > 0) { throw new CIDRSException(exc); }
             hBarcodeHandleHandle.Free();
             return rt;
@@ -219,7 +219,7 @@ namespace IDRSNET
         {
             idrs_exception exc = new idrs_exception();
             GCHandle hBarcodeEngineHandleHandle = GCHandle.Alloc(hBarcodeEngineHandle, GCHandleType.Pinned);
-            IDRS_ERROR rt = IBarcodeEngine_ProcessImage(m_classPointer, hBarcodeEngineHandleHandle.AddrOfPinnedObject(), argInputImage == null ? IntPtr.Zero : argInputImage.GetPointer(), argBarcodeContext == null ? IntPtr.Zero : argBarcodeContext.GetPointer(), argBarcodeResults.GetPointer(), ref exc);
+            IDRS_ERROR rt = IBarcodeEngine_ProcessImage(m_classPointer, (IntPtr)hBarcodeEngineHandle, argInputImage == null ? IntPtr.Zero : argInputImage.GetPointer(), argBarcodeContext == null ? IntPtr.Zero : argBarcodeContext.GetPointer(), argBarcodeResults.GetPointer(), ref exc);
             if (exc.ErrorCode > 0) { throw new CIDRSException(exc); }
             hBarcodeEngineHandleHandle.Free();
             return rt;
