@@ -177,30 +177,24 @@ namespace IDRSNET
         internal void CloseSession(object hBarcodeSession)
         {
             idrs_exception exc = new idrs_exception();
-            GCHandle hBarcodeSessionHandle = GCHandle.Alloc(hBarcodeSession, GCHandleType.Pinned);
             IBarcodeEngine_CloseSession(m_classPointer, (IntPtr)hBarcodeSession, ref exc);
             if (exc.ErrorCode > 0) { throw new CIDRSException(exc); }
-            hBarcodeSessionHandle.Free();
         }
 
         internal IDRS_ERROR SessionEnableBarcodeType(object hBarcodeHandle, BarcodeType evBarcodeType, bool bEnable)
         {
             idrs_exception exc = new idrs_exception();
-            GCHandle hBarcodeHandleHandle = GCHandle.Alloc(hBarcodeHandle, GCHandleType.Pinned);
             IDRS_ERROR rt = IBarcodeEngine_SessionEnableBarcodeType(m_classPointer, (IntPtr)hBarcodeHandle, evBarcodeType, bEnable ? 1 : 0, ref exc);
             if (exc.ErrorCode > 0) { throw new CIDRSException(exc); }
-            hBarcodeHandleHandle.Free();
             return rt;
         }
 
         internal IDRS_ERROR SessionSetBarcodeProperties(object hBarcodeHandle, BarcodeType evBarcodeType, CBarcodeAdvancedParameters stAdvancedParameters)
         {
             idrs_exception exc = new idrs_exception();
-            GCHandle hBarcodeHandleHandle = GCHandle.Alloc(hBarcodeHandle, GCHandleType.Pinned);
             BarcodeAdvancedParameters stAdvancedParametersLocal = new BarcodeAdvancedParameters(stAdvancedParameters);
             IDRS_ERROR rt = IBarcodeEngine_SessionSetBarcodeProperties(m_classPointer, (IntPtr)hBarcodeHandle, evBarcodeType, ref stAdvancedParametersLocal, ref exc);
             if (exc.ErrorCode > 0) { throw new CIDRSException(exc); }
-            hBarcodeHandleHandle.Free();
             stAdvancedParameters.Update(stAdvancedParametersLocal);
             return rt;
         }
@@ -208,20 +202,16 @@ namespace IDRSNET
         internal IDRS_ERROR SessionSetParameters(object hBarcodeHandle, BarcodeSessionParameter evParameter, uint uiValue)
         {
             idrs_exception exc = new idrs_exception();
-            GCHandle hBarcodeHandleHandle = GCHandle.Alloc(hBarcodeHandle, GCHandleType.Pinned);
             IDRS_ERROR rt = IBarcodeEngine_SessionSetParameters(m_classPointer, (IntPtr)hBarcodeHandle, evParameter, uiValue, ref exc);
             if (exc.ErrorCode > 0) { throw new CIDRSException(exc); }
-            hBarcodeHandleHandle.Free();
             return rt;
         }
 
         internal IDRS_ERROR ProcessImage(object hBarcodeEngineHandle, CImage argInputImage, CBarcodeContext argBarcodeContext, CIDRSObjArray<CBarcode> argBarcodeResults)
         {
             idrs_exception exc = new idrs_exception();
-            GCHandle hBarcodeEngineHandleHandle = GCHandle.Alloc(hBarcodeEngineHandle, GCHandleType.Pinned);
             IDRS_ERROR rt = IBarcodeEngine_ProcessImage(m_classPointer, (IntPtr)hBarcodeEngineHandle, argInputImage == null ? IntPtr.Zero : argInputImage.GetPointer(), argBarcodeContext == null ? IntPtr.Zero : argBarcodeContext.GetPointer(), argBarcodeResults.GetPointer(), ref exc);
             if (exc.ErrorCode > 0) { throw new CIDRSException(exc); }
-            hBarcodeEngineHandleHandle.Free();
             return rt;
         }
 
