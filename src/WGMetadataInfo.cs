@@ -7,9 +7,6 @@ using System.Runtime.InteropServices;
 //
 //
 
-using idrsaprvoid = System.IntPtr;
-using idrsaprbool = System.Int32;
-
 namespace IDRSNET
 {
 	/// <summary>

@@ -7,9 +7,6 @@ using System.Runtime.InteropServices;
 //
 //
 
-using idrsaprvoid = System.IntPtr;
-using idrsaprbool = System.Int32;
-
 namespace IDRSNET
 {
 	/// <summary>
@@ -18,19 +15,19 @@ namespace IDRSNET
 	internal class WGNegative : WrapperGlue, IDisposable
 	{
 		[DllImport("idrsc16.dll", CallingConvention = CallingConvention.Cdecl)]
-		private static extern IntPtr CNegative_Create(idrsaprvoid argIDRS, ref idrs_exception pargException);
+		private static extern IntPtr CNegative_Create(IntPtr argIDRS, ref idrs_exception pargException);
 		[DllImport("idrsc16.dll", CallingConvention = CallingConvention.Cdecl)]
 		private static extern void CNegative_Destroy(IntPtr argCNegative, ref idrs_exception pargException);
 		[DllImport("idrsc16.dll", CallingConvention = CallingConvention.Cdecl)]
 		private static extern int IsNullObject(IntPtr argCObjPtr);
 		[DllImport("idrsc16.dll", CallingConvention = CallingConvention.Cdecl)]
-		private static extern void CNegative_Negative(IntPtr argCNegative, idrsaprvoid argImage, ref idrs_exception pargException);
+		private static extern void CNegative_Negative(IntPtr argCNegative, IntPtr argImage, ref idrs_exception pargException);
 		[DllImport("idrsc16.dll", CallingConvention = CallingConvention.Cdecl)]
-		private static extern void CNegative_Negative2(IntPtr argCNegative, idrsaprvoid argImage, idrsaprvoid argPolygon, ref idrs_exception pargException);
+		private static extern void CNegative_Negative2(IntPtr argCNegative, IntPtr argImage, IntPtr argPolygon, ref idrs_exception pargException);
 		[DllImport("idrsc16.dll", CallingConvention = CallingConvention.Cdecl)]
-		private static extern void CNegative_Negative3(idrsaprvoid argIDRS, idrsaprvoid argImage, ref idrs_exception pargException);
+		private static extern void CNegative_Negative3(IntPtr argIDRS, IntPtr argImage, ref idrs_exception pargException);
 		[DllImport("idrsc16.dll", CallingConvention = CallingConvention.Cdecl)]
-		private static extern void CNegative_Negative4(idrsaprvoid argIDRS, idrsaprvoid argImage, idrsaprvoid argPolygon, ref idrs_exception pargException);
+		private static extern void CNegative_Negative4(IntPtr argIDRS, IntPtr argImage, IntPtr argPolygon, ref idrs_exception pargException);
 
 		/// <summary>
 		/// The constructor of CNegative class.
