@@ -133,8 +133,7 @@ namespace IDRSNET
             }
             else if (m_objarrGetSupportedCapabilities.IsArrayPtrDifferent(ret))
             {
-                CIDRSObjArray<BarcodeCapability> obj = new CIDRSObjArray<BarcodeCapability>(ret, true);
-                m_objarrGetSupportedCapabilities = obj;
+                m_objarrGetSupportedCapabilities = new CIDRSObjArray<BarcodeCapability>(ret, true);
             }
             else
             {
@@ -155,8 +154,7 @@ namespace IDRSNET
             }
             else if (m_objarrGetSupportedBarcodeTypes.IsArrayPtrDifferent(ret))
             {
-                CIDRSObjArray<BarcodeType> obj = new CIDRSObjArray<BarcodeType>(ret, true);
-                m_objarrGetSupportedBarcodeTypes = obj;
+                m_objarrGetSupportedBarcodeTypes = new CIDRSObjArray<BarcodeType>(ret, true);
             }
             else
             {
