@@ -207,8 +207,7 @@ namespace IDRSNET
             }
             else if (m_objarrGetValidationCriteria.IsArrayPtrDifferent(ret_value))
             {
-                CIDRSObjArray<CBarcodeValidationCriteria> newobj = new CIDRSObjArray<CBarcodeValidationCriteria>(ret_value, true);
-                m_objarrGetValidationCriteria = newobj;
+                m_objarrGetValidationCriteria = new CIDRSObjArray<CBarcodeValidationCriteria>(ret_value, true);
             }
             else
             {
@@ -245,8 +244,7 @@ namespace IDRSNET
             }
             else if (m_objarrGetPreprocessOperations.IsArrayPtrDifferent(ret_value))
             {
-                CIDRSObjArray<IBarcodeEnginePreprocess> newobj = new CIDRSObjArray<IBarcodeEnginePreprocess>(ret_value, true);
-                m_objarrGetPreprocessOperations = newobj;
+                m_objarrGetPreprocessOperations = new CIDRSObjArray<IBarcodeEnginePreprocess>(ret_value, true);
             }
             else
             {
@@ -284,8 +282,7 @@ namespace IDRSNET
             }
             else if (m_objarrGetPostprocessOperations.IsArrayPtrDifferent(ret_value))
             {
-                CIDRSObjArray<IBarcodeEnginePostprocess> newobj = new CIDRSObjArray<IBarcodeEnginePostprocess>(ret_value, true);
-                m_objarrGetPostprocessOperations = newobj;
+                m_objarrGetPostprocessOperations = new CIDRSObjArray<IBarcodeEnginePostprocess>(ret_value, true);
             }
             else
             {
@@ -323,8 +320,7 @@ namespace IDRSNET
             }
             else if (m_objarrGetSpecificOptions.IsArrayPtrDifferent(ret_value))
             {
-                CIDRSObjArray<CBarcodeSpecificOptions> newobj = new CIDRSObjArray<CBarcodeSpecificOptions>(ret_value, true);
-                m_objarrGetSpecificOptions = newobj;
+                m_objarrGetSpecificOptions = new CIDRSObjArray<CBarcodeSpecificOptions>(ret_value, true);
             }
             else
             {
