@@ -22,12 +22,12 @@ namespace IDRSNET
 
         internal void Create(PtrOnReceivedMessageFn ptrOnReceivedMessageFn)
         {
-            idrs_exception ptrOldException;
-            ptrOldException = new idrs_exception();
+            idrs_exception exception;
+            exception = new idrs_exception();
             m_isClassPointerFromCreate = false;
-            m_classPointer = WNILogger_Create(ptrOnReceivedMessageFn, ref ptrOldException);
-            if (ptrOldException.ErrorCode > 0)
-                throw new CIDRSException(ptrOldException);
+            m_classPointer = WNILogger_Create(ptrOnReceivedMessageFn, ref exception);
+            if (exception.ErrorCode > 0)
+                throw new CIDRSException(exception);
             m_isClassPointerFromCreate = true;
         }
 
@@ -36,11 +36,11 @@ namespace IDRSNET
             if (!m_isClassPointerFromCreate || m_classPointer == IntPtr.Zero) 
                 return;
 
-            idrs_exception ptrOldException;
-            ptrOldException = new idrs_exception();
-            WNILogger_Destroy(m_classPointer, ref ptrOldException);
-            if (ptrOldException.ErrorCode > 0)
-                throw new CIDRSException(ptrOldException);
+            idrs_exception exception;
+            exception = new idrs_exception();
+            WNILogger_Destroy(m_classPointer, ref exception);
+            if (exception.ErrorCode > 0)
+                throw new CIDRSException(exception);
             m_classPointer = IntPtr.Zero;
         }
 
@@ -53,15 +53,15 @@ namespace IDRSNET
 
         internal void OnReceivedMessage(SeverityLevel evSeverityLevel,string strMessage )
         {
-            idrs_exception ptrOldException = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
             using (WGidrs_string strMessageLocal = new WGidrs_string(strMessage))
             {
                 WNILogger_OnReceivedMessage(m_classPointer,
                    evSeverityLevel,
                    strMessageLocal.GetPointer(),
-                   ref ptrOldException);
-                if (ptrOldException.ErrorCode > 0)
-                    throw new CIDRSException(ptrOldException);
+                   ref exception);
+                if (exception.ErrorCode > 0)
+                    throw new CIDRSException(exception);
 
             }
         }
@@ -112,14 +112,14 @@ namespace IDRSNET
         }
         internal IntPtr Create(CIDRS argIDRS)
         {
-            idrs_exception ptrOldException;
-            ptrOldException = new idrs_exception();
+            idrs_exception exception;
+            exception = new idrs_exception();
             m_isClassPointerFromCreate = false;
             m_classPointer = WNIImage_Create(
             argIDRS == null ? IntPtr.Zero : argIDRS.GetPointer(),
-            ref ptrOldException);
-            if (ptrOldException.ErrorCode > 0)
-                throw new CIDRSException(ptrOldException);
+            ref exception);
+            if (exception.ErrorCode > 0)
+                throw new CIDRSException(exception);
             m_isClassPointerFromCreate = true;
 
             return m_classPointer;
@@ -127,8 +127,8 @@ namespace IDRSNET
 
         internal IntPtr Create(CIDRS argIDRS, UInt32 uiWidth, UInt32 uiHeight, ColorMode colorMode, UInt32 uiResolution)
         {
-            idrs_exception ptrOldException;
-            ptrOldException = new idrs_exception();
+            idrs_exception exception;
+            exception = new idrs_exception();
             m_isClassPointerFromCreate = false;
             m_classPointer = WNIImage_Create2(
             argIDRS == null ? IntPtr.Zero : argIDRS.GetPointer(),
@@ -136,9 +136,9 @@ namespace IDRSNET
             uiHeight,
             colorMode,
             uiResolution,
-            ref ptrOldException);
-            if (ptrOldException.ErrorCode > 0)
-                throw new CIDRSException(ptrOldException);
+            ref exception);
+            if (exception.ErrorCode > 0)
+                throw new CIDRSException(exception);
             m_isClassPointerFromCreate = true;
 
             return m_classPointer;
@@ -147,14 +147,14 @@ namespace IDRSNET
 
         internal IntPtr Create(CImage argImage)
         {
-            idrs_exception ptrOldException;
-            ptrOldException = new idrs_exception();
+            idrs_exception exception;
+            exception = new idrs_exception();
             m_isClassPointerFromCreate = false;
             m_classPointer = WNIImage_Create3(
             argImage == null ? IntPtr.Zero : argImage.GetPointer(),
-            ref ptrOldException);
-            if (ptrOldException.ErrorCode > 0)
-                throw new CIDRSException(ptrOldException);
+            ref exception);
+            if (exception.ErrorCode > 0)
+                throw new CIDRSException(exception);
             m_isClassPointerFromCreate = true;
 
             return m_classPointer;
@@ -162,44 +162,44 @@ namespace IDRSNET
 
         internal void CreateBitmap(UInt32 uiWidth, UInt32 uiHeight, ColorMode colorMode, UInt32 uiResolution)
         {
-            idrs_exception ptrOldException;
-            ptrOldException = new idrs_exception();
+            idrs_exception exception;
+            exception = new idrs_exception();
             WNIImage_CreateBitmap(m_classPointer,
              uiWidth,
              uiHeight,
              colorMode,
              uiResolution,
-             ref ptrOldException);
-            if (ptrOldException.ErrorCode > 0)
-                throw new CIDRSException(ptrOldException);
+             ref exception);
+            if (exception.ErrorCode > 0)
+                throw new CIDRSException(exception);
         }
         internal void CreateBitmap(UInt32 uiWidth, UInt32 uiHeight, ColorMode colorMode, UInt32 uiResolution,ILineReader lrLineReader)
         {
             using (WGLineReaderHelper lrLineReaderLocal = new WGLineReaderHelper(lrLineReader))
             {
-                idrs_exception ptrOldException;
-                ptrOldException = new idrs_exception();
+                idrs_exception exception;
+                exception = new idrs_exception();
                 WNIImage_CreateBitmap2(m_classPointer,
                  uiWidth,
                  uiHeight,
                  colorMode,
                  uiResolution,
                  lrLineReaderLocal.GetPointer(),
-                 ref ptrOldException);
-                if (ptrOldException.ErrorCode > 0)
-                    throw new CIDRSException(ptrOldException);
+                 ref exception);
+                if (exception.ErrorCode > 0)
+                    throw new CIDRSException(exception);
                 GC.KeepAlive(lrLineReaderLocal);
             }
         }
 
         internal CImage Clone()
         {
-            idrs_exception ptrOldException;
-            ptrOldException = new idrs_exception();
+            idrs_exception exception;
+            exception = new idrs_exception();
             IntPtr returnV = WNIImage_Clone(m_classPointer,
-             ref ptrOldException);
-            if (ptrOldException.ErrorCode > 0)
-                throw new CIDRSException(ptrOldException);
+             ref exception);
+            if (exception.ErrorCode > 0)
+                throw new CIDRSException(exception);
 
             var i = new CImage(returnV, true);
             if (IsNullObject(returnV) == 1)
@@ -212,90 +212,90 @@ namespace IDRSNET
 
         internal UInt32 GetWidth()
         {
-            idrs_exception ptrOldException;
-            ptrOldException = new idrs_exception();
+            idrs_exception exception;
+            exception = new idrs_exception();
             UInt32 returnV = WNIImage_GetWidth(m_classPointer,
-             ref ptrOldException);
-            if (ptrOldException.ErrorCode > 0)
-                throw new CIDRSException(ptrOldException);
+             ref exception);
+            if (exception.ErrorCode > 0)
+                throw new CIDRSException(exception);
             return returnV;
         }
 
         internal UInt32 GetHeight()
         {
-            idrs_exception ptrOldException;
-            ptrOldException = new idrs_exception();
+            idrs_exception exception;
+            exception = new idrs_exception();
             UInt32 returnV = WNIImage_GetHeight(m_classPointer,
-             ref ptrOldException);
-            if (ptrOldException.ErrorCode > 0)
-                throw new CIDRSException(ptrOldException);
+             ref exception);
+            if (exception.ErrorCode > 0)
+                throw new CIDRSException(exception);
             return returnV;
         }
 
         internal UInt32 GetByteWidth()
         {
-            idrs_exception ptrOldException;
-            ptrOldException = new idrs_exception();
+            idrs_exception exception;
+            exception = new idrs_exception();
             UInt32 returnV = WNIImage_GetByteWidth(m_classPointer,
-             ref ptrOldException);
-            if (ptrOldException.ErrorCode > 0)
-                throw new CIDRSException(ptrOldException);
+             ref exception);
+            if (exception.ErrorCode > 0)
+                throw new CIDRSException(exception);
             return returnV;
         }
 
         internal UInt32 GetImageSize()
         {
-            idrs_exception ptrOldException;
-            ptrOldException = new idrs_exception();
+            idrs_exception exception;
+            exception = new idrs_exception();
             UInt32 returnV = WNIImage_GetImageSize(m_classPointer,
-             ref ptrOldException);
-            if (ptrOldException.ErrorCode > 0)
-                throw new CIDRSException(ptrOldException);
+             ref exception);
+            if (exception.ErrorCode > 0)
+                throw new CIDRSException(exception);
             return returnV;
         }
 
         internal UInt32 GetResolution()
         {
-            idrs_exception ptrOldException;
-            ptrOldException = new idrs_exception();
+            idrs_exception exception;
+            exception = new idrs_exception();
             UInt32 returnV = WNIImage_GetResolution(m_classPointer,
-             ref ptrOldException);
-            if (ptrOldException.ErrorCode > 0)
-                throw new CIDRSException(ptrOldException);
+             ref exception);
+            if (exception.ErrorCode > 0)
+                throw new CIDRSException(exception);
             return returnV;
         }
 
         internal UInt32 GetBitsPerPixel()
         {
-            idrs_exception ptrOldException;
-            ptrOldException = new idrs_exception();
+            idrs_exception exception;
+            exception = new idrs_exception();
             UInt32 returnV = WNIImage_GetBitsPerPixel(m_classPointer,
-             ref ptrOldException);
-            if (ptrOldException.ErrorCode > 0)
-                throw new CIDRSException(ptrOldException);
+             ref exception);
+            if (exception.ErrorCode > 0)
+                throw new CIDRSException(exception);
             return returnV;
         }
 
         internal void SetResolution(UInt32 uiResolution)
         {
-            idrs_exception ptrOldException;
-            ptrOldException = new idrs_exception();
+            idrs_exception exception;
+            exception = new idrs_exception();
             WNIImage_SetResolution(m_classPointer,
              uiResolution,
-             ref ptrOldException);
-            if (ptrOldException.ErrorCode > 0)
-                throw new CIDRSException(ptrOldException);
+             ref exception);
+            if (exception.ErrorCode > 0)
+                throw new CIDRSException(exception);
 
         }
 
         internal CImagePixels GetImagePixels()
         {
-            idrs_exception ptrOldException;
-            ptrOldException = new idrs_exception();
+            idrs_exception exception;
+            exception = new idrs_exception();
             IntPtr returnV = WNIImage_GetImagePixels(m_classPointer,
-             ref ptrOldException);
-            if (ptrOldException.ErrorCode > 0)
-                throw new CIDRSException(ptrOldException);
+             ref exception);
+            if (exception.ErrorCode > 0)
+                throw new CIDRSException(exception);
 
             var i = new CImagePixels(returnV, true);
             if (IsNullObject(returnV) == 1)
@@ -308,23 +308,23 @@ namespace IDRSNET
 
         internal ColorMode GetColorMode()
         {
-            idrs_exception ptrOldException;
-            ptrOldException = new idrs_exception();
+            idrs_exception exception;
+            exception = new idrs_exception();
             ColorMode returnV = WNIImage_GetColorMode(m_classPointer,
-             ref ptrOldException);
-            if (ptrOldException.ErrorCode > 0)
-                throw new CIDRSException(ptrOldException);
+             ref exception);
+            if (exception.ErrorCode > 0)
+                throw new CIDRSException(exception);
             return returnV;
         }
 
         internal CIDRS GetIDRS()
         {
-            idrs_exception ptrOldException;
-            ptrOldException = new idrs_exception();
+            idrs_exception exception;
+            exception = new idrs_exception();
             IntPtr returnV = WNIImage_GetIDRS(m_classPointer,
-             ref ptrOldException);
-            if (ptrOldException.ErrorCode > 0)
-                throw new CIDRSException(ptrOldException);
+             ref exception);
+            if (exception.ErrorCode > 0)
+                throw new CIDRSException(exception);
 
             var i = new CIDRS(returnV, true);
             if (IsNullObject(returnV) == 1)
@@ -337,12 +337,12 @@ namespace IDRSNET
 
         internal bool IsDefaultResolution()
         {
-            idrs_exception ptrOldException;
-            ptrOldException = new idrs_exception();
+            idrs_exception exception;
+            exception = new idrs_exception();
             Int32 returnV = WNIImage_IsDefaultResolution(m_classPointer,
-             ref ptrOldException);
-            if (ptrOldException.ErrorCode > 0)
-                throw new CIDRSException(ptrOldException);
+             ref exception);
+            if (exception.ErrorCode > 0)
+                throw new CIDRSException(exception);
             if (returnV != 0)
                 return true;
             return false;
@@ -450,11 +450,11 @@ namespace IDRSNET
             if (!m_isClassPointerFromCreate || m_classPointer == IntPtr.Zero) 
                 return;
 
-            idrs_exception ptrOldException;
-            ptrOldException = new idrs_exception();
-            WNIImage_Destroy(m_classPointer, ref ptrOldException);
-            if (ptrOldException.ErrorCode > 0)
-                throw new CIDRSException(ptrOldException);
+            idrs_exception exception;
+            exception = new idrs_exception();
+            WNIImage_Destroy(m_classPointer, ref exception);
+            if (exception.ErrorCode > 0)
+                throw new CIDRSException(exception);
             m_classPointer = IntPtr.Zero;
         }
 
