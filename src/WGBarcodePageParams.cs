@@ -71,13 +71,13 @@ internal class WGBarcodePageParams : WrapperGlue, System.IDisposable
         {
             throw new CIDRSException(PinvokeArgException);
         }        
-        CBarcodeContext pargResult = new CBarcodeContext(result, true);
+        CBarcodeContext context = new CBarcodeContext(result, true);
         if (IsNullObject(result) == 1)
         {
-            pargResult.Dispose();
+            context.Dispose();
             return null;
         }
-        return pargResult;
+        return context;
     }
 
     internal void SetContext(CBarcodeContext argContext) 
