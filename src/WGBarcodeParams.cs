@@ -171,8 +171,7 @@ internal class WGBarcodeParams : WrapperGlue, System.IDisposable
         }
         else if (m_objarrGetEngineConfigs.IsArrayPtrDifferent(result))
         {
-            CIDRSObjArray<CBarcodeEngineConfig> newArray = new CIDRSObjArray<CBarcodeEngineConfig>(result, true);
-            m_objarrGetEngineConfigs = newArray;
+            m_objarrGetEngineConfigs = new CIDRSObjArray<CBarcodeEngineConfig>(result, true);
         }
         else
         {
