@@ -92,8 +92,7 @@ namespace IDRSNET
 				m_objarrGetZonalSettings = new CIDRSObjArray<CBarcodeZonalSettings>(lresult, true);
 			else if (m_objarrGetZonalSettings.IsArrayPtrDifferent(lresult))
 			{
-				CIDRSObjArray<CBarcodeZonalSettings> lobjarrToSet = new CIDRSObjArray<CBarcodeZonalSettings>(lresult, true);
-				m_objarrGetZonalSettings = lobjarrToSet;
+				m_objarrGetZonalSettings = new CIDRSObjArray<CBarcodeZonalSettings>(lresult, true);
 			}
 			else
 			{
