@@ -134,8 +134,7 @@ namespace IDRSNET
 				m_objarrGetZones = new CIDRSObjArray<CPolygon>(lresult, true);
 			else if (m_objarrGetZones.IsArrayPtrDifferent(lresult))
 			{
-				CIDRSObjArray<CPolygon> lobjarrToSet = new CIDRSObjArray<CPolygon>(lresult, true);
-				m_objarrGetZones = lobjarrToSet;
+				m_objarrGetZones = new CIDRSObjArray<CPolygon>(lresult, true);
 			}
 			else
 			{
