@@ -134,8 +134,7 @@ namespace IDRSNET
 		/// <param name="argLoadOptions">The argument load options.</param>
 		internal uint GetPageCount(IntPtr argInputStream,IntPtr argLoadOptions)
 		{
-			uint luiResult = m_objUserBaseImagePlugin.GetPageCount(new WGStreamImplement(argInputStream),new CImageLoadOptions(argLoadOptions,false));
-			return luiResult;
+			return m_objUserBaseImagePlugin.GetPageCount(new WGStreamImplement(argInputStream),new CImageLoadOptions(argLoadOptions,false));
 		}
 
 		/// <summary>
