@@ -32,12 +32,12 @@ namespace IDRSNET
 
         internal IntPtr Create()
         {
-            idrs_exception exceptions = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
             m_isClassPointerFromCreate = false;
-            m_classPointer = CConsoleLogger_Create(ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            m_classPointer = CConsoleLogger_Create(ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
             m_isClassPointerFromCreate = true;
             return m_classPointer;
@@ -45,13 +45,13 @@ namespace IDRSNET
 
         internal void OnReceivedMessage(SeverityLevel evMessageSeverityLevel, string strMessage)
         {
-            idrs_exception exceptions = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
             using (WGidrs_string messageBufferChars = new WGidrs_string(strMessage))
             {
-                CConsoleLogger_OnReceivedMessage(m_classPointer, evMessageSeverityLevel, messageBufferChars.GetPointer(), ref exceptions);
-                if (exceptions.ErrorCode > 0)
+                CConsoleLogger_OnReceivedMessage(m_classPointer, evMessageSeverityLevel, messageBufferChars.GetPointer(), ref exception);
+                if (exception.ErrorCode > 0)
                 {
-                    throw new CIDRSException(exceptions);
+                    throw new CIDRSException(exception);
                 }
             }
         }
@@ -68,12 +68,12 @@ namespace IDRSNET
         {
             if (m_isClassPointerFromCreate && m_classPointer != IntPtr.Zero)
             {
-                idrs_exception exceptions = new idrs_exception();
+                idrs_exception exception = new idrs_exception();
 
-                CConsoleLogger_Destroy(m_classPointer, ref exceptions);
-                if (exceptions.ErrorCode > 0)
+                CConsoleLogger_Destroy(m_classPointer, ref exception);
+                if (exception.ErrorCode > 0)
                 {
-                    throw new CIDRSException(exceptions);
+                    throw new CIDRSException(exception);
                 }
                 m_classPointer = IntPtr.Zero;
             }
