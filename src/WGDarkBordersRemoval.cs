@@ -44,12 +44,12 @@ namespace IDRSNET
 
         internal IntPtr Create(CIDRS argIDRS)
         {
-            idrs_exception exceptions = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
             m_isClassPointerFromCreate = false;
-            m_classPointer = CDarkBordersRemoval_Create(argIDRS == null ? IntPtr.Zero : argIDRS.GetPointer(), ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            m_classPointer = CDarkBordersRemoval_Create(argIDRS == null ? IntPtr.Zero : argIDRS.GetPointer(), ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
             m_isClassPointerFromCreate = true;
             return m_classPointer;
@@ -57,31 +57,31 @@ namespace IDRSNET
 
         internal void RemoveDarkBorders(CImage argImage, bool bCropImage, byte ubDarkBorder, byte ubDarkInside, byte ubDelta)
         {
-            idrs_exception exceptions = new idrs_exception();
-            CDarkBordersRemoval_RemoveDarkBorders(m_classPointer, argImage == null ? IntPtr.Zero : argImage.GetPointer(), bCropImage ? 1 : 0, ubDarkBorder, ubDarkInside, ubDelta, ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            CDarkBordersRemoval_RemoveDarkBorders(m_classPointer, argImage == null ? IntPtr.Zero : argImage.GetPointer(), bCropImage ? 1 : 0, ubDarkBorder, ubDarkInside, ubDelta, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
         }
 
         internal void SetMaxBorderWidth(UInt32 uiMaxBorderWidth)
         {
-            idrs_exception exceptions = new idrs_exception();
-            CDarkBordersRemoval_SetMaxBorderWidth(m_classPointer, uiMaxBorderWidth, ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            CDarkBordersRemoval_SetMaxBorderWidth(m_classPointer, uiMaxBorderWidth, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
         }
 
         internal UInt32 GetMaxBorderWidth()
         {
-            idrs_exception exceptions = new idrs_exception();
-            UInt32 returnValue = CDarkBordersRemoval_GetMaxBorderWidth(m_classPointer, ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            UInt32 returnValue = CDarkBordersRemoval_GetMaxBorderWidth(m_classPointer, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
             return returnValue;
         }
@@ -89,21 +89,21 @@ namespace IDRSNET
 
         internal void SetMaxBorderHeight(UInt32 uiMaxBorderHeight)
         {
-            idrs_exception exceptions = new idrs_exception();
-            CDarkBordersRemoval_SetMaxBorderHeight(m_classPointer, uiMaxBorderHeight, ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            CDarkBordersRemoval_SetMaxBorderHeight(m_classPointer, uiMaxBorderHeight, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
         }
 
         internal UInt32 GetMaxBorderHeight()
         {
-            idrs_exception exceptions = new idrs_exception();
-            UInt32 returnValue = CDarkBordersRemoval_GetMaxBorderHeight(m_classPointer, ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            UInt32 returnValue = CDarkBordersRemoval_GetMaxBorderHeight(m_classPointer, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
             return returnValue;
         }
@@ -120,12 +120,12 @@ namespace IDRSNET
         {
             if (m_isClassPointerFromCreate && m_classPointer != IntPtr.Zero)
             {
-                idrs_exception exceptions = new idrs_exception();
+                idrs_exception exception = new idrs_exception();
 
-                CDarkBordersRemoval_Destroy(m_classPointer, ref exceptions);
-                if (exceptions.ErrorCode > 0)
+                CDarkBordersRemoval_Destroy(m_classPointer, ref exception);
+                if (exception.ErrorCode > 0)
                 {
-                    throw new CIDRSException(exceptions);
+                    throw new CIDRSException(exception);
                 }
                 m_classPointer = IntPtr.Zero;
             }
