@@ -59,12 +59,12 @@ namespace IDRSNET
 
         internal IntPtr Create(CIDRS argIDRS, bool bBlocking)
         {
-            idrs_exception exceptions = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
             m_isClassPointerFromCreate = false;
-            m_classPointer = CDefaultPageCollection_Create(argIDRS == null ? IntPtr.Zero : argIDRS.GetPointer(), bBlocking ? 1 : 0, ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            m_classPointer = CDefaultPageCollection_Create(argIDRS == null ? IntPtr.Zero : argIDRS.GetPointer(), bBlocking ? 1 : 0, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
             m_isClassPointerFromCreate = true;
             return m_classPointer;
@@ -73,11 +73,11 @@ namespace IDRSNET
         /// <returns>PageCollectionType</returns>
         internal PageCollectionType GetType()
         {
-            idrs_exception exceptions = new idrs_exception();
-            PageCollectionType returnValue = CDefaultPageCollection_GetType(m_classPointer, ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            PageCollectionType returnValue = CDefaultPageCollection_GetType(m_classPointer, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
             return returnValue;
         }
@@ -85,11 +85,11 @@ namespace IDRSNET
 
         internal CPage GetAt(UInt32 uiPageIndex)
         {
-            idrs_exception exceptions = new idrs_exception();
-            IntPtr returnValue = CDefaultPageCollection_GetAt(m_classPointer, uiPageIndex, ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            IntPtr returnValue = CDefaultPageCollection_GetAt(m_classPointer, uiPageIndex, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
             CPage returnWrapper = new CPage(returnValue, true);
             if (IsNullObject(returnValue) == 1)
@@ -102,41 +102,41 @@ namespace IDRSNET
 
         internal void SetAt(UInt32 uiPageIndex, CPage argPage)
         {
-            idrs_exception exceptions = new idrs_exception();
-            CDefaultPageCollection_SetAt(m_classPointer, uiPageIndex, argPage == null ? IntPtr.Zero : argPage.GetPointer(), ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            CDefaultPageCollection_SetAt(m_classPointer, uiPageIndex, argPage == null ? IntPtr.Zero : argPage.GetPointer(), ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
         }
 
         internal void AddTail(CPage argPage)
         {
-            idrs_exception exceptions = new idrs_exception();
-            CDefaultPageCollection_AddTail(m_classPointer, argPage == null ? IntPtr.Zero : argPage.GetPointer(), ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            CDefaultPageCollection_AddTail(m_classPointer, argPage == null ? IntPtr.Zero : argPage.GetPointer(), ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
         }
 
         internal void SetPageProcessed(UInt32 uiPageIndex, Boolean bValue)
         {
-            idrs_exception exceptions = new idrs_exception();
-            CDefaultPageCollection_SetPageProcessed(m_classPointer, uiPageIndex, bValue ? 1 : 0, ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            CDefaultPageCollection_SetPageProcessed(m_classPointer, uiPageIndex, bValue ? 1 : 0, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
         }
 
         internal Boolean GetPageProcessed(UInt32 uiPageIndex)
         {
-            idrs_exception exceptions = new idrs_exception();
-            Int32 iReturnValue = CDefaultPageCollection_GetPageProcessed(m_classPointer, uiPageIndex, ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            Int32 iReturnValue = CDefaultPageCollection_GetPageProcessed(m_classPointer, uiPageIndex, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
             if (iReturnValue != 0)
                 return true;
@@ -145,21 +145,21 @@ namespace IDRSNET
 
         internal void SetStorageOptions(CPageCollectionStorageOptions argStorageOptions)
         {
-            idrs_exception exceptions = new idrs_exception();
-            CDefaultPageCollection_SetStorageOptions(m_classPointer, argStorageOptions == null ? IntPtr.Zero : argStorageOptions.GetPointer(), ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            CDefaultPageCollection_SetStorageOptions(m_classPointer, argStorageOptions == null ? IntPtr.Zero : argStorageOptions.GetPointer(), ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
         }
 
         internal CPageCollectionStorageOptions GetStorageOptions()
         {
-            idrs_exception exceptions = new idrs_exception();
-            IntPtr returnValue = CDefaultPageCollection_GetStorageOptions(m_classPointer, ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            IntPtr returnValue = CDefaultPageCollection_GetStorageOptions(m_classPointer, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
             CPageCollectionStorageOptions returnWrapper = new CPageCollectionStorageOptions(returnValue, true);
             if (IsNullObject(returnValue) == 1)
@@ -172,21 +172,21 @@ namespace IDRSNET
 
         internal void SetReadyToClose(Boolean bValue)
         {
-            idrs_exception exceptions = new idrs_exception();
-            CDefaultPageCollection_SetReadyToClose(m_classPointer, bValue ? 1 : 0, ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            CDefaultPageCollection_SetReadyToClose(m_classPointer, bValue ? 1 : 0, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
         }
 
         internal Boolean GetReadyToClose()
         {
-            idrs_exception exceptions = new idrs_exception();
-            Int32 iReturnValue = CDefaultPageCollection_GetReadyToClose(m_classPointer, ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            Int32 iReturnValue = CDefaultPageCollection_GetReadyToClose(m_classPointer, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
             if (iReturnValue != 0)
                 return true;
@@ -205,12 +205,12 @@ namespace IDRSNET
         {
             if (m_isClassPointerFromCreate && m_classPointer != IntPtr.Zero)
             {
-                idrs_exception exceptions = new idrs_exception();
+                idrs_exception exception = new idrs_exception();
 
-                CDefaultPageCollection_Destroy(m_classPointer, ref exceptions);
-                if (exceptions.ErrorCode > 0)
+                CDefaultPageCollection_Destroy(m_classPointer, ref exception);
+                if (exception.ErrorCode > 0)
                 {
-                    throw new CIDRSException(exceptions);
+                    throw new CIDRSException(exception);
                 }
                 m_classPointer = IntPtr.Zero;
             }
