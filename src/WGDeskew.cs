@@ -53,12 +53,12 @@ namespace IDRSNET
 
         internal IntPtr Create(CIDRS argIDRS)
         {
-            idrs_exception exceptions = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
             m_isClassPointerFromCreate = false;
-            m_classPointer = CDeskew_Create(argIDRS == null ? IntPtr.Zero : argIDRS.GetPointer(), ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            m_classPointer = CDeskew_Create(argIDRS == null ? IntPtr.Zero : argIDRS.GetPointer(), ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
             m_isClassPointerFromCreate = true;
             return m_classPointer;
@@ -66,89 +66,89 @@ namespace IDRSNET
 
         internal CSkewInfo DetectSkewAngle(CImage argImage)
         {
-            idrs_exception exceptions = new idrs_exception();
-            SkewInfo info = CDeskew_DetectSkewAngle(m_classPointer, argImage == null ? IntPtr.Zero : argImage.GetPointer(), ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            SkewInfo info = CDeskew_DetectSkewAngle(m_classPointer, argImage == null ? IntPtr.Zero : argImage.GetPointer(), ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
             return new CSkewInfo(info);
         }
 
         internal CSkewInfo DetectSkewAngle(CPage argPage)
         {
-            idrs_exception exceptions = new idrs_exception();
-            SkewInfo info = CDeskew_DetectSkewAngle2(m_classPointer, argPage == null ? IntPtr.Zero : argPage.GetPointer(), ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            SkewInfo info = CDeskew_DetectSkewAngle2(m_classPointer, argPage == null ? IntPtr.Zero : argPage.GetPointer(), ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
             return new CSkewInfo(info);
         }
 
         internal CSkewInfo Deskew(CImage argImage)
         {
-            idrs_exception exceptions = new idrs_exception();
-            SkewInfo info = CDeskew_Deskew(m_classPointer, argImage == null ? IntPtr.Zero : argImage.GetPointer(), ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            SkewInfo info = CDeskew_Deskew(m_classPointer, argImage == null ? IntPtr.Zero : argImage.GetPointer(), ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
             return new CSkewInfo(info);
         }
 
         internal CSkewInfo Deskew(CPage argPage)
         {
-            idrs_exception exceptions = new idrs_exception();
-            SkewInfo info = CDeskew_Deskew2(m_classPointer, argPage == null ? IntPtr.Zero : argPage.GetPointer(), ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            SkewInfo info = CDeskew_Deskew2(m_classPointer, argPage == null ? IntPtr.Zero : argPage.GetPointer(), ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
             return new CSkewInfo(info);
         }
 
         internal void CorrectSkewAngle(CImage argImage, CSkewInfo stSkewInfo)
         {
-            idrs_exception exceptions = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
             SkewInfo convertedStSkewInfo = new SkewInfo(stSkewInfo);
-            CDeskew_CorrectSkewAngle(m_classPointer, argImage == null ? IntPtr.Zero : argImage.GetPointer(), ref convertedStSkewInfo, ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            CDeskew_CorrectSkewAngle(m_classPointer, argImage == null ? IntPtr.Zero : argImage.GetPointer(), ref convertedStSkewInfo, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
             stSkewInfo.Update(convertedStSkewInfo);
         }
 
         internal void CorrectSkewAngle(CPage argPage, CSkewInfo stSkewInfo)
         {
-            idrs_exception exceptions = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
             SkewInfo convertedStSkewInfo = new SkewInfo(stSkewInfo);
-            CDeskew_CorrectSkewAngle2(m_classPointer, argPage == null ? IntPtr.Zero : argPage.GetPointer(), ref convertedStSkewInfo, ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            CDeskew_CorrectSkewAngle2(m_classPointer, argPage == null ? IntPtr.Zero : argPage.GetPointer(), ref convertedStSkewInfo, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
             stSkewInfo.Update(convertedStSkewInfo);
         }
 
         internal void SetDimensionAdjust(DimensionAdjust evDimensionAdjust)
         {
-            idrs_exception exceptions = new idrs_exception();
-            CDeskew_SetDimensionAdjust(m_classPointer, evDimensionAdjust, ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            CDeskew_SetDimensionAdjust(m_classPointer, evDimensionAdjust, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
         }
 
         internal DimensionAdjust GetDimensionAdjust()
         {
-            idrs_exception exceptions = new idrs_exception();
-            DimensionAdjust returnValue = CDeskew_GetDimensionAdjust(m_classPointer, ref exceptions);
-            if (exceptions.ErrorCode > 0)
+            idrs_exception exception = new idrs_exception();
+            DimensionAdjust returnValue = CDeskew_GetDimensionAdjust(m_classPointer, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(exceptions);
+                throw new CIDRSException(exception);
             }
             return returnValue;
         }
@@ -165,12 +165,12 @@ namespace IDRSNET
         {
             if (m_isClassPointerFromCreate && m_classPointer != IntPtr.Zero)
             {
-                idrs_exception exceptions = new idrs_exception();
+                idrs_exception exception = new idrs_exception();
 
-                CDeskew_Destroy(m_classPointer, ref exceptions);
-                if (exceptions.ErrorCode > 0)
+                CDeskew_Destroy(m_classPointer, ref exception);
+                if (exception.ErrorCode > 0)
                 {
-                    throw new CIDRSException(exceptions);
+                    throw new CIDRSException(exception);
                 }
                 m_classPointer = IntPtr.Zero;
             }
