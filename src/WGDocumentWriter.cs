@@ -134,15 +134,15 @@ namespace IDRSNET
 		#region Create (CIDRS)
 		internal IntPtr Create( CIDRS argIDRS )
 		{
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
 			m_isClassPointerFromCreate = false;
 			
-			m_classPointer = CDocumentWriter_Create(argIDRS == null ? IntPtr.Zero : argIDRS.GetPointer(), ref dna);
-			if( dna.ErrorCode > 0 )
+			m_classPointer = CDocumentWriter_Create(argIDRS == null ? IntPtr.Zero : argIDRS.GetPointer(), ref exception);
+			if( exception.ErrorCode > 0 )
 			{
-				throw new CIDRSException(dna);
+				throw new CIDRSException(exception);
 			}
 			
 			m_isClassPointerFromCreate = true;
@@ -161,15 +161,15 @@ namespace IDRSNET
 
 			m_objImagePluginHelper = new WGBaseImagePluginHelper(argImagePlugin);
 
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
 			m_isClassPointerFromCreate = false;
 			
-			m_classPointer = CDocumentWriter_Create2(argIDRS == null ? IntPtr.Zero : argIDRS.GetPointer(), m_objImagePluginHelper.GetPointer(), ref dna);
-			if( dna.ErrorCode > 0 )
+			m_classPointer = CDocumentWriter_Create2(argIDRS == null ? IntPtr.Zero : argIDRS.GetPointer(), m_objImagePluginHelper.GetPointer(), ref exception);
+			if( exception.ErrorCode > 0 )
 			{
-				throw new CIDRSException(dna);
+				throw new CIDRSException(exception);
 			}
 			
 			m_isClassPointerFromCreate = true;
@@ -180,17 +180,17 @@ namespace IDRSNET
 		#region Save (string, CDocument)
 		internal IDRS_ERROR Save( string strOutputFilePath, CDocument argDocument )
 		{
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
 			using( WGidrs_string ns = new WGidrs_string(strOutputFilePath) )
 			{
-				IDRS_ERROR	edoRes	=  CDocumentWriter_Save(m_classPointer, ns.GetPointer(), argDocument == null ? IntPtr.Zero : argDocument.GetPointer(), ref dna);
-				if( dna.ErrorCode > 0 )
+				IDRS_ERROR	result	=  CDocumentWriter_Save(m_classPointer, ns.GetPointer(), argDocument == null ? IntPtr.Zero : argDocument.GetPointer(), ref exception);
+				if( exception.ErrorCode > 0 )
 				{
-					throw new CIDRSException(dna);
+					throw new CIDRSException(exception);
 				}
-				return edoRes;
+				return result;
 			}
 		}
 		#endregion
@@ -200,16 +200,16 @@ namespace IDRSNET
 		{
 			using( WGByteStreamHelper bsh = new WGByteStreamHelper(argOutputStream) )
 			{
-				idrs_exception dna;
-				dna	= new idrs_exception();
+				idrs_exception exception;
+				exception	= new idrs_exception();
 				
-				IDRS_ERROR	edoRes	=  CDocumentWriter_Save2(m_classPointer, bsh.GetPointer(), argDocument == null ? IntPtr.Zero : argDocument.GetPointer(), ref dna);
-				if( dna.ErrorCode > 0 )
+				IDRS_ERROR	result	=  CDocumentWriter_Save2(m_classPointer, bsh.GetPointer(), argDocument == null ? IntPtr.Zero : argDocument.GetPointer(), ref exception);
+				if( exception.ErrorCode > 0 )
 				{
-					throw new CIDRSException(dna);
+					throw new CIDRSException(exception);
 				}
 				GC.KeepAlive(bsh);
-				return edoRes;
+				return result;
 			}
 		}
 		#endregion
@@ -217,17 +217,17 @@ namespace IDRSNET
 		#region Save (string, CIDRSObjArray<CPage>)
 		internal IDRS_ERROR Save( string strOutputFilePath, CIDRSObjArray< CPage > argPageArray )
 		{
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
 			using( WGidrs_string ns = new WGidrs_string(strOutputFilePath) )
 			{
-				IDRS_ERROR	edoRes	=  CDocumentWriter_Save3(m_classPointer, ns.GetPointer(), argPageArray.GetPointer(), ref dna);
-				if( dna.ErrorCode > 0 )
+				IDRS_ERROR	result	=  CDocumentWriter_Save3(m_classPointer, ns.GetPointer(), argPageArray.GetPointer(), ref exception);
+				if( exception.ErrorCode > 0 )
 				{
-					throw new CIDRSException(dna);
+					throw new CIDRSException(exception);
 				}
-				return edoRes;
+				return result;
 			}
 		}
 		#endregion
@@ -237,16 +237,16 @@ namespace IDRSNET
 		{
 			using( WGByteStreamHelper bsh = new WGByteStreamHelper(argOutputStream) )
 			{
-				idrs_exception dna;
-				dna	= new idrs_exception();
+				idrs_exception exception;
+				exception	= new idrs_exception();
 				
-				IDRS_ERROR	edoRes	=  CDocumentWriter_Save4(m_classPointer, bsh.GetPointer(), argPageArray.GetPointer(), ref dna);
-				if( dna.ErrorCode > 0 )
+				IDRS_ERROR	result	=  CDocumentWriter_Save4(m_classPointer, bsh.GetPointer(), argPageArray.GetPointer(), ref exception);
+				if( exception.ErrorCode > 0 )
 				{
-					throw new CIDRSException(dna);
+					throw new CIDRSException(exception);
 				}
 				GC.KeepAlive(bsh);
-				return edoRes;
+				return result;
 			}
 		}
 		#endregion
@@ -254,23 +254,23 @@ namespace IDRSNET
 		#region Save (string, CPage[])
 		internal IDRS_ERROR Save( string strOutputFilePath, CPage[] xargPageBuffer )
 		{
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
 			using( WGidrs_string ns = new WGidrs_string(strOutputFilePath) )
 			{
-				IntPtr[] xd1 = new IntPtr[xargPageBuffer.Length];
+				IntPtr[] xPagePointers = new IntPtr[xargPageBuffer.Length];
 				for (int i = 0; i < xargPageBuffer.Length; i++)
 				{
-                    xd1[i] = xargPageBuffer[i].GetPointer();
+                    xPagePointers[i] = xargPageBuffer[i].GetPointer();
 				}
 				
-				IDRS_ERROR	edoRes	=  CDocumentWriter_Save5(m_classPointer, ns.GetPointer(), xd1, (UInt32)xargPageBuffer.Length, ref dna);
-				if( dna.ErrorCode > 0 )
+				IDRS_ERROR	result	=  CDocumentWriter_Save5(m_classPointer, ns.GetPointer(), xPagePointers, (UInt32)xargPageBuffer.Length, ref exception);
+				if( exception.ErrorCode > 0 )
 				{
-					throw new CIDRSException(dna);
+					throw new CIDRSException(exception);
 				}
-				return edoRes;
+				return result;
 			}
 		}
 		#endregion
@@ -280,22 +280,22 @@ namespace IDRSNET
 		{
 			using( WGByteStreamHelper bsh = new WGByteStreamHelper(argOutputStream) )
 			{
-				idrs_exception dna;
-				dna	= new idrs_exception();
+				idrs_exception exception;
+				exception	= new idrs_exception();
 				
-				IntPtr[] xd1 = new IntPtr[xargPageBuffer.Length];
+				IntPtr[] xPagePointers = new IntPtr[xargPageBuffer.Length];
 				for (int i = 0; i < xargPageBuffer.Length; i++)
 				{
-                    xd1[i] = xargPageBuffer[i].GetPointer();
+                    xPagePointers[i] = xargPageBuffer[i].GetPointer();
 				}
 				
-				IDRS_ERROR	edoRes	=  CDocumentWriter_Save6(m_classPointer, bsh.GetPointer(), xd1, (UInt32)xargPageBuffer.Length, ref dna);
-				if( dna.ErrorCode > 0 )
+				IDRS_ERROR	result	=  CDocumentWriter_Save6(m_classPointer, bsh.GetPointer(), xPagePointers, (UInt32)xargPageBuffer.Length, ref exception);
+				if( exception.ErrorCode > 0 )
 				{
-					throw new CIDRSException(dna);
+					throw new CIDRSException(exception);
 				}
 				GC.KeepAlive(bsh);
-				return edoRes;
+				return result;
 			}
 		}
 		#endregion
@@ -305,16 +305,16 @@ namespace IDRSNET
 		{
 			using( WGStreamFactoryHelper sfh = new WGStreamFactoryHelper(argStreamFactory) )
 			{
-				idrs_exception dna;
-				dna	= new idrs_exception();
+				idrs_exception exception;
+				exception	= new idrs_exception();
 				
-				IDRS_ERROR	edoRes	=  CDocumentWriter_Save7(m_classPointer, sfh.GetPointer(), argDocument == null ? IntPtr.Zero : argDocument.GetPointer(), ref dna);
-				if( dna.ErrorCode > 0 )
+				IDRS_ERROR	result	=  CDocumentWriter_Save7(m_classPointer, sfh.GetPointer(), argDocument == null ? IntPtr.Zero : argDocument.GetPointer(), ref exception);
+				if( exception.ErrorCode > 0 )
 				{
-					throw new CIDRSException(dna);
+					throw new CIDRSException(exception);
 				}
 				GC.KeepAlive(sfh);
-				return edoRes;
+				return result;
 			}
 		}
 		#endregion
@@ -324,16 +324,16 @@ namespace IDRSNET
 		{
 			using( WGStreamFactoryHelper sfh = new WGStreamFactoryHelper(argStreamFactory) )
 			{
-				idrs_exception dna;
-				dna	= new idrs_exception();
+				idrs_exception exception;
+				exception	= new idrs_exception();
 				
-				IDRS_ERROR	edoRes	=  CDocumentWriter_Save8(m_classPointer, sfh.GetPointer(), argPageArray.GetPointer(), ref dna);
-				if( dna.ErrorCode > 0 )
+				IDRS_ERROR	result	=  CDocumentWriter_Save8(m_classPointer, sfh.GetPointer(), argPageArray.GetPointer(), ref exception);
+				if( exception.ErrorCode > 0 )
 				{
-					throw new CIDRSException(dna);
+					throw new CIDRSException(exception);
 				}
 				GC.KeepAlive(sfh);
-				return edoRes;
+				return result;
 			}
 		}
 		#endregion
@@ -343,22 +343,22 @@ namespace IDRSNET
 		{
 			using( WGStreamFactoryHelper sfh = new WGStreamFactoryHelper(argStreamFactory) )
 			{
-				idrs_exception dna;
-				dna	= new idrs_exception();
+				idrs_exception exception;
+				exception	= new idrs_exception();
 				
-				IntPtr[] xd1 = new IntPtr[xargPageBuffer.Length];
+				IntPtr[] xPagePointers = new IntPtr[xargPageBuffer.Length];
 				for (int i = 0; i < xargPageBuffer.Length; i++)
 				{
-                    xd1[i] = xargPageBuffer[i].GetPointer();
+                    xPagePointers[i] = xargPageBuffer[i].GetPointer();
 				}
 				
-				IDRS_ERROR	edoRes	=  CDocumentWriter_Save9(m_classPointer, sfh.GetPointer(), xd1, (UInt32)xargPageBuffer.Length, ref dna);
-				if( dna.ErrorCode > 0 )
+				IDRS_ERROR	result	=  CDocumentWriter_Save9(m_classPointer, sfh.GetPointer(), xPagePointers, (UInt32)xargPageBuffer.Length, ref exception);
+				if( exception.ErrorCode > 0 )
 				{
-					throw new CIDRSException(dna);
+					throw new CIDRSException(exception);
 				}
 				GC.KeepAlive(sfh);
-				return edoRes;
+				return result;
 			}
 		}
 		#endregion
@@ -366,13 +366,13 @@ namespace IDRSNET
 		#region SetOutputParams
 		internal void SetOutputParams( COutputParams argOutputParams )
 		{
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
-			CDocumentWriter_SetOutputParams(m_classPointer, argOutputParams == null ? IntPtr.Zero : argOutputParams.GetPointer(), ref dna);
-			if( dna.ErrorCode > 0 )
+			CDocumentWriter_SetOutputParams(m_classPointer, argOutputParams == null ? IntPtr.Zero : argOutputParams.GetPointer(), ref exception);
+			if( exception.ErrorCode > 0 )
 			{
-				throw new CIDRSException(dna);
+				throw new CIDRSException(exception);
 			}
 		}
 		#endregion
@@ -380,36 +380,36 @@ namespace IDRSNET
 		#region GetOutputParams
 		internal COutputParams GetOutputParams(  )
 		{
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
-			IntPtr	ci9	=  CDocumentWriter_GetOutputParams(m_classPointer, ref dna);
-			if( dna.ErrorCode > 0 )
+			IntPtr	ptr	=  CDocumentWriter_GetOutputParams(m_classPointer, ref exception);
+			if( exception.ErrorCode > 0 )
 			{
-				throw new CIDRSException(dna);
+				throw new CIDRSException(exception);
 			}
-			COutputParams	rci9	= new COutputParams(ci9, true);
-			if( IsNullObject( ci9 ) == 1 )
+			COutputParams	outputParams	= new COutputParams(ptr, true);
+			if( IsNullObject( ptr ) == 1 )
 			{
-				rci9.Dispose( );
+				outputParams.Dispose( );
 				return	null;
 			}
-			return	rci9;
+			return	outputParams;
 		}
 		#endregion
 
 		#region GetFontDataProvider
 		internal IFontDataProviderCallback GetFontDataProvider(  )
 		{
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
-			IntPtr	ci9	=  CDocumentWriter_GetFontDataProvider(m_classPointer, ref dna);
-			if( dna.ErrorCode > 0 )
+			IntPtr	ptr	=  CDocumentWriter_GetFontDataProvider(m_classPointer, ref exception);
+			if( exception.ErrorCode > 0 )
 			{
-				throw new CIDRSException(dna);
+				throw new CIDRSException(exception);
 			}
-			return	new WGFontDataProviderCallbackImplement(ci9, false);
+			return	new WGFontDataProviderCallbackImplement(ptr, false);
 		}
 		#endregion
 
@@ -424,13 +424,13 @@ namespace IDRSNET
 
 			m_objFontProviderCallbackHelper = new WGFontDataProviderCallbackHelper(argpFontProviderCallback);
 
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
-			CDocumentWriter_SetFontDataProvider(m_classPointer, m_objFontProviderCallbackHelper.GetPointer(), ref dna);
-			if( dna.ErrorCode > 0 )
+			CDocumentWriter_SetFontDataProvider(m_classPointer, m_objFontProviderCallbackHelper.GetPointer(), ref exception);
+			if( exception.ErrorCode > 0 )
 			{
-				throw new CIDRSException(dna);
+				throw new CIDRSException(exception);
 			}
 		}
 		#endregion
@@ -438,13 +438,13 @@ namespace IDRSNET
 		#region SetDocumentMaxMemoryConsumption
 		internal void SetDocumentMaxMemoryConsumption( UInt64 uiMaxMemoryConsumption )
 		{
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
-			CDocumentWriter_SetDocumentMaxMemoryConsumption(m_classPointer, uiMaxMemoryConsumption, ref dna);
-			if( dna.ErrorCode > 0 )
+			CDocumentWriter_SetDocumentMaxMemoryConsumption(m_classPointer, uiMaxMemoryConsumption, ref exception);
+			if( exception.ErrorCode > 0 )
 			{
-				throw new CIDRSException(dna);
+				throw new CIDRSException(exception);
 			}
 		}
 		#endregion
@@ -452,13 +452,13 @@ namespace IDRSNET
 		#region GetDocumentMaxMemoryConsumption
 		internal UInt64 GetDocumentMaxMemoryConsumption(  )
 		{
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
-			UInt64	uiRes	=  CDocumentWriter_GetDocumentMaxMemoryConsumption(m_classPointer, ref dna);
-			if( dna.ErrorCode > 0 )
+			UInt64	uiRes	=  CDocumentWriter_GetDocumentMaxMemoryConsumption(m_classPointer, ref exception);
+			if( exception.ErrorCode > 0 )
 			{
-				throw new CIDRSException(dna);
+				throw new CIDRSException(exception);
 			}
 			return uiRes;
 		}
@@ -475,13 +475,13 @@ namespace IDRSNET
 
 			m_objProgressHelper = new WGProgressDocumentWritingHelper(argpProgress);
 
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
-			CDocumentWriter_SetOutputProgressCallback(m_classPointer, m_objProgressHelper.GetPointer(), ref dna);
-			if( dna.ErrorCode > 0 )
+			CDocumentWriter_SetOutputProgressCallback(m_classPointer, m_objProgressHelper.GetPointer(), ref exception);
+			if( exception.ErrorCode > 0 )
 			{
-				throw new CIDRSException(dna);
+				throw new CIDRSException(exception);
 			}
 		}
 		#endregion
@@ -489,15 +489,15 @@ namespace IDRSNET
 		#region GetOutputProgressCallback
 		internal IProgressDocumentWriting GetOutputProgressCallback(  )
 		{
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
-			IntPtr	ci9	=  CDocumentWriter_GetOutputProgressCallback(m_classPointer, ref dna);
-			if( dna.ErrorCode > 0 )
+			IntPtr	ptr	=  CDocumentWriter_GetOutputProgressCallback(m_classPointer, ref exception);
+			if( exception.ErrorCode > 0 )
 			{
-				throw new CIDRSException(dna);
+				throw new CIDRSException(exception);
 			}
-			return	new WGProgressDocumentWritingImplement(ci9, false);
+			return	new WGProgressDocumentWritingImplement(ptr, false);
 		}
 		#endregion
 
@@ -533,13 +533,13 @@ namespace IDRSNET
 			if( !m_isClassPointerFromCreate || m_classPointer == IntPtr.Zero )
 				return;
 			
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
-			CDocumentWriter_Destroy(m_classPointer, ref dna);
-			if( dna.ErrorCode > 0 )
+			CDocumentWriter_Destroy(m_classPointer, ref exception);
+			if( exception.ErrorCode > 0 )
 			{
-				throw new CIDRSException(dna);
+				throw new CIDRSException(exception);
 			}
 			m_classPointer = IntPtr.Zero;
 			
