@@ -64,15 +64,15 @@ namespace IDRSNET
 		#region Create (PageLayout)
 		internal IntPtr Create( PageLayout evPageLayout )
 		{
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
 			m_isClassPointerFromCreate = false;
 			
-			m_classPointer = CDocxOutputParams_Create(evPageLayout, ref dna);
-			if( dna.ErrorCode > 0 )
+			m_classPointer = CDocxOutputParams_Create(evPageLayout, ref exception);
+			if( exception.ErrorCode > 0 )
 			{
-				throw new CIDRSException(dna);
+				throw new CIDRSException(exception);
 			}
 			
 			m_isClassPointerFromCreate = true;
@@ -83,49 +83,49 @@ namespace IDRSNET
 		#region GetPageLayout
 		internal PageLayout GetPageLayout(  )
 		{
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
-			PageLayout	edoRes	=  CDocxOutputParams_GetPageLayout(m_classPointer, ref dna);
-			if( dna.ErrorCode > 0 )
+			PageLayout	result	=  CDocxOutputParams_GetPageLayout(m_classPointer, ref exception);
+			if( exception.ErrorCode > 0 )
 			{
-				throw new CIDRSException(dna);
+				throw new CIDRSException(exception);
 			}
-			return edoRes;
+			return result;
 		}
 		#endregion
 
 		#region GetJpegCompressionOptions
 		internal CJpegCompressionOptions GetJpegCompressionOptions(  )
 		{
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
-			IntPtr	ci9	=  CDocxOutputParams_GetJpegCompressionOptions(m_classPointer, ref dna);
-			if( dna.ErrorCode > 0 )
+			IntPtr	ptr	=  CDocxOutputParams_GetJpegCompressionOptions(m_classPointer, ref exception);
+			if( exception.ErrorCode > 0 )
 			{
-				throw new CIDRSException(dna);
+				throw new CIDRSException(exception);
 			}
-			CJpegCompressionOptions	rci9	= new CJpegCompressionOptions(ci9, true);
-			if( IsNullObject( ci9 ) == 1 )
+			CJpegCompressionOptions	jpegCompressionOptions	= new CJpegCompressionOptions(ptr, true);
+			if( IsNullObject( ptr ) == 1 )
 			{
-				rci9.Dispose( );
+				jpegCompressionOptions.Dispose( );
 				return	null;
 			}
-			return	rci9;
+			return	jpegCompressionOptions;
 		}
 		#endregion
 
 		#region SetJpegCompressionOptions
 		internal void SetJpegCompressionOptions( CJpegCompressionOptions argJpegCompressionOptions )
 		{
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
-			CDocxOutputParams_SetJpegCompressionOptions(m_classPointer, argJpegCompressionOptions == null ? IntPtr.Zero : argJpegCompressionOptions.GetPointer(), ref dna);
-			if( dna.ErrorCode > 0 )
+			CDocxOutputParams_SetJpegCompressionOptions(m_classPointer, argJpegCompressionOptions == null ? IntPtr.Zero : argJpegCompressionOptions.GetPointer(), ref exception);
+			if( exception.ErrorCode > 0 )
 			{
-				throw new CIDRSException(dna);
+				throw new CIDRSException(exception);
 			}
 		}
 		#endregion
@@ -133,34 +133,34 @@ namespace IDRSNET
 		#region GetPageSizeOptions
 		internal CPageSizeOptions GetPageSizeOptions(  )
 		{
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
-			IntPtr	ci9	=  CDocxOutputParams_GetPageSizeOptions(m_classPointer, ref dna);
-			if( dna.ErrorCode > 0 )
+			IntPtr	ptr	=  CDocxOutputParams_GetPageSizeOptions(m_classPointer, ref exception);
+			if( exception.ErrorCode > 0 )
 			{
-				throw new CIDRSException(dna);
+				throw new CIDRSException(exception);
 			}
-			CPageSizeOptions	rci9	= new CPageSizeOptions(ci9, true);
-			if( IsNullObject( ci9 ) == 1 )
+			CPageSizeOptions	pageSizeOptions	= new CPageSizeOptions(ptr, true);
+			if( IsNullObject( ptr ) == 1 )
 			{
-				rci9.Dispose( );
+				pageSizeOptions.Dispose( );
 				return	null;
 			}
-			return	rci9;
+			return	pageSizeOptions;
 		}
 		#endregion
 
 		#region SetPageSizeOptions
 		internal void SetPageSizeOptions( CPageSizeOptions argPageSizeOptions )
 		{
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
-			CDocxOutputParams_SetPageSizeOptions(m_classPointer, argPageSizeOptions == null ? IntPtr.Zero : argPageSizeOptions.GetPointer(), ref dna);
-			if( dna.ErrorCode > 0 )
+			CDocxOutputParams_SetPageSizeOptions(m_classPointer, argPageSizeOptions == null ? IntPtr.Zero : argPageSizeOptions.GetPointer(), ref exception);
+			if( exception.ErrorCode > 0 )
 			{
-				throw new CIDRSException(dna);
+				throw new CIDRSException(exception);
 			}
 		}
 		#endregion
@@ -179,13 +179,13 @@ namespace IDRSNET
 			if( !m_isClassPointerFromCreate || m_classPointer == IntPtr.Zero )
 				return;
 			
-			idrs_exception dna;
-			dna	= new idrs_exception();
+			idrs_exception exception;
+			exception	= new idrs_exception();
 			
-			CDocxOutputParams_Destroy(m_classPointer, ref dna);
-			if( dna.ErrorCode > 0 )
+			CDocxOutputParams_Destroy(m_classPointer, ref exception);
+			if( exception.ErrorCode > 0 )
 			{
-				throw new CIDRSException(dna);
+				throw new CIDRSException(exception);
 			}
 			m_classPointer = IntPtr.Zero;
 			
