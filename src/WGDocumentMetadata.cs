@@ -108,8 +108,7 @@ namespace IDRSNET
 			}
 			else if (m_objarrGetBookmarks.IsArrayPtrDifferent(ptr))
 			{
-				CIDRSObjArray<CPageBookmark> cIDRSObjArray = new CIDRSObjArray<CPageBookmark>(ptr, isFromCreate: true);
-				m_objarrGetBookmarks = cIDRSObjArray;
+				m_objarrGetBookmarks = new CIDRSObjArray<CPageBookmark>(ptr, isFromCreate: true);
 			}
 			else
 			{
@@ -146,8 +145,7 @@ namespace IDRSNET
 			}
 			else if (m_objarrGetDigitalSignatures.IsArrayPtrDifferent(ptr))
 			{
-				CIDRSObjArray<CDigitalSignature> cIDRSObjArray = new CIDRSObjArray<CDigitalSignature>(ptr, isFromCreate: true);
-				m_objarrGetDigitalSignatures = cIDRSObjArray;
+				m_objarrGetDigitalSignatures = new CIDRSObjArray<CDigitalSignature>(ptr, isFromCreate: true);
 			}
 			else
 			{
@@ -184,8 +182,7 @@ namespace IDRSNET
 			}
 			else if (m_objarrGetAttachments.IsArrayPtrDifferent(ptr))
 			{
-				CIDRSObjArray<CAttachment> cIDRSObjArray = new CIDRSObjArray<CAttachment>(ptr, isFromCreate: true);
-				m_objarrGetAttachments = cIDRSObjArray;
+				m_objarrGetAttachments = new CIDRSObjArray<CAttachment>(ptr, isFromCreate: true);
 			}
 			else
 			{
