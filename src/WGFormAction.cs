@@ -86,8 +86,7 @@ namespace IDRSNET
             }
             else if (this.m_objarrGetNextFormActions.IsArrayPtrDifferent(newPtr_argNextFormActions))
             {
-                CIDRSObjArray<CFormAction> objarrGetNextFormActions = new CIDRSObjArray<CFormAction>(newPtr_argNextFormActions, true);
-                this.m_objarrGetNextFormActions = objarrGetNextFormActions;
+                this.m_objarrGetNextFormActions = new CIDRSObjArray<CFormAction>(newPtr_argNextFormActions, true);
             }
             else
             {
