@@ -76,7 +76,7 @@ namespace IDRSNET
             ref idrs_exception pargException);
         [DllImport("idrsc16.dll", CallingConvention = CallingConvention.Cdecl)]
         private unsafe static extern void CFormFieldStyle_SetTextAlignment(System.IntPtr argCFormFieldStyle,
-            ref FormFieldTextAlignment argTextAlignement,
+            ref FormFieldTextAlignment argTextAlignment,
             ref idrs_exception pargException);
         internal WGFormFieldStyle(System.IntPtr ptr, bool isFromCreate = false)
         {
@@ -151,10 +151,10 @@ namespace IDRSNET
         internal FormFieldBorderStyle GetBorderStyle()
         {
             idrs_exception exception = new idrs_exception();
-            FormFieldBorderStyle FormFieldBorderStyle = CFormFieldStyle_GetBorderStyle(m_classPointer, ref exception);
+            FormFieldBorderStyle borderStyle = CFormFieldStyle_GetBorderStyle(m_classPointer, ref exception);
             if (exception.ErrorCode > 0)
                 throw new CIDRSException(exception);
-            return FormFieldBorderStyle;
+            return borderStyle;
         }
         internal System.Int32 GetBorderWidth()
         {
@@ -253,11 +253,11 @@ namespace IDRSNET
             if (exception.ErrorCode > 0)
                 throw new CIDRSException(exception);
         }
-        internal void SetTextAlignment(ref FormFieldTextAlignment argTextAlignement)
+        internal void SetTextAlignment(ref FormFieldTextAlignment argTextAlignment)
         {
             idrs_exception exception = new idrs_exception();
             CFormFieldStyle_SetTextAlignment(m_classPointer,
-                ref argTextAlignement,
+                ref argTextAlignment,
                 ref exception);
             if (exception.ErrorCode > 0)
                 throw new CIDRSException(exception);
