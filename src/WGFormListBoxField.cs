@@ -99,8 +99,7 @@ namespace IDRSNET
             }
             else if ( m_objarrGetOptionItems.IsArrayPtrDifferent( argList ) )
             {
-                CIDRSObjArray<CFormFieldOptionItem> l_updatedArr = new CIDRSObjArray<CFormFieldOptionItem>( argList, true );
-                m_objarrGetOptionItems = l_updatedArr;
+                m_objarrGetOptionItems = new CIDRSObjArray<CFormFieldOptionItem>( argList, true );
             }
             else
             {
@@ -128,8 +127,7 @@ namespace IDRSNET
             }
             else if ( m_objarrGetSelectedItems.IsArrayPtrDifferent( argList ) )
             {
-                CIDRSObjArray<CFormFieldOptionItem> l_updatedArr = new CIDRSObjArray<CFormFieldOptionItem>( argList, true );
-                m_objarrGetSelectedItems = l_updatedArr;
+                m_objarrGetSelectedItems = new CIDRSObjArray<CFormFieldOptionItem>( argList, true );
             }
             else
             {
@@ -157,8 +155,7 @@ namespace IDRSNET
             }
             else if ( m_objarrGetDefaultSelectedItems.IsArrayPtrDifferent( argList ) )
             {
-                CIDRSObjArray<CFormFieldOptionItem> l_updatedArr = new CIDRSObjArray<CFormFieldOptionItem>( argList, true );
-                m_objarrGetDefaultSelectedItems = l_updatedArr;
+                m_objarrGetDefaultSelectedItems = new CIDRSObjArray<CFormFieldOptionItem>( argList, true );
             }
             else
             {
