@@ -61,8 +61,7 @@ namespace IDRSNET
         m_objarrGetRadioButtonItems = new CIDRSObjArray<CFormRadioButtonItem>(argArray, true);
       else if(m_objarrGetRadioButtonItems.IsArrayPtrDifferent(argArray))
       {
-        CIDRSObjArray<CFormRadioButtonItem> newArray = new CIDRSObjArray<CFormRadioButtonItem>(argArray, true);
-        m_objarrGetRadioButtonItems = newArray;
+        m_objarrGetRadioButtonItems = new CIDRSObjArray<CFormRadioButtonItem>(argArray, true);
       }
       else
       {
