@@ -450,83 +450,83 @@ namespace IDRSNET
             m_isClassPointerFromCreate = true;
         }
 
-        internal void UpdateArray<T>(IList<T> m_list)
+        internal void UpdateArray<T>(IList<T> list)
         {
             idrs_exception pargException = new idrs_exception();
-            System.Type retType = typeof(T);
+            System.Type itemType = typeof(T);
 
-            if (HoldsObjects(retType))
+            if (HoldsObjects(itemType))
             {
                 for (uint i = 0; i < GetCount(); ++i)
                 {
                     object toInsert = null;
                     IntPtr ptr = GetAt(i);
 
-                    if (retType == typeof(CPageGraphicShape))
+                    if (itemType == typeof(CPageGraphicShape))
                     {
                         toInsert = new CPageGraphicShape(ptr, true);
                     }
-                    else if (retType == typeof(CPage))
+                    else if (itemType == typeof(CPage))
                     {
                         toInsert = new CPage(ptr, true);
                     }
-                    else if (retType == typeof(CPageTextElement))
+                    else if (itemType == typeof(CPageTextElement))
                     {
                         toInsert = new CPageTextElement(ptr, true);
                     }
-                    else if (retType == typeof(CPageStyleTableCell))
+                    else if (itemType == typeof(CPageStyleTableCell))
                     {
                         toInsert = new CPageStyleTableCell(ptr, true);
                     }
-                    else if (retType == typeof(CBarcodeSpecificOptions))
+                    else if (itemType == typeof(CBarcodeSpecificOptions))
                     {
                         toInsert = new CBarcodeSpecificOptions(ptr, true);
                     }
-                    else if (retType == typeof(CFormRadioButtonItem))
+                    else if (itemType == typeof(CFormRadioButtonItem))
                     {
                         toInsert = new CFormRadioButtonItem(ptr, true);
                     }
-                    else if (retType == typeof(CBarcodeZonalSettings))
+                    else if (itemType == typeof(CBarcodeZonalSettings))
                     {
                         toInsert = new CBarcodeZonalSettings(ptr, true);
                     }
-                    else if (retType == typeof(CPageFont))
+                    else if (itemType == typeof(CPageFont))
                     {
                         toInsert = new CPageFont(ptr, true);
                     }
-                    else if (retType == typeof(CBarcodeValidationCriteria))
+                    else if (itemType == typeof(CBarcodeValidationCriteria))
                     {
                         toInsert = new CBarcodeValidationCriteria(ptr, true);
                     }
-                    else if (retType == typeof(CPageTextElementAlternative))
+                    else if (itemType == typeof(CPageTextElementAlternative))
                     {
                         toInsert = new CPageTextElementAlternative(ptr, true);
                     }
-                    else if (retType == typeof(COcrZonalSettings))
+                    else if (itemType == typeof(COcrZonalSettings))
                     {
                         toInsert = new COcrZonalSettings(ptr, true);
                     }
-                    else if (retType == typeof(CPageSection))
+                    else if (itemType == typeof(CPageSection))
                     {
                         toInsert = new CPageSection(ptr, true);
                     }
-                    else if (retType == typeof(CFormFieldStyle))
+                    else if (itemType == typeof(CFormFieldStyle))
                     {
                         toInsert = new CFormFieldStyle(ptr, true);
                     }
-                    else if (retType == typeof(CPageStyleTabulation))
+                    else if (itemType == typeof(CPageStyleTabulation))
                     {
                         toInsert = new CPageStyleTabulation(ptr, true);
                     }
-                    else if (retType == typeof(CPolygon))
+                    else if (itemType == typeof(CPolygon))
                     {
                         toInsert = new CPolygon(ptr, true);
                     }
-                    else if (retType == typeof(CBarcodeEngineConfig))
+                    else if (itemType == typeof(CBarcodeEngineConfig))
                     {
                         toInsert = new CBarcodeEngineConfig(ptr, true);
                     }
-                    else if (retType == typeof(CPageZone))
+                    else if (itemType == typeof(CPageZone))
                     {
                         //Here we have to create from the pointer CPageZoneText/CPageZoneGraphic or CPageZoneTable
                         CPageZone temporaryPageZone = new CPageZone(ptr, false);
@@ -545,85 +545,85 @@ namespace IDRSNET
                                 throw new CIDRSException(pargException);
                         }
                     }
-                    else if (retType == typeof(CPageStyleFont))
+                    else if (itemType == typeof(CPageStyleFont))
                     {
                         toInsert = new CPageStyleFont(ptr, true);
                     }
-                    else if (retType == typeof(CPageStyleParagraphList))
+                    else if (itemType == typeof(CPageStyleParagraphList))
                     {
                         toInsert = new CPageStyleParagraphList(ptr, true);
                     }
-                    else if (retType == typeof(CAttachment))
+                    else if (itemType == typeof(CAttachment))
                     {
                         toInsert = new CAttachment(ptr, true);
                     }
-                    else if (retType == typeof(COcrZoneDescription))
+                    else if (itemType == typeof(COcrZoneDescription))
                     {
                         toInsert = new COcrZoneDescription(ptr, true);
                     }
-                    else if (retType == typeof(CPageStyleParagraph))
+                    else if (itemType == typeof(CPageStyleParagraph))
                     {
                         toInsert = new CPageStyleParagraph(ptr, true);
                     }
-                    else if (retType == typeof(CPageTextLine))
+                    else if (itemType == typeof(CPageTextLine))
                     {
                         toInsert = new CPageTextLine(ptr, true);
                     }
-                    else if (retType == typeof(IBarcodeEnginePreprocess))
+                    else if (itemType == typeof(IBarcodeEnginePreprocess))
                     {
                         toInsert = new WGBarcodeEnginePreprocessImplement(ptr, false);
                     }
-                    else if (retType == typeof(CBarcode))
+                    else if (itemType == typeof(CBarcode))
                     {
                         toInsert = new CBarcode(ptr, true);
                     }
-                    else if (retType == typeof(CDigitalSignature))
+                    else if (itemType == typeof(CDigitalSignature))
                     {
                         toInsert = new CDigitalSignature(ptr, true);
                     }
-                    else if (retType == typeof(CPageColumn))
+                    else if (itemType == typeof(CPageColumn))
                     {
                         toInsert = new CPageColumn(ptr, true);
                     }
-                    else if (retType == typeof(CPageWord))
+                    else if (itemType == typeof(CPageWord))
                     {
                         toInsert = new CPageWord(ptr, true);
                     }
-                    else if (retType == typeof(CFormAction))
+                    else if (itemType == typeof(CFormAction))
                     {
                         toInsert = new CFormAction(ptr, true);
                     }
-                    else if (retType == typeof(CPageBookmark))
+                    else if (itemType == typeof(CPageBookmark))
                     {
                         toInsert = new CPageBookmark(ptr, true);
                     }
-                    else if (retType == typeof(CPageParagraphsGroup))
+                    else if (itemType == typeof(CPageParagraphsGroup))
                     {
                         toInsert = new CPageParagraphsGroup(ptr, true);
                     }
-                    else if (retType == typeof(CFormFieldOptionItem))
+                    else if (itemType == typeof(CFormFieldOptionItem))
                     {
                         toInsert = new CFormFieldOptionItem(ptr, true);
                     }
-                    else if (retType == typeof(CPageTableCell))
+                    else if (itemType == typeof(CPageTableCell))
                     {
                         toInsert = new CPageTableCell(ptr, true);
                     }
-                    else if (retType == typeof(CPageParagraph))
+                    else if (itemType == typeof(CPageParagraph))
                     {
                         toInsert = new CPageParagraph(ptr, true);
                     }
-                    else if (retType == typeof(IBarcodeEnginePostprocess))
+                    else if (itemType == typeof(IBarcodeEnginePostprocess))
                     {
                         toInsert = new WGBarcodeEnginePostprocessImplement(ptr, false);
                     }
-                    else if (retType == typeof(CFormField))
+                    else if (itemType == typeof(CFormField))
                     {
                         toInsert = new CFormField(ptr, true);
                     }
                     if (toInsert != null)
                     {
-                        m_list.Insert((int)i, (T)toInsert);
+                        list.Insert((int)i, (T)toInsert);
                     }
                     else
                     {
@@ -637,7 +637,7 @@ namespace IDRSNET
                 for (uint i = 0; i < GetCount(); ++i)
                 {
 
-                    if (retType == typeof(PageOrientation))
+                    if (itemType == typeof(PageOrientation))
                     {
                         PageOrientation value = ArrayInterface_PageOrientationArray_GetAt(m_classPointer, i, ref pargException);
                         if (pargException.ErrorCode > 0)
@@ -645,10 +645,10 @@ namespace IDRSNET
                             throw new CIDRSException(pargException);
                         }
 
-                        m_list.Insert((int)i, (T)(object)value);
+                        list.Insert((int)i, (T)(object)value);
                     }
 
-                    if (retType == typeof(Language))
+                    if (itemType == typeof(Language))
                     {
                         Language value = ArrayInterface_LanguageArray_GetAt(m_classPointer, i, ref pargException);
                         if (pargException.ErrorCode > 0)
@@ -656,10 +656,10 @@ namespace IDRSNET
                             throw new CIDRSException(pargException);
                         }
 
-                        m_list.Insert((int)i, (T)(object)value);
+                        list.Insert((int)i, (T)(object)value);
                     }
 
-                    if (retType == typeof(BarcodeType))
+                    if (itemType == typeof(BarcodeType))
                     {
                         BarcodeType value = ArrayInterface_BarcodeTypeArray_GetAt(m_classPointer, i, ref pargException);
                         if (pargException.ErrorCode > 0)
@@ -667,10 +667,10 @@ namespace IDRSNET
                             throw new CIDRSException(pargException);
                         }
 
-                        m_list.Insert((int)i, (T)(object)value);
+                        list.Insert((int)i, (T)(object)value);
                     }
 
-                    if (retType == typeof(BarcodeCapability))
+                    if (itemType == typeof(BarcodeCapability))
                     {
                         BarcodeCapability value = ArrayInterface_BarcodeCapabilityArray_GetAt(m_classPointer, i, ref pargException);
                         if (pargException.ErrorCode > 0)
@@ -678,10 +678,10 @@ namespace IDRSNET
                             throw new CIDRSException(pargException);
                         }
 
-                        m_list.Insert((int)i, (T)(object)value);
+                        list.Insert((int)i, (T)(object)value);
                     }
 
-                    if (retType == typeof(BarcodeEncoding))
+                    if (itemType == typeof(BarcodeEncoding))
                     {
                         BarcodeEncoding value = ArrayInterface_BarcodeEncodingArray_GetAt(m_classPointer, i, ref pargException);
                         if (pargException.ErrorCode > 0)
@@ -689,20 +689,20 @@ namespace IDRSNET
                             throw new CIDRSException(pargException);
                         }
 
-                        m_list.Insert((int)i, (T)(object)value);
+                        list.Insert((int)i, (T)(object)value);
                     }
 
-                    if (retType == typeof(CIDRSPoint))
+                    if (itemType == typeof(CIDRSPoint))
                     {
                         IDRS_POINT point = ArrayInterface_PointArray_GetAt(m_classPointer, i, ref pargException);
                         if (pargException.ErrorCode > 0)
                         {
                             throw new CIDRSException(pargException);
                         }
-                        m_list.Insert((int)i, (T)(object)new CIDRSPoint(point));
+                        list.Insert((int)i, (T)(object)new CIDRSPoint(point));
                     }
 
-                    if (retType == typeof(CLanguageCandidate))
+                    if (itemType == typeof(CLanguageCandidate))
                     {
                         LanguageCandidate languageCandidate = ArrayInterface_LanguageCandidateArray_GetAt(m_classPointer, i, ref pargException);
                         if (pargException.ErrorCode > 0)
@@ -710,7 +710,7 @@ namespace IDRSNET
                             throw new CIDRSException(pargException);
                         }
 
-                        m_list.Insert((int)i, (T)(object)new CLanguageCandidate(languageCandidate));
+                        list.Insert((int)i, (T)(object)new CLanguageCandidate(languageCandidate));
                     }
                 }
             }
@@ -720,8 +720,8 @@ namespace IDRSNET
         {
             idrs_exception pargException = new idrs_exception();
 
-            System.Type retType = typeof(T);
-            if (HoldsObjects(retType))
+            System.Type itemType = typeof(T);
+            if (HoldsObjects(itemType))
             {
                 ArrayInterface_SetAt(m_classPointer, uiIndex, GetItemPointer(toSet), ref pargException);
                 if (pargException.ErrorCode > 0)
@@ -733,7 +733,7 @@ namespace IDRSNET
             {
                 dynamic preTreatment = toSet;
 
-                if (retType == typeof(PageOrientation))
+                if (itemType == typeof(PageOrientation))
                 {
                     ArrayInterface_PageOrientationArray_SetAt(m_classPointer, uiIndex, preTreatment, ref pargException);
                     if (pargException.ErrorCode > 0)
@@ -742,7 +742,7 @@ namespace IDRSNET
                     }
                 }
 
-                if (retType == typeof(Language))
+                if (itemType == typeof(Language))
                 {
                     ArrayInterface_LanguageArray_SetAt(m_classPointer, uiIndex, preTreatment, ref pargException);
                     if (pargException.ErrorCode > 0)
@@ -751,7 +751,7 @@ namespace IDRSNET
                     }
                 }
 
-                if (retType == typeof(BarcodeType))
+                if (itemType == typeof(BarcodeType))
                 {
                     ArrayInterface_BarcodeTypeArray_SetAt(m_classPointer, uiIndex, preTreatment, ref pargException);
                     if (pargException.ErrorCode > 0)
@@ -760,7 +760,7 @@ namespace IDRSNET
                     }
                 }
 
-                if (retType == typeof(BarcodeCapability))
+                if (itemType == typeof(BarcodeCapability))
                 {
                     ArrayInterface_BarcodeCapabilityArray_SetAt(m_classPointer, uiIndex, preTreatment, ref pargException);
                     if (pargException.ErrorCode > 0)
@@ -769,7 +769,7 @@ namespace IDRSNET
                     }
                 }
 
-                if (retType == typeof(BarcodeEncoding))
+                if (itemType == typeof(BarcodeEncoding))
                 {
                     ArrayInterface_BarcodeEncodingArray_SetAt(m_classPointer, uiIndex, preTreatment, ref pargException);
                     if (pargException.ErrorCode > 0)
@@ -778,7 +778,7 @@ namespace IDRSNET
                     }
                 }
 
-                if (retType == typeof(CIDRSPoint))
+                if (itemType == typeof(CIDRSPoint))
                 {
                     IDRS_POINT toSetCasted = new IDRS_POINT((CIDRSPoint)preTreatment);
                     ArrayInterface_PointArray_SetAt(m_classPointer, uiIndex, ref toSetCasted, ref pargException);
@@ -788,7 +788,7 @@ namespace IDRSNET
                     }
                 }
 
-                if (retType == typeof(CLanguageCandidate))
+                if (itemType == typeof(CLanguageCandidate))
                 {
                     LanguageCandidate toSetCasted = new LanguageCandidate((CLanguageCandidate)preTreatment);
                     ArrayInterface_LanguageCandidateArray_SetAt(m_classPointer, uiIndex, ref toSetCasted, ref pargException);
@@ -804,8 +804,8 @@ namespace IDRSNET
         {
             idrs_exception pargException = new idrs_exception();
 
-            System.Type retType = typeof(T);
-            if (HoldsObjects(retType))
+            System.Type itemType = typeof(T);
+            if (HoldsObjects(itemType))
             {
                 ArrayInterface_AddTail(m_classPointer, GetItemPointer(toAdd), ref pargException);
                 if (pargException.ErrorCode > 0)
@@ -817,7 +817,7 @@ namespace IDRSNET
             {
                 dynamic preTreatment = toAdd;
 
-                if (retType == typeof(PageOrientation))
+                if (itemType == typeof(PageOrientation))
                 {
                     ArrayInterface_PageOrientationArray_AddTail(m_classPointer, preTreatment, ref pargException);
                     if (pargException.ErrorCode > 0)
@@ -826,7 +826,7 @@ namespace IDRSNET
                     }
                 }
 
-                if (retType == typeof(Language))
+                if (itemType == typeof(Language))
                 {
                     ArrayInterface_LanguageArray_AddTail(m_classPointer, preTreatment, ref pargException);
                     if (pargException.ErrorCode > 0)
@@ -835,7 +835,7 @@ namespace IDRSNET
                     }
                 }
 
-                if (retType == typeof(BarcodeType))
+                if (itemType == typeof(BarcodeType))
                 {
                     ArrayInterface_BarcodeTypeArray_AddTail(m_classPointer, preTreatment, ref pargException);
                     if (pargException.ErrorCode > 0)
@@ -844,7 +844,7 @@ namespace IDRSNET
                     }
                 }
 
-                if (retType == typeof(BarcodeCapability))
+                if (itemType == typeof(BarcodeCapability))
                 {
                     ArrayInterface_BarcodeCapabilityArray_AddTail(m_classPointer, preTreatment, ref pargException);
                     if (pargException.ErrorCode > 0)
@@ -853,7 +853,7 @@ namespace IDRSNET
                     }
                 }
 
-                if (retType == typeof(BarcodeEncoding))
+                if (itemType == typeof(BarcodeEncoding))
                 {
                     ArrayInterface_BarcodeEncodingArray_AddTail(m_classPointer, preTreatment, ref pargException);
                     if (pargException.ErrorCode > 0)
@@ -862,7 +862,7 @@ namespace IDRSNET
                     }
                 }
 
-                if (retType == typeof(CIDRSPoint))
+                if (itemType == typeof(CIDRSPoint))
                 {
                     IDRS_POINT toAddCasted = new IDRS_POINT((CIDRSPoint)preTreatment);
                     ArrayInterface_PointArray_AddTail(m_classPointer, ref toAddCasted, ref pargException);
@@ -872,7 +872,7 @@ namespace IDRSNET
                     }
                 }
 
-                if (retType == typeof(CLanguageCandidate))
+                if (itemType == typeof(CLanguageCandidate))
                 {
                     LanguageCandidate toAddCasted = new LanguageCandidate((CLanguageCandidate)preTreatment);
                     ArrayInterface_LanguageCandidateArray_AddTail(m_classPointer, ref toAddCasted, ref pargException);
@@ -890,8 +890,8 @@ namespace IDRSNET
         {
             idrs_exception pargException = new idrs_exception();
 
-            System.Type retType = typeof(T);
-            if (HoldsObjects(retType))
+            System.Type itemType = typeof(T);
+            if (HoldsObjects(itemType))
             {
                 ArrayInterface_InsertAt(m_classPointer, uiIndex, GetItemPointer(toInsert), ref pargException);
                 if (pargException.ErrorCode > 0)
@@ -903,7 +903,7 @@ namespace IDRSNET
             {
                 dynamic preTreatment = toInsert;
 
-                if (retType == typeof(PageOrientation))
+                if (itemType == typeof(PageOrientation))
                 {
                     ArrayInterface_PageOrientationArray_InsertAt(m_classPointer, uiIndex, preTreatment, ref pargException);
                     if (pargException.ErrorCode > 0)
@@ -912,7 +912,7 @@ namespace IDRSNET
                     }
                 }
 
-                if (retType == typeof(Language))
+                if (itemType == typeof(Language))
                 {
                     ArrayInterface_LanguageArray_InsertAt(m_classPointer, uiIndex, preTreatment, ref pargException);
                     if (pargException.ErrorCode > 0)
@@ -921,7 +921,7 @@ namespace IDRSNET
                     }
                 }
 
-                if (retType == typeof(BarcodeType))
+                if (itemType == typeof(BarcodeType))
                 {
                     ArrayInterface_BarcodeTypeArray_InsertAt(m_classPointer, uiIndex, preTreatment, ref pargException);
                     if (pargException.ErrorCode > 0)
@@ -930,7 +930,7 @@ namespace IDRSNET
                     }
                 }
 
-                if (retType == typeof(BarcodeCapability))
+                if (itemType == typeof(BarcodeCapability))
                 {
                     ArrayInterface_BarcodeCapabilityArray_InsertAt(m_classPointer, uiIndex, preTreatment, ref pargException);
                     if (pargException.ErrorCode > 0)
@@ -939,7 +939,7 @@ namespace IDRSNET
                     }
                 }
 
-                if (retType == typeof(BarcodeEncoding))
+                if (itemType == typeof(BarcodeEncoding))
                 {
                     ArrayInterface_BarcodeEncodingArray_InsertAt(m_classPointer, uiIndex, preTreatment, ref pargException);
                     if (pargException.ErrorCode > 0)
@@ -948,20 +948,20 @@ namespace IDRSNET
                     }
                 }
 
-                if (retType == typeof(CIDRSPoint))
+                if (itemType == typeof(CIDRSPoint))
                 {
-                    IDRS_POINT toSetCasted = new IDRS_POINT((CIDRSPoint)preTreatment);
-                    ArrayInterface_PointArray_InsertAt(m_classPointer, uiIndex, ref toSetCasted, ref pargException);
+                    IDRS_POINT toInsertCasted = new IDRS_POINT((CIDRSPoint)preTreatment);
+                    ArrayInterface_PointArray_InsertAt(m_classPointer, uiIndex, ref toInsertCasted, ref pargException);
                     if (pargException.ErrorCode > 0)
                     {
                         throw new CIDRSException(pargException);
                     }
                 }
 
-                if (retType == typeof(CLanguageCandidate))
+                if (itemType == typeof(CLanguageCandidate))
                 {
-                    LanguageCandidate toSetCasted = new LanguageCandidate((CLanguageCandidate)preTreatment);
-                    ArrayInterface_LanguageCandidateArray_InsertAt(m_classPointer, uiIndex, ref toSetCasted, ref pargException);
+                    LanguageCandidate toInsertCasted = new LanguageCandidate((CLanguageCandidate)preTreatment);
+                    ArrayInterface_LanguageCandidateArray_InsertAt(m_classPointer, uiIndex, ref toInsertCasted, ref pargException);
                     if (pargException.ErrorCode > 0)
                     {
                         throw new CIDRSException(pargException);
@@ -971,9 +971,9 @@ namespace IDRSNET
         }
 
         // Items that cross as engine objects: handles, and a caller's pre- and post-processing.
-        private static bool HoldsObjects(System.Type retType)
+        private static bool HoldsObjects(System.Type itemType)
         {
-            return retType.IsSubclassOf(typeof(CIDRSObj)) || retType == typeof(IBarcodeEnginePreprocess) || retType == typeof(IBarcodeEnginePostprocess);
+            return itemType.IsSubclassOf(typeof(CIDRSObj)) || itemType == typeof(IBarcodeEnginePreprocess) || itemType == typeof(IBarcodeEnginePostprocess);
         }
 
         // A handle's own pointer; for a caller's pre- or post-processing, the callback object of its helper.
