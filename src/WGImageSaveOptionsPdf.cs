@@ -52,12 +52,12 @@ namespace IDRSNET
 		{
 		    idrs_exception objidrs_exception;
 		    objidrs_exception = new idrs_exception();
-			Int32 presult = CImageSaveOptionsPdf_GetAppendIfExists(m_classPointer, ref objidrs_exception);
+			Int32 result = CImageSaveOptionsPdf_GetAppendIfExists(m_classPointer, ref objidrs_exception);
 			if (objidrs_exception.ErrorCode > 0)
 			{
 				throw(new CIDRSException(objidrs_exception));
 			}
-			if (presult != 0)
+			if (result != 0)
 			{
 				return true;
 			}
