@@ -182,8 +182,7 @@ namespace IDRSNET
 			}
 			else if (m_objarrGetOrientations.IsArrayPtrDifferent(indirect_retVal))
 			{
-				CIDRSObjArray<PageOrientation> tmpObj = new CIDRSObjArray<PageOrientation>(indirect_retVal, true);
-				m_objarrGetOrientations = tmpObj;
+				m_objarrGetOrientations = new CIDRSObjArray<PageOrientation>(indirect_retVal, true);
 			}
 			else
 			{
@@ -255,8 +254,7 @@ namespace IDRSNET
 			}
 			else if (m_objarrGetAllowedLanguages.IsArrayPtrDifferent(indirect_retVal))
 			{
-				CIDRSObjArray<Language> tmpObj = new CIDRSObjArray<Language>(indirect_retVal, true);
-				m_objarrGetAllowedLanguages = tmpObj;
+				m_objarrGetAllowedLanguages = new CIDRSObjArray<Language>(indirect_retVal, true);
 			}
 			else
 			{
