@@ -106,8 +106,7 @@ namespace IDRSNET
 			}
 			else if (m_objarrGetLanguages.IsArrayPtrDifferent(indirect_retVal))
 			{
-				CIDRSObjArray<CLanguageCandidate> tmpObj = new CIDRSObjArray<CLanguageCandidate>(indirect_retVal, true);
-				m_objarrGetLanguages = tmpObj;
+				m_objarrGetLanguages = new CIDRSObjArray<CLanguageCandidate>(indirect_retVal, true);
 			}
 			else
 			{
