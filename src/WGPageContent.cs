@@ -172,8 +172,7 @@ namespace IDRSNET
             }
             else if (m_objarrGetSections.IsArrayPtrDifferent(result))
             {
-                CIDRSObjArray<CPageSection> VariableNew = new CIDRSObjArray<CPageSection>(result, true);
-                m_objarrGetSections = VariableNew;
+                m_objarrGetSections = new CIDRSObjArray<CPageSection>(result, true);
             }
             else
             {
@@ -202,8 +201,7 @@ namespace IDRSNET
             }
             else if (m_objarrGetGraphicShapes.IsArrayPtrDifferent(result))
             {
-                CIDRSObjArray<CPageGraphicShape> VariableNew = new CIDRSObjArray<CPageGraphicShape>(result, true);
-                m_objarrGetGraphicShapes = VariableNew;
+                m_objarrGetGraphicShapes = new CIDRSObjArray<CPageGraphicShape>(result, true);
             }
             else
             {
@@ -232,8 +230,7 @@ namespace IDRSNET
             }
             else if (m_objarrQueryPageZones.IsArrayPtrDifferent(result))
             {
-                CIDRSObjArray<CPageZone> VariableNew = new CIDRSObjArray<CPageZone>(result, true);
-                m_objarrQueryPageZones = VariableNew;
+                m_objarrQueryPageZones = new CIDRSObjArray<CPageZone>(result, true);
             }
             else
             {
@@ -328,14 +325,14 @@ namespace IDRSNET
                 throw new CIDRSException(idrs_exception);
             }
 
-            CPageStyle CPageStyle = new CPageStyle(intPtr, true);
+            CPageStyle pageStyle = new CPageStyle(intPtr, true);
             if (IsNullObject(intPtr) == 1)
             {
-                CPageStyle.Dispose();
+                pageStyle.Dispose();
                 return null;
             }
 
-            return CPageStyle;
+            return pageStyle;
         }
 
         internal void SetPageStyle(CPageStyle argPageStyle)
@@ -357,14 +354,14 @@ namespace IDRSNET
                 throw new CIDRSException(idrs_exception);
             }
 
-            CPageMetadata CPageMetadata = new CPageMetadata(intPtr, true);
+            CPageMetadata pageMetadata = new CPageMetadata(intPtr, true);
             if (IsNullObject(intPtr) == 1)
             {
-                CPageMetadata.Dispose();
+                pageMetadata.Dispose();
                 return null;
             }
 
-            return CPageMetadata;
+            return pageMetadata;
         }
 
         internal void SetMetadata(CPageMetadata argPageMetadata)
