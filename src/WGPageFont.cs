@@ -73,8 +73,7 @@ namespace IDRSNET
             }
             using (WGidrs_string HelperIDRS_String = new WGidrs_string(str_ptr, true))
             {
-                string result = HelperIDRS_String.GetBuffer();
-                return result;
+                return HelperIDRS_String.GetBuffer();
             }
         }
 
@@ -88,8 +87,7 @@ namespace IDRSNET
             }
             using (WGidrs_string HelperIDRS_String = new WGidrs_string(str_ptr, true))
             {
-                string result = HelperIDRS_String.GetBuffer();
-                return result;
+                return HelperIDRS_String.GetBuffer();
             }
         }
 
