@@ -46,15 +46,15 @@ namespace IDRSNET
         /// <returns>Ignore</returns>
 		internal GraphicShapeType GetGraphicShapeType()
 		{
-			idrs_exception lpargOdxException = new idrs_exception();
+			idrs_exception exception = new idrs_exception();
 
-            GraphicShapeType lpobjResult = CPageGraphicShape_GetGraphicShapeType(m_classPointer, ref lpargOdxException);
-			if (lpargOdxException.ErrorCode > 0)
+            GraphicShapeType result = CPageGraphicShape_GetGraphicShapeType(m_classPointer, ref exception);
+			if (exception.ErrorCode > 0)
 			{
-				throw new CIDRSException(lpargOdxException);
+				throw new CIDRSException(exception);
 			}
 
-            return lpobjResult;
+            return result;
 		}
         // (4)
         /// <summary>
@@ -63,15 +63,15 @@ namespace IDRSNET
         /// <returns>Ignore</returns>
 		internal CIDRSRect GetBoundingBox()
 		{
-			idrs_exception lpargOdxException = new idrs_exception();
+			idrs_exception exception = new idrs_exception();
 
-            IDRS_RECT lpobjResult = CPageGraphicShape_GetBoundingBox(m_classPointer, ref lpargOdxException);
-			if (lpargOdxException.ErrorCode > 0)
+            IDRS_RECT result = CPageGraphicShape_GetBoundingBox(m_classPointer, ref exception);
+			if (exception.ErrorCode > 0)
 			{
-				throw new CIDRSException(lpargOdxException);
+				throw new CIDRSException(exception);
 			}
 
-            return new CIDRSRect(lpobjResult);
+            return new CIDRSRect(result);
 		}
         //////////////////////////
 
