@@ -65,12 +65,12 @@ namespace IDRSNET
         /// <returns>The pointer to the C object created.</returns>
         internal IntPtr Create()
         {
-            idrs_exception lpargOdxException = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
             m_isClassPointerFromCreate = false;
-            m_classPointer = CPageGraphicShapeLine_Create(ref lpargOdxException);
-            if (lpargOdxException.ErrorCode > 0)
+            m_classPointer = CPageGraphicShapeLine_Create(ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(lpargOdxException);
+                throw new CIDRSException(exception);
             }
 
             m_isClassPointerFromCreate = true;
@@ -83,12 +83,12 @@ namespace IDRSNET
         /// <param name="uiValue">The uint parameter to the shared library function.</param>
         internal void SetLineWidth(uint uiValue)
         {
-            idrs_exception lpargOdxException = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
 
-            CPageGraphicShapeLine_SetLineWidth(m_classPointer, uiValue, ref lpargOdxException);
-            if (lpargOdxException.ErrorCode > 0)
+            CPageGraphicShapeLine_SetLineWidth(m_classPointer, uiValue, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(lpargOdxException);
+                throw new CIDRSException(exception);
             }
 
         }
@@ -99,15 +99,15 @@ namespace IDRSNET
         /// <returns>The C unsigned int return value.</returns>
 		internal uint GetLineWidth()
 		{
-			idrs_exception lpargOdxException = new idrs_exception();
+			idrs_exception exception = new idrs_exception();
 
-            uint lpobjResult = CPageGraphicShapeLine_GetLineWidth(m_classPointer, ref lpargOdxException);
-			if (lpargOdxException.ErrorCode > 0)
+            uint result = CPageGraphicShapeLine_GetLineWidth(m_classPointer, ref exception);
+			if (exception.ErrorCode > 0)
 			{
-				throw new CIDRSException(lpargOdxException);
+				throw new CIDRSException(exception);
 			}
 
-            return lpobjResult;
+            return result;
 		}
         // (4)
         /// <summary>
@@ -116,19 +116,19 @@ namespace IDRSNET
         /// <param name="stColor">The CIDRSColor parameter used in the shared library function.</param>
 		internal void SetDrawingColor(CIDRSColor stColor)
 		{
-			idrs_exception lpargOdxException = new idrs_exception();
+			idrs_exception exception = new idrs_exception();
 
             // To pass a class instance (CSharp object) into to a C++ object, we create a new
             // IDRS_XXXXXX struct to hold the data for the pass-by-value, send it through,
             // and then update the rest of the struct based on whatever changes were made.
-            IDRS_COLOR lpargTstColor = new IDRS_COLOR(stColor);
-			CPageGraphicShapeLine_SetDrawingColor(m_classPointer, ref lpargTstColor, ref lpargOdxException);
-			if (lpargOdxException.ErrorCode > 0)
+            IDRS_COLOR color = new IDRS_COLOR(stColor);
+			CPageGraphicShapeLine_SetDrawingColor(m_classPointer, ref color, ref exception);
+			if (exception.ErrorCode > 0)
 			{
-				throw new CIDRSException(lpargOdxException);
+				throw new CIDRSException(exception);
 			}
 
-			stColor.Update(lpargTstColor);
+			stColor.Update(color);
 		}
         // (4)
         /// <summary>
@@ -137,15 +137,15 @@ namespace IDRSNET
         /// <returns>The CIDRSColor object allocated and returned from the shared library function.</returns>
 		internal CIDRSColor GetDrawingColor()
 		{
-			idrs_exception lpargOdxException = new idrs_exception();
+			idrs_exception exception = new idrs_exception();
 
-            IDRS_COLOR2 lpobjResult = CPageGraphicShapeLine_GetDrawingColor(m_classPointer, ref lpargOdxException);
-			if (lpargOdxException.ErrorCode > 0)
+            IDRS_COLOR2 result = CPageGraphicShapeLine_GetDrawingColor(m_classPointer, ref exception);
+			if (exception.ErrorCode > 0)
 			{
-				throw new CIDRSException(lpargOdxException);
+				throw new CIDRSException(exception);
 			}
 
-            return new CIDRSColor(lpobjResult);
+            return new CIDRSColor(result);
 		}
         // (4)
         /// <summary>
@@ -154,19 +154,19 @@ namespace IDRSNET
         /// <param name="stPoint">The CIDRSPoint parameter used in the shared library function.</param>
 		internal void SetPoint1(CIDRSPoint stPoint)
 		{
-			idrs_exception lpargOdxException = new idrs_exception();
+			idrs_exception exception = new idrs_exception();
 
             // To pass a class instance (CSharp object) into to a C++ object, we create a new
             // IDRS_XXXXXX struct to hold the data for the pass-by-value, send it through,
             // and then update the rest of the struct based on whatever changes were made.
-            IDRS_POINT lpargTstPoint = new IDRS_POINT(stPoint);
-			CPageGraphicShapeLine_SetPoint1(m_classPointer, ref lpargTstPoint, ref lpargOdxException);
-			if (lpargOdxException.ErrorCode > 0)
+            IDRS_POINT point = new IDRS_POINT(stPoint);
+			CPageGraphicShapeLine_SetPoint1(m_classPointer, ref point, ref exception);
+			if (exception.ErrorCode > 0)
 			{
-				throw new CIDRSException(lpargOdxException);
+				throw new CIDRSException(exception);
 			}
 
-			stPoint.Update(lpargTstPoint);
+			stPoint.Update(point);
 		}
         // (4)
         /// <summary>
@@ -175,15 +175,15 @@ namespace IDRSNET
         /// <returns>The CIDRSPoint object allocated and returned from the shared library function.</returns>
 		internal CIDRSPoint GetPoint1()
 		{
-			idrs_exception lpargOdxException = new idrs_exception();
+			idrs_exception exception = new idrs_exception();
 
-            IDRS_POINT lpobjResult = CPageGraphicShapeLine_GetPoint1(m_classPointer, ref lpargOdxException);
-			if (lpargOdxException.ErrorCode > 0)
+            IDRS_POINT result = CPageGraphicShapeLine_GetPoint1(m_classPointer, ref exception);
+			if (exception.ErrorCode > 0)
 			{
-				throw new CIDRSException(lpargOdxException);
+				throw new CIDRSException(exception);
 			}
 
-            return new CIDRSPoint(lpobjResult);
+            return new CIDRSPoint(result);
 		}
         // (4)
         /// <summary>
@@ -192,19 +192,19 @@ namespace IDRSNET
         /// <param name="stPoint">The CIDRSPoint parameter used in the shared library function.</param>
 		internal void SetPoint2(CIDRSPoint stPoint)
 		{
-			idrs_exception lpargOdxException = new idrs_exception();
+			idrs_exception exception = new idrs_exception();
 
             // To pass a class instance (CSharp object) into to a C++ object, we create a new
             // IDRS_XXXXXX struct to hold the data for the pass-by-value, send it through,
             // and then update the rest of the struct based on whatever changes were made.
-            IDRS_POINT lpargTstPoint = new IDRS_POINT(stPoint);
-			CPageGraphicShapeLine_SetPoint2(m_classPointer, ref lpargTstPoint, ref lpargOdxException);
-			if (lpargOdxException.ErrorCode > 0)
+            IDRS_POINT point = new IDRS_POINT(stPoint);
+			CPageGraphicShapeLine_SetPoint2(m_classPointer, ref point, ref exception);
+			if (exception.ErrorCode > 0)
 			{
-				throw new CIDRSException(lpargOdxException);
+				throw new CIDRSException(exception);
 			}
 
-			stPoint.Update(lpargTstPoint);
+			stPoint.Update(point);
 		}
         // (4)
         /// <summary>
@@ -213,15 +213,15 @@ namespace IDRSNET
         /// <returns>The CIDRSPoint object allocated and returned from the shared library function.</returns>
 		internal CIDRSPoint GetPoint2()
 		{
-			idrs_exception lpargOdxException = new idrs_exception();
+			idrs_exception exception = new idrs_exception();
 
-            IDRS_POINT lpobjResult = CPageGraphicShapeLine_GetPoint2(m_classPointer, ref lpargOdxException);
-			if (lpargOdxException.ErrorCode > 0)
+            IDRS_POINT result = CPageGraphicShapeLine_GetPoint2(m_classPointer, ref exception);
+			if (exception.ErrorCode > 0)
 			{
-				throw new CIDRSException(lpargOdxException);
+				throw new CIDRSException(exception);
 			}
 
-            return new CIDRSPoint(lpobjResult);
+            return new CIDRSPoint(result);
 		}
         //////////////////////////
 
@@ -243,12 +243,12 @@ namespace IDRSNET
                 return;
             }
 
-            idrs_exception lpargOdxException = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
 
-            CPageGraphicShapeLine_Destroy(m_classPointer, ref lpargOdxException);
-            if (lpargOdxException.ErrorCode > 0)
+            CPageGraphicShapeLine_Destroy(m_classPointer, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(lpargOdxException);
+                throw new CIDRSException(exception);
             }
 
             m_classPointer = IntPtr.Zero;
