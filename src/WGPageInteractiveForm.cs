@@ -60,12 +60,12 @@ namespace IDRSNET
         /// <returns>The pointer to the C object created.</returns>
         internal IntPtr Create()
         {
-            idrs_exception lpargOdxException = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
             m_isClassPointerFromCreate = false;
-            m_classPointer = CPageInteractiveForm_Create(ref lpargOdxException);
-            if (lpargOdxException.ErrorCode > 0)
+            m_classPointer = CPageInteractiveForm_Create(ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(lpargOdxException);
+                throw new CIDRSException(exception);
             }
 
             m_isClassPointerFromCreate = true;
@@ -80,29 +80,28 @@ namespace IDRSNET
         /// <returns>The array wrapper with shared pointer ownership.</returns>
 		internal CIDRSObjArray<CFormField> GetFormFields()
 		{
-			idrs_exception lpargOdxException = new idrs_exception();
+			idrs_exception exception = new idrs_exception();
 
-           IntPtr lpobjResult = CPageInteractiveForm_GetFormFields(m_classPointer, ref lpargOdxException);
-			if (lpargOdxException.ErrorCode > 0)
+           IntPtr result = CPageInteractiveForm_GetFormFields(m_classPointer, ref exception);
+			if (exception.ErrorCode > 0)
 			{
-				throw new CIDRSException(lpargOdxException);
+				throw new CIDRSException(exception);
 			}
 
 			if (m_objarrGetFormFields == null)
             {
-                m_objarrGetFormFields = new CIDRSObjArray<CFormField>(lpobjResult, true);
+                m_objarrGetFormFields = new CIDRSObjArray<CFormField>(result, true);
             }
-            else if (m_objarrGetFormFields.IsArrayPtrDifferent(lpobjResult))
+            else if (m_objarrGetFormFields.IsArrayPtrDifferent(result))
             {
-                CIDRSObjArray<CFormField> objarrTmp = new CIDRSObjArray<CFormField>(lpobjResult, true);
-                m_objarrGetFormFields = objarrTmp;
+                m_objarrGetFormFields = new CIDRSObjArray<CFormField>(result, true);
             }
             else
 			{
-				ArrayInterface_Destroy(lpobjResult, ref lpargOdxException);
-                if (lpargOdxException.ErrorCode > 0)
+				ArrayInterface_Destroy(result, ref exception);
+                if (exception.ErrorCode > 0)
                 {
-                    throw new CIDRSException(lpargOdxException);
+                    throw new CIDRSException(exception);
                 }
                 //returns internal pointer
             }
@@ -116,16 +115,16 @@ namespace IDRSNET
         /// <returns>A C# class allocated by the encompassing function.</returns>
 		internal CFormFieldStyle GetDefaultFieldStyle()
 		{
-			idrs_exception lpargOdxException = new idrs_exception();
+			idrs_exception exception = new idrs_exception();
 
-            IntPtr lpobjResult = CPageInteractiveForm_GetDefaultFieldStyle(m_classPointer, ref lpargOdxException);
-			if (lpargOdxException.ErrorCode > 0)
+            IntPtr result = CPageInteractiveForm_GetDefaultFieldStyle(m_classPointer, ref exception);
+			if (exception.ErrorCode > 0)
 			{
-                throw new CIDRSException(lpargOdxException);
+                throw new CIDRSException(exception);
 			}
 
-			CFormFieldStyle pobjRet = new CFormFieldStyle(lpobjResult, true);
-			if (IsNullObject(lpobjResult) == 1)
+			CFormFieldStyle pobjRet = new CFormFieldStyle(result, true);
+			if (IsNullObject(result) == 1)
 			{
 				pobjRet.Dispose();
 				return null;
@@ -139,12 +138,12 @@ namespace IDRSNET
         /// <param name="pobjFieldStyle">The CFormFieldStyle parameter used in the shared library function.</param>
 		internal void SetDefaultFieldStyle(CFormFieldStyle pobjFieldStyle)
 		{
-			idrs_exception lpargOdxException = new idrs_exception();
+			idrs_exception exception = new idrs_exception();
 
-            CPageInteractiveForm_SetDefaultFieldStyle(m_classPointer, pobjFieldStyle == null ? IntPtr.Zero : pobjFieldStyle.GetPointer(), ref lpargOdxException);
-			if (lpargOdxException.ErrorCode > 0)
+            CPageInteractiveForm_SetDefaultFieldStyle(m_classPointer, pobjFieldStyle == null ? IntPtr.Zero : pobjFieldStyle.GetPointer(), ref exception);
+			if (exception.ErrorCode > 0)
 			{
-				throw new CIDRSException(lpargOdxException);
+				throw new CIDRSException(exception);
 			}
 
 		}
@@ -170,12 +169,12 @@ namespace IDRSNET
                 m_objarrGetFormFields.Dispose();
             }
 
-            idrs_exception lpargOdxException = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
 
-            CPageInteractiveForm_Destroy(m_classPointer, ref lpargOdxException);
-            if (lpargOdxException.ErrorCode > 0)
+            CPageInteractiveForm_Destroy(m_classPointer, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(lpargOdxException);
+                throw new CIDRSException(exception);
             }
 
             m_classPointer = IntPtr.Zero;
