@@ -64,12 +64,12 @@ namespace IDRSNET
         /// <returns>The pointer to the C object created.</returns>
         internal IntPtr Create()
         {
-            idrs_exception lpargOdxException = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
             m_isClassPointerFromCreate = false;
-            m_classPointer = CPageMetadata_Create(ref lpargOdxException);
-            if (lpargOdxException.ErrorCode > 0)
+            m_classPointer = CPageMetadata_Create(ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(lpargOdxException);
+                throw new CIDRSException(exception);
             }
 
             m_isClassPointerFromCreate = true;
@@ -82,16 +82,16 @@ namespace IDRSNET
         /// <returns>A C# class allocated by the encompassing function.</returns>
 		internal CPageInteractiveForm GetInteractiveForm()
 		{
-			idrs_exception lpargOdxException = new idrs_exception();
+			idrs_exception exception = new idrs_exception();
 
-            IntPtr lpobjResult = CPageMetadata_GetInteractiveForm(m_classPointer, ref lpargOdxException);
-			if (lpargOdxException.ErrorCode > 0)
+            IntPtr result = CPageMetadata_GetInteractiveForm(m_classPointer, ref exception);
+			if (exception.ErrorCode > 0)
 			{
-                throw new CIDRSException(lpargOdxException);
+                throw new CIDRSException(exception);
 			}
 
-			CPageInteractiveForm pobjRet = new CPageInteractiveForm(lpobjResult, true);
-			if (IsNullObject(lpobjResult) == 1)
+			CPageInteractiveForm pobjRet = new CPageInteractiveForm(result, true);
+			if (IsNullObject(result) == 1)
 			{
 				pobjRet.Dispose();
 				return null;
@@ -105,12 +105,12 @@ namespace IDRSNET
         /// <param name="pobjInteractiveForm">The CPageInteractiveForm parameter used in the shared library function.</param>
 		internal void SetInteractiveForm(CPageInteractiveForm pobjInteractiveForm)
 		{
-			idrs_exception lpargOdxException = new idrs_exception();
+			idrs_exception exception = new idrs_exception();
 
-            CPageMetadata_SetInteractiveForm(m_classPointer, pobjInteractiveForm == null ? IntPtr.Zero : pobjInteractiveForm.GetPointer(), ref lpargOdxException);
-			if (lpargOdxException.ErrorCode > 0)
+            CPageMetadata_SetInteractiveForm(m_classPointer, pobjInteractiveForm == null ? IntPtr.Zero : pobjInteractiveForm.GetPointer(), ref exception);
+			if (exception.ErrorCode > 0)
 			{
-				throw new CIDRSException(lpargOdxException);
+				throw new CIDRSException(exception);
 			}
 
 		}
@@ -121,12 +121,12 @@ namespace IDRSNET
         /// <param name="evPageRotation">The PageOrientation parameter to the shared library function.</param>
         internal void SetOriginalOrientation(PageOrientation evPageRotation)
         {
-            idrs_exception lpargOdxException = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
 
-            CPageMetadata_SetOriginalOrientation(m_classPointer, evPageRotation, ref lpargOdxException);
-            if (lpargOdxException.ErrorCode > 0)
+            CPageMetadata_SetOriginalOrientation(m_classPointer, evPageRotation, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(lpargOdxException);
+                throw new CIDRSException(exception);
             }
 
         }
@@ -137,15 +137,15 @@ namespace IDRSNET
         /// <returns>The C PageOrientation return value.</returns>
 		internal PageOrientation GetOriginalOrientation()
 		{
-			idrs_exception lpargOdxException = new idrs_exception();
+			idrs_exception exception = new idrs_exception();
 
-            PageOrientation lpobjResult = CPageMetadata_GetOriginalOrientation(m_classPointer, ref lpargOdxException);
-			if (lpargOdxException.ErrorCode > 0)
+            PageOrientation result = CPageMetadata_GetOriginalOrientation(m_classPointer, ref exception);
+			if (exception.ErrorCode > 0)
 			{
-				throw new CIDRSException(lpargOdxException);
+				throw new CIDRSException(exception);
 			}
 
-            return lpobjResult;
+            return result;
 		}
 
         // (12)
@@ -155,12 +155,12 @@ namespace IDRSNET
         /// <param name="argxBarcodes">The CIDRSObjArray<CBarcode> parameter used in the shared library function.</param>
 		internal void SetBarcodes(CIDRSObjArray<CBarcode> argxBarcodes)
 		{
-			idrs_exception lpargOdxException = new idrs_exception();
+			idrs_exception exception = new idrs_exception();
 
-            CPageMetadata_SetBarcodes(m_classPointer, argxBarcodes.GetPointer(), ref lpargOdxException);
-			if (lpargOdxException.ErrorCode > 0)
+            CPageMetadata_SetBarcodes(m_classPointer, argxBarcodes.GetPointer(), ref exception);
+			if (exception.ErrorCode > 0)
 			{
-				throw new CIDRSException(lpargOdxException);
+				throw new CIDRSException(exception);
 			}
 
 		}
@@ -172,29 +172,28 @@ namespace IDRSNET
         /// <returns>The array wrapper with shared pointer ownership.</returns>
 		internal CIDRSObjArray<CBarcode> GetBarcodes()
 		{
-			idrs_exception lpargOdxException = new idrs_exception();
+			idrs_exception exception = new idrs_exception();
 
-           IntPtr lpobjResult = CPageMetadata_GetBarcodes(m_classPointer, ref lpargOdxException);
-			if (lpargOdxException.ErrorCode > 0)
+           IntPtr result = CPageMetadata_GetBarcodes(m_classPointer, ref exception);
+			if (exception.ErrorCode > 0)
 			{
-				throw new CIDRSException(lpargOdxException);
+				throw new CIDRSException(exception);
 			}
 
 			if (m_objarrGetBarcodes == null)
             {
-                m_objarrGetBarcodes = new CIDRSObjArray<CBarcode>(lpobjResult, true);
+                m_objarrGetBarcodes = new CIDRSObjArray<CBarcode>(result, true);
             }
-            else if (m_objarrGetBarcodes.IsArrayPtrDifferent(lpobjResult))
+            else if (m_objarrGetBarcodes.IsArrayPtrDifferent(result))
             {
-                CIDRSObjArray<CBarcode> objarrTmp = new CIDRSObjArray<CBarcode>(lpobjResult, true);
-                m_objarrGetBarcodes = objarrTmp;
+                m_objarrGetBarcodes = new CIDRSObjArray<CBarcode>(result, true);
             }
             else
 			{
-				ArrayInterface_Destroy(lpobjResult, ref lpargOdxException);
-                if (lpargOdxException.ErrorCode > 0)
+				ArrayInterface_Destroy(result, ref exception);
+                if (exception.ErrorCode > 0)
                 {
-                    throw new CIDRSException(lpargOdxException);
+                    throw new CIDRSException(exception);
                 }
                 //returns internal pointer
             }
@@ -224,12 +223,12 @@ namespace IDRSNET
                 m_objarrGetBarcodes.Dispose();
             }
 
-            idrs_exception lpargOdxException = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
 
-            CPageMetadata_Destroy(m_classPointer, ref lpargOdxException);
-            if (lpargOdxException.ErrorCode > 0)
+            CPageMetadata_Destroy(m_classPointer, ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(lpargOdxException);
+                throw new CIDRSException(exception);
             }
 
             m_classPointer = IntPtr.Zero;
