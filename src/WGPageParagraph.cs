@@ -43,15 +43,15 @@ internal class WGPageParagraph : WrapperGlue, IDisposable
 
 	internal IntPtr Create()
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
 		m_isClassPointerFromCreate = false;
-		m_classPointer = CPageParagraph_Create(ref ptrIDRSException);
+		m_classPointer = CPageParagraph_Create(ref exception);
 
-		if (ptrIDRSException.ErrorCode > 0)
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 		m_isClassPointerFromCreate = true;
 
@@ -60,14 +60,14 @@ internal class WGPageParagraph : WrapperGlue, IDisposable
 
 	internal CPolygon GetBoundingPolygon()
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		IntPtr resPtr = CPageParagraph_GetBoundingPolygon(m_classPointer, ref ptrIDRSException);
+		IntPtr resPtr = CPageParagraph_GetBoundingPolygon(m_classPointer, ref exception);
 		
-		if (ptrIDRSException.ErrorCode > 0)
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 
 		CPolygon res = new CPolygon(resPtr, true);
@@ -85,26 +85,26 @@ internal class WGPageParagraph : WrapperGlue, IDisposable
 
 	internal void SetBoundingPolygon(CPolygon argBoundingPolygon)
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		CPageParagraph_SetBoundingPolygon(m_classPointer, (argBoundingPolygon == null)? IntPtr.Zero:argBoundingPolygon.GetPointer(), ref ptrIDRSException);
-		if (ptrIDRSException.ErrorCode > 0)
+		CPageParagraph_SetBoundingPolygon(m_classPointer, (argBoundingPolygon == null)? IntPtr.Zero:argBoundingPolygon.GetPointer(), ref exception);
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 	}
 
 	internal CPageStyleParagraph GetStyle()
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		IntPtr resPtr = CPageParagraph_GetStyle(m_classPointer, ref ptrIDRSException);
+		IntPtr resPtr = CPageParagraph_GetStyle(m_classPointer, ref exception);
 		
-		if (ptrIDRSException.ErrorCode > 0)
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 
 		CPageStyleParagraph res = new CPageStyleParagraph(resPtr, true);
@@ -122,13 +122,13 @@ internal class WGPageParagraph : WrapperGlue, IDisposable
 
 	internal CIDRSObjArray<CPageTextLine> GetTextLines()
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		IntPtr resPtr = CPageParagraph_GetTextLines(m_classPointer, ref ptrIDRSException);
-		if (ptrIDRSException.ErrorCode > 0)
+		IntPtr resPtr = CPageParagraph_GetTextLines(m_classPointer, ref exception);
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 		if (m_objarrGetTextLines == null)
 		{
@@ -138,15 +138,14 @@ internal class WGPageParagraph : WrapperGlue, IDisposable
 		{
 			if (m_objarrGetTextLines.IsArrayPtrDifferent(resPtr))
 			{
-				CIDRSObjArray<CPageTextLine> objarrGetTextLines = new CIDRSObjArray<CPageTextLine>(resPtr, true);
-				m_objarrGetTextLines = objarrGetTextLines;
+				m_objarrGetTextLines = new CIDRSObjArray<CPageTextLine>(resPtr, true);
 			}
 			else
 			{
-				ArrayInterface_Destroy(resPtr, ref ptrIDRSException);
-				if (ptrIDRSException.ErrorCode > 0)
+				ArrayInterface_Destroy(resPtr, ref exception);
+				if (exception.ErrorCode > 0)
 				{
-					throw new CIDRSException(ptrIDRSException);
+					throw new CIDRSException(exception);
 				}
 			}
 		}
@@ -156,51 +155,51 @@ internal class WGPageParagraph : WrapperGlue, IDisposable
 
 	internal void SetStyle(CPageStyleParagraph argStyle)
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		CPageParagraph_SetStyle(m_classPointer, (argStyle == null)? IntPtr.Zero:argStyle.GetPointer(), ref ptrIDRSException);
-		if (ptrIDRSException.ErrorCode > 0)
+		CPageParagraph_SetStyle(m_classPointer, (argStyle == null)? IntPtr.Zero:argStyle.GetPointer(), ref exception);
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 	}
 
 	internal void SetTextLines(CIDRSObjArray<CPageTextLine> argTextLines)
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		CPageParagraph_SetTextLines(m_classPointer, (argTextLines).GetPointer(), ref ptrIDRSException);
-		if (ptrIDRSException.ErrorCode > 0)
+		CPageParagraph_SetTextLines(m_classPointer, (argTextLines).GetPointer(), ref exception);
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 	}
 
 	internal ParagraphType GetParagraphType()
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		ParagraphType result = CPageParagraph_GetParagraphType(m_classPointer, ref ptrIDRSException);
-		if (ptrIDRSException.ErrorCode > 0)
+		ParagraphType result = CPageParagraph_GetParagraphType(m_classPointer, ref exception);
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 		return result;
 	}
 
 	internal CPageStyleParagraphList GetParagraphListStyle()
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		IntPtr resPtr = CPageParagraph_GetParagraphListStyle(m_classPointer, ref ptrIDRSException);
+		IntPtr resPtr = CPageParagraph_GetParagraphListStyle(m_classPointer, ref exception);
 		
-		if (ptrIDRSException.ErrorCode > 0)
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 
 		CPageStyleParagraphList res = new CPageStyleParagraphList(resPtr, true);
@@ -218,25 +217,25 @@ internal class WGPageParagraph : WrapperGlue, IDisposable
 
 	internal void SetParagraphType(ParagraphType evParagraphType)
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		CPageParagraph_SetParagraphType(m_classPointer, evParagraphType, ref ptrIDRSException);
-		if (ptrIDRSException.ErrorCode > 0)
+		CPageParagraph_SetParagraphType(m_classPointer, evParagraphType, ref exception);
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 	}
 
 	internal void SetParagraphListStyle(CPageStyleParagraphList argPageParagraphListStyle)
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		CPageParagraph_SetParagraphListStyle(m_classPointer, (argPageParagraphListStyle == null)? IntPtr.Zero:argPageParagraphListStyle.GetPointer(), ref ptrIDRSException);
-		if (ptrIDRSException.ErrorCode > 0)
+		CPageParagraph_SetParagraphListStyle(m_classPointer, (argPageParagraphListStyle == null)? IntPtr.Zero:argPageParagraphListStyle.GetPointer(), ref exception);
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 	}
 
@@ -256,13 +255,13 @@ internal class WGPageParagraph : WrapperGlue, IDisposable
 			m_objarrGetTextLines.Dispose();
 		}
 
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		CPageParagraph_Destroy(m_classPointer, ref ptrIDRSException);
-		if (ptrIDRSException.ErrorCode > 0)
+		CPageParagraph_Destroy(m_classPointer, ref exception);
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 		m_classPointer = IntPtr.Zero;
 	}
