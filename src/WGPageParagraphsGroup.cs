@@ -43,15 +43,15 @@ internal class WGPageParagraphsGroup : WrapperGlue, IDisposable
 
 	internal IntPtr Create()
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
 		m_isClassPointerFromCreate = false;
-		m_classPointer = CPageParagraphsGroup_Create(ref ptrIDRSException);
+		m_classPointer = CPageParagraphsGroup_Create(ref exception);
 
-		if (ptrIDRSException.ErrorCode > 0)
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 		m_isClassPointerFromCreate = true;
 
@@ -60,14 +60,14 @@ internal class WGPageParagraphsGroup : WrapperGlue, IDisposable
 
 	internal CPolygon GetBoundingPolygon()
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		IntPtr resPtr = CPageParagraphsGroup_GetBoundingPolygon(m_classPointer, ref ptrIDRSException);
+		IntPtr resPtr = CPageParagraphsGroup_GetBoundingPolygon(m_classPointer, ref exception);
 		
-		if (ptrIDRSException.ErrorCode > 0)
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 
 		CPolygon res = new CPolygon(resPtr, true);
@@ -85,26 +85,26 @@ internal class WGPageParagraphsGroup : WrapperGlue, IDisposable
 
 	internal void SetBoundingPolygon(CPolygon argBoundingPolygon)
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		CPageParagraphsGroup_SetBoundingPolygon(m_classPointer, (argBoundingPolygon == null)? IntPtr.Zero:argBoundingPolygon.GetPointer(), ref ptrIDRSException);
-		if (ptrIDRSException.ErrorCode > 0)
+		CPageParagraphsGroup_SetBoundingPolygon(m_classPointer, (argBoundingPolygon == null)? IntPtr.Zero:argBoundingPolygon.GetPointer(), ref exception);
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 	}
 
 	internal CPageStyleParagraph GetStyle()
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		IntPtr resPtr = CPageParagraphsGroup_GetStyle(m_classPointer, ref ptrIDRSException);
+		IntPtr resPtr = CPageParagraphsGroup_GetStyle(m_classPointer, ref exception);
 		
-		if (ptrIDRSException.ErrorCode > 0)
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 
 		CPageStyleParagraph res = new CPageStyleParagraph(resPtr, true);
@@ -122,13 +122,13 @@ internal class WGPageParagraphsGroup : WrapperGlue, IDisposable
 
 	internal CIDRSObjArray<CPageParagraph> GetParagraphs()
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		IntPtr resPtr = CPageParagraphsGroup_GetParagraphs(m_classPointer, ref ptrIDRSException);
-		if (ptrIDRSException.ErrorCode > 0)
+		IntPtr resPtr = CPageParagraphsGroup_GetParagraphs(m_classPointer, ref exception);
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 		if (m_objarrGetParagraphs == null)
 		{
@@ -138,15 +138,14 @@ internal class WGPageParagraphsGroup : WrapperGlue, IDisposable
 		{
 			if (m_objarrGetParagraphs.IsArrayPtrDifferent(resPtr))
 			{
-				CIDRSObjArray<CPageParagraph> objarrGetParagraphs = new CIDRSObjArray<CPageParagraph>(resPtr, true);
-				m_objarrGetParagraphs = objarrGetParagraphs;
+				m_objarrGetParagraphs = new CIDRSObjArray<CPageParagraph>(resPtr, true);
 			}
 			else
 			{
-				ArrayInterface_Destroy(resPtr, ref ptrIDRSException);
-				if (ptrIDRSException.ErrorCode > 0)
+				ArrayInterface_Destroy(resPtr, ref exception);
+				if (exception.ErrorCode > 0)
 				{
-					throw new CIDRSException(ptrIDRSException);
+					throw new CIDRSException(exception);
 				}
 			}
 		}
@@ -156,51 +155,51 @@ internal class WGPageParagraphsGroup : WrapperGlue, IDisposable
 
 	internal void SetStyle(CPageStyleParagraph argPageStyleParagraph)
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		CPageParagraphsGroup_SetStyle(m_classPointer, (argPageStyleParagraph == null)? IntPtr.Zero:argPageStyleParagraph.GetPointer(), ref ptrIDRSException);
-		if (ptrIDRSException.ErrorCode > 0)
+		CPageParagraphsGroup_SetStyle(m_classPointer, (argPageStyleParagraph == null)? IntPtr.Zero:argPageStyleParagraph.GetPointer(), ref exception);
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 	}
 
 	internal void SetParagraphs(CIDRSObjArray<CPageParagraph> xParagraphs)
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		CPageParagraphsGroup_SetParagraphs(m_classPointer, (xParagraphs).GetPointer(), ref ptrIDRSException);
-		if (ptrIDRSException.ErrorCode > 0)
+		CPageParagraphsGroup_SetParagraphs(m_classPointer, (xParagraphs).GetPointer(), ref exception);
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 	}
 
 	internal ParagraphType GetParagraphType()
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		ParagraphType result = CPageParagraphsGroup_GetParagraphType(m_classPointer, ref ptrIDRSException);
-		if (ptrIDRSException.ErrorCode > 0)
+		ParagraphType result = CPageParagraphsGroup_GetParagraphType(m_classPointer, ref exception);
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 		return result;
 	}
 
 	internal CPageStyleParagraphList GetParagraphListStyle()
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		IntPtr resPtr = CPageParagraphsGroup_GetParagraphListStyle(m_classPointer, ref ptrIDRSException);
+		IntPtr resPtr = CPageParagraphsGroup_GetParagraphListStyle(m_classPointer, ref exception);
 		
-		if (ptrIDRSException.ErrorCode > 0)
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 
 		CPageStyleParagraphList res = new CPageStyleParagraphList(resPtr, true);
@@ -218,25 +217,25 @@ internal class WGPageParagraphsGroup : WrapperGlue, IDisposable
 
 	internal void SetParagraphType(ParagraphType evParagraphType)
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		CPageParagraphsGroup_SetParagraphType(m_classPointer, evParagraphType, ref ptrIDRSException);
-		if (ptrIDRSException.ErrorCode > 0)
+		CPageParagraphsGroup_SetParagraphType(m_classPointer, evParagraphType, ref exception);
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 	}
 
 	internal void SetParagraphListStyle(CPageStyleParagraphList argPageParagraphList)
 	{
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		CPageParagraphsGroup_SetParagraphListStyle(m_classPointer, (argPageParagraphList == null)? IntPtr.Zero:argPageParagraphList.GetPointer(), ref ptrIDRSException);
-		if (ptrIDRSException.ErrorCode > 0)
+		CPageParagraphsGroup_SetParagraphListStyle(m_classPointer, (argPageParagraphList == null)? IntPtr.Zero:argPageParagraphList.GetPointer(), ref exception);
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 	}
 
@@ -256,13 +255,13 @@ internal class WGPageParagraphsGroup : WrapperGlue, IDisposable
 			m_objarrGetParagraphs.Dispose();
 		}
 
-		idrs_exception ptrIDRSException;
-		ptrIDRSException = new idrs_exception();
+		idrs_exception exception;
+		exception = new idrs_exception();
 
-		CPageParagraphsGroup_Destroy(m_classPointer, ref ptrIDRSException);
-		if (ptrIDRSException.ErrorCode > 0)
+		CPageParagraphsGroup_Destroy(m_classPointer, ref exception);
+		if (exception.ErrorCode > 0)
 		{
-			throw new CIDRSException(ptrIDRSException);
+			throw new CIDRSException(exception);
 		}
 		m_classPointer = IntPtr.Zero;
 	}
