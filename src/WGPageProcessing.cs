@@ -67,12 +67,12 @@ namespace IDRSNET
         internal bool GetRunPageAnalysis()
         {
             idrs_exception ex = new idrs_exception();
-            int num = CPageProcessing_GetRunPageAnalysis(m_classPointer, ref ex);
+            int result = CPageProcessing_GetRunPageAnalysis(m_classPointer, ref ex);
             if (ex.ErrorCode > 0)
             {
                 throw new CIDRSException(ex);
             }
-            if (num != 0)
+            if (result != 0)
             {
                 return true;
             }
@@ -98,12 +98,12 @@ namespace IDRSNET
         internal bool GetRunBarcodeDetection()
         {
             idrs_exception ex = new idrs_exception();
-            int num = CPageProcessing_GetRunBarcodeDetection(m_classPointer, ref ex);
+            int result = CPageProcessing_GetRunBarcodeDetection(m_classPointer, ref ex);
             if (ex.ErrorCode > 0)
             {
                 throw new CIDRSException(ex);
             }
-            if (num != 0)
+            if (result != 0)
             {
                 return true;
             }
@@ -129,12 +129,12 @@ namespace IDRSNET
         internal bool GetRunTextRecognition()
         {
             idrs_exception ex = new idrs_exception();
-            int num = CPageProcessing_GetRunTextRecognition(m_classPointer, ref ex);
+            int result = CPageProcessing_GetRunTextRecognition(m_classPointer, ref ex);
             if (ex.ErrorCode > 0)
             {
                 throw new CIDRSException(ex);
             }
-            if (num != 0)
+            if (result != 0)
             {
                 return true;
             }
@@ -226,12 +226,12 @@ namespace IDRSNET
         internal IProgressPageProcessing GetProgressCallback()
         {
             idrs_exception ex = new idrs_exception();
-            IntPtr client_param = CPageProcessing_GetProgressCallback(m_classPointer, ref ex);
+            IntPtr pProgressCallback = CPageProcessing_GetProgressCallback(m_classPointer, ref ex);
             if (ex.ErrorCode > 0)
             {
                 throw new CIDRSException(ex);
             }
-            return new WGProgressPageProcessingImplement(client_param, isFromCreate: false);
+            return new WGProgressPageProcessingImplement(pProgressCallback, isFromCreate: false);
         }
 
         [DllImport("idrsc16.dll", CallingConvention = CallingConvention.Cdecl)]
