@@ -80,8 +80,7 @@ namespace IDRSNET
             }
             else if (m_objarrGetColumns.IsArrayPtrDifferent(intPtr))
             {
-                CIDRSObjArray<CPageColumn> newColumns = new CIDRSObjArray<CPageColumn>(intPtr, isFromCreate: true);
-                m_objarrGetColumns = newColumns;
+                m_objarrGetColumns = new CIDRSObjArray<CPageColumn>(intPtr, isFromCreate: true);
             }
             else
             {
@@ -112,8 +111,7 @@ namespace IDRSNET
             }
             else if (m_objarrGetZones.IsArrayPtrDifferent(intPtr))
             {
-                CIDRSObjArray<CPageZone> newZones = new CIDRSObjArray<CPageZone>(intPtr, isFromCreate: true);
-                m_objarrGetZones = newZones;
+                m_objarrGetZones = new CIDRSObjArray<CPageZone>(intPtr, isFromCreate: true);
             }
             else
             {
@@ -158,12 +156,12 @@ namespace IDRSNET
         internal bool HasLineBetweenColumns()
         {
             idrs_exception ex = new idrs_exception();
-            int num = CPageSection_HasLineBetweenColumns(m_classPointer, ref ex);
+            int result = CPageSection_HasLineBetweenColumns(m_classPointer, ref ex);
             if (ex.ErrorCode > 0)
             {
                 throw new CIDRSException(ex);
             }
-            if (num != 0)
+            if (result != 0)
             {
                 return true;
             }
