@@ -45,12 +45,12 @@ namespace IDRSNET
         internal bool IsPageSizeEnabled(PageSize evPageSize, PaperOrientation evPageOrientation)
         {
             idrs_exception ex = new idrs_exception();
-            int num = CPageSizeOptions_IsPageSizeEnabled(m_classPointer, evPageSize, evPageOrientation, ref ex);
+            int result = CPageSizeOptions_IsPageSizeEnabled(m_classPointer, evPageSize, evPageOrientation, ref ex);
             if (ex.ErrorCode > 0)
             {
                 throw new CIDRSException(ex);
             }
-            if (num != 0)
+            if (result != 0)
             {
                 return true;
             }
