@@ -49,8 +49,7 @@ namespace IDRSNET
             }
             else if (m_objarrGetPageParagraphLists.IsArrayPtrDifferent(intPtr))
             {
-                CIDRSObjArray<CPageStyleParagraphList> newLists = new CIDRSObjArray<CPageStyleParagraphList>(intPtr, isFromCreate: true);
-                m_objarrGetPageParagraphLists = newLists;
+                m_objarrGetPageParagraphLists = new CIDRSObjArray<CPageStyleParagraphList>(intPtr, isFromCreate: true);
             }
             else
             {
