@@ -219,11 +219,11 @@ internal class WGPageStyleParagraph : WrapperGlue, IDisposable
     internal void SetMargins(CMarginInfo stMargins)
     {
         idrs_exception pargException = new idrs_exception();
-        MarginInfo argstMarginsdummy = new MarginInfo(stMargins);
-        CPageStyleParagraph_SetMargins(m_classPointer, ref argstMarginsdummy, ref pargException);
+        MarginInfo margins = new MarginInfo(stMargins);
+        CPageStyleParagraph_SetMargins(m_classPointer, ref margins, ref pargException);
         if (pargException.ErrorCode > 0)
             throw new CIDRSException(pargException);
-        stMargins.Update(argstMarginsdummy);
+        stMargins.Update(margins);
     }
 
     internal void SetFont(CPageStyleFont argFont)
@@ -245,21 +245,21 @@ internal class WGPageStyleParagraph : WrapperGlue, IDisposable
     internal void SetForegroundColor(CIDRSColor stColor)
     {
         idrs_exception pargException = new idrs_exception();
-        IDRS_COLOR argstColordummy = new IDRS_COLOR(stColor);
-        CPageStyleParagraph_SetForegroundColor(m_classPointer, ref argstColordummy, ref pargException);
+        IDRS_COLOR color = new IDRS_COLOR(stColor);
+        CPageStyleParagraph_SetForegroundColor(m_classPointer, ref color, ref pargException);
         if (pargException.ErrorCode > 0)
             throw new CIDRSException(pargException);
-        stColor.Update(argstColordummy);
+        stColor.Update(color);
     }
 
     internal void SetBackgroundColor(CIDRSColor stColor)
     {
         idrs_exception pargException = new idrs_exception();
-        IDRS_COLOR argstColordummy = new IDRS_COLOR(stColor);
-        CPageStyleParagraph_SetBackgroundColor(m_classPointer, ref argstColordummy, ref pargException);
+        IDRS_COLOR color = new IDRS_COLOR(stColor);
+        CPageStyleParagraph_SetBackgroundColor(m_classPointer, ref color, ref pargException);
         if (pargException.ErrorCode > 0)
             throw new CIDRSException(pargException);
-        stColor.Update(argstColordummy);
+        stColor.Update(color);
     }
 
     internal void SetFirstLineIndentation(int iFirstLineIndentation)
