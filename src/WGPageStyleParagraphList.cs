@@ -153,11 +153,11 @@ internal class WGPageStyleParagraphList : WrapperGlue, IDisposable
     internal void SetCoordinates(CIDRSRect rcCoordinates)
     {
         idrs_exception pargException = new idrs_exception();
-        IDRS_RECT argrcCoordinatesdummy = new IDRS_RECT(rcCoordinates);
-        CPageStyleParagraphList_SetCoordinates(m_classPointer, ref argrcCoordinatesdummy, ref pargException);
+        IDRS_RECT coordinates = new IDRS_RECT(rcCoordinates);
+        CPageStyleParagraphList_SetCoordinates(m_classPointer, ref coordinates, ref pargException);
         if (pargException.ErrorCode > 0)
             throw new CIDRSException(pargException);
-        rcCoordinates.Update(argrcCoordinatesdummy);
+        rcCoordinates.Update(coordinates);
     }
 
 
