@@ -154,28 +154,28 @@ namespace IDRSNET
         {
             idrs_exception exception = new idrs_exception();
 
-            HorizontalAlignment bRet = CPageStyleTableCell_GetHorizontalAlignment(m_classPointer, ref exception);
+            HorizontalAlignment evHorizontalAlignment = CPageStyleTableCell_GetHorizontalAlignment(m_classPointer, ref exception);
 
             if (exception.ErrorCode > 0)
             {
                 throw new CIDRSException(exception);
             }
 
-            return bRet;
+            return evHorizontalAlignment;
         }
 
         internal VerticalAlignment GetVerticalAlignment()
         {
             idrs_exception exception = new idrs_exception();
 
-            VerticalAlignment bRet = CPageStyleTableCell_GetVerticalAlignment(m_classPointer, ref exception);
+            VerticalAlignment evVerticalAlignment = CPageStyleTableCell_GetVerticalAlignment(m_classPointer, ref exception);
 
             if (exception.ErrorCode > 0)
             {
                 throw new CIDRSException(exception);
             }
 
-            return bRet;
+            return evVerticalAlignment;
         }
 
         internal int GetLeftPadding()
