@@ -252,11 +252,11 @@ namespace IDRSNET
         internal CPageStyleFont GetFontStyle()
         {
             idrs_exception stException = new idrs_exception();
-            IntPtr CPageStyleFont = CPageStyleTextElement_GetFontStyle(m_classPointer, ref stException);
+            IntPtr pFont = CPageStyleTextElement_GetFontStyle(m_classPointer, ref stException);
             if (stException.ErrorCode > 0)
                 throw new CIDRSException(stException);
-            CPageStyleFont cPageStyleFont = new CPageStyleFont(CPageStyleFont, true);
-            if (IsNullObject(CPageStyleFont) == 1)
+            CPageStyleFont cPageStyleFont = new CPageStyleFont(pFont, true);
+            if (IsNullObject(pFont) == 1)
             {
                 cPageStyleFont.Dispose();
                 return null;
