@@ -48,21 +48,20 @@ namespace IDRSNET
         internal CIDRSObjArray<CPageStyleTabulation> GetPageStyleTabulations()
         {
             idrs_exception stException = new idrs_exception();
-            IntPtr CIDRSObjArray = CPageStyleWord_GetPageStyleTabulations(m_classPointer, ref stException);
+            IntPtr arrayPointer = CPageStyleWord_GetPageStyleTabulations(m_classPointer, ref stException);
             if (stException.ErrorCode > 0)
                 throw new CIDRSException(stException);
             if (m_objarrGetPageStyleTabulations == null)
-                m_objarrGetPageStyleTabulations = new CIDRSObjArray<CPageStyleTabulation>(CIDRSObjArray, true);
+                m_objarrGetPageStyleTabulations = new CIDRSObjArray<CPageStyleTabulation>(arrayPointer, true);
             else
             {
-                if (m_objarrGetPageStyleTabulations.IsArrayPtrDifferent(CIDRSObjArray) == true)
+                if (m_objarrGetPageStyleTabulations.IsArrayPtrDifferent(arrayPointer) == true)
                 {
-                    CIDRSObjArray<CPageStyleTabulation> cIDRSObjArray = new CIDRSObjArray<CPageStyleTabulation>(CIDRSObjArray, true);
-                    m_objarrGetPageStyleTabulations = cIDRSObjArray;
+                    m_objarrGetPageStyleTabulations = new CIDRSObjArray<CPageStyleTabulation>(arrayPointer, true);
                 }
                 else
                 {
-                    ArrayInterface_Destroy(CIDRSObjArray, ref stException);
+                    ArrayInterface_Destroy(arrayPointer, ref stException);
                     if (stException.ErrorCode > 0)
                         throw new CIDRSException(stException);
                 }
