@@ -200,9 +200,7 @@ namespace IDRSNET
             // Creates a new object if underlying native object is new, when Cleanup is called between.
             else if (m_objarrGetTextLines.IsArrayPtrDifferent(arrayPointer))
             {
-                var newObjarr = new CIDRSObjArray<CPageTextLine>(arrayPointer, true);
-
-                m_objarrGetTextLines = newObjarr;
+                m_objarrGetTextLines = new CIDRSObjArray<CPageTextLine>(arrayPointer, true);
             }
             // Free native array after use, if managed object already is created and
             // underlying native object stays the same.
