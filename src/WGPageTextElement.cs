@@ -262,9 +262,7 @@ namespace IDRSNET
             // Creates a new object if underlying native object is new, when Cleanup is called between.
             else if (m_objarrGetAlternatives.IsArrayPtrDifferent(arrayPointer))
             {
-                var newObjarr = new CIDRSObjArray<CPageTextElementAlternative>(arrayPointer, true);
-
-                m_objarrGetAlternatives = newObjarr;
+                m_objarrGetAlternatives = new CIDRSObjArray<CPageTextElementAlternative>(arrayPointer, true);
             }
             // Free native array after use, if managed object already is created and
             // underlying native object stays the same.
