@@ -170,8 +170,7 @@ namespace IDRSNET
             {
                 if (m_objarrGetWords.IsArrayPtrDifferent(xWordsPtr))
                 {
-                    CIDRSObjArray<CPageWord> aobjarrReturn = new CIDRSObjArray<CPageWord>(xWordsPtr, true);
-                    m_objarrGetWords = aobjarrReturn;
+                    m_objarrGetWords = new CIDRSObjArray<CPageWord>(xWordsPtr, true);
                 }
                 else
                 {
