@@ -193,8 +193,7 @@ namespace IDRSNET
             {
                 if (m_objarrGetTextElements.IsArrayPtrDifferent(xTextElementsPtr))
                 {
-                    CIDRSObjArray<CPageTextElement> aobjarrReturn = new CIDRSObjArray<CPageTextElement>(xTextElementsPtr, true);
-                    m_objarrGetTextElements = aobjarrReturn;
+                    m_objarrGetTextElements = new CIDRSObjArray<CPageTextElement>(xTextElementsPtr, true);
                 }
                 else
                 {
