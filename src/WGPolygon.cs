@@ -103,8 +103,7 @@ namespace IDRSNET
 				//IntPtr's are different - new instance required
 				if (m_objarrGetPoints.IsArrayPtrDifferent(retVal))
 				{
-					CIDRSObjArray<CIDRSPoint> tempObjArray = new CIDRSObjArray<CIDRSPoint>(retVal, true);
-					m_objarrGetPoints = tempObjArray;
+					m_objarrGetPoints = new CIDRSObjArray<CIDRSPoint>(retVal, true);
 				}
 				//Reuse existing instance
 				else
