@@ -40,12 +40,12 @@ namespace IDRSNET
 
         internal IntPtr Create(CImage argImage)
         {
-            idrs_exception evException = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
             this.m_isClassPointerFromCreate = false;
-            m_classPointer = CPageZoneGraphicExternalImage_Create(argImage == null ? IntPtr.Zero : argImage.GetPointer(), ref evException);
-            if (evException.ErrorCode > 0)
+            m_classPointer = CPageZoneGraphicExternalImage_Create(argImage == null ? IntPtr.Zero : argImage.GetPointer(), ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(evException);
+                throw new CIDRSException(exception);
             }
             this.m_isClassPointerFromCreate = true;
             return m_classPointer;
@@ -53,12 +53,12 @@ namespace IDRSNET
 
         internal IntPtr Create(CImage argImage, CImage argImageTransparencyMask)
         {
-            idrs_exception evException = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
             this.m_isClassPointerFromCreate = false;
-            m_classPointer = CPageZoneGraphicExternalImage_Create2(argImage == null ? IntPtr.Zero : argImage.GetPointer(), argImageTransparencyMask == null ? IntPtr.Zero : argImageTransparencyMask.GetPointer(), ref evException);
-            if (evException.ErrorCode > 0)
+            m_classPointer = CPageZoneGraphicExternalImage_Create2(argImage == null ? IntPtr.Zero : argImage.GetPointer(), argImageTransparencyMask == null ? IntPtr.Zero : argImageTransparencyMask.GetPointer(), ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(evException);
+                throw new CIDRSException(exception);
             }
             this.m_isClassPointerFromCreate = true;
             return m_classPointer;
@@ -66,28 +66,28 @@ namespace IDRSNET
 
         internal void SetImage(IDRSNET.CImage argImage)
         {
-            idrs_exception evException = new idrs_exception();
-            CPageZoneGraphicExternalImage_SetImage(m_classPointer, argImage == null ? IntPtr.Zero : argImage.GetPointer(), ref evException);
-            if (evException.ErrorCode > 0) {
-                throw new CIDRSException(evException);
+            idrs_exception exception = new idrs_exception();
+            CPageZoneGraphicExternalImage_SetImage(m_classPointer, argImage == null ? IntPtr.Zero : argImage.GetPointer(), ref exception);
+            if (exception.ErrorCode > 0) {
+                throw new CIDRSException(exception);
             }
         }
 
         internal void SetTransparencyMask(IDRSNET.CImage argImageTransparencyMask)
         {
-            idrs_exception evException = new idrs_exception();
-            CPageZoneGraphicExternalImage_SetTransparencyMask(m_classPointer, argImageTransparencyMask == null ? IntPtr.Zero : argImageTransparencyMask.GetPointer(), ref evException);
-            if (evException.ErrorCode > 0) {
-                throw new CIDRSException(evException);
+            idrs_exception exception = new idrs_exception();
+            CPageZoneGraphicExternalImage_SetTransparencyMask(m_classPointer, argImageTransparencyMask == null ? IntPtr.Zero : argImageTransparencyMask.GetPointer(), ref exception);
+            if (exception.ErrorCode > 0) {
+                throw new CIDRSException(exception);
             }
         }
 
         internal IDRSNET.CImage GetImage()
         {
-            idrs_exception evException = new idrs_exception();
-            IntPtr eRPtr = CPageZoneGraphicExternalImage_GetImage(m_classPointer, ref evException);
-            if (evException.ErrorCode > 0) {
-                throw new CIDRSException(evException);
+            idrs_exception exception = new idrs_exception();
+            IntPtr eRPtr = CPageZoneGraphicExternalImage_GetImage(m_classPointer, ref exception);
+            if (exception.ErrorCode > 0) {
+                throw new CIDRSException(exception);
             }
             IDRSNET.CImage eRet = new IDRSNET.CImage(eRPtr, true);
             if (IsNullObject(eRPtr) == 1)
@@ -100,10 +100,10 @@ namespace IDRSNET
 
         internal IDRSNET.CImage GetTransparencyMask()
         {
-            idrs_exception evException = new idrs_exception();
-            IntPtr eRPtr = CPageZoneGraphicExternalImage_GetTransparencyMask(m_classPointer, ref evException);
-            if (evException.ErrorCode > 0) {
-                throw new CIDRSException(evException);
+            idrs_exception exception = new idrs_exception();
+            IntPtr eRPtr = CPageZoneGraphicExternalImage_GetTransparencyMask(m_classPointer, ref exception);
+            if (exception.ErrorCode > 0) {
+                throw new CIDRSException(exception);
             }
             IDRSNET.CImage eRet = new IDRSNET.CImage(eRPtr, true);
             if (IsNullObject(eRPtr) == 1)
@@ -122,10 +122,10 @@ namespace IDRSNET
         internal void Destroy()
         {
             if (this.m_isClassPointerFromCreate && this.m_classPointer != IntPtr.Zero) {
-                idrs_exception evException = new idrs_exception();
-                CPageZoneGraphicExternalImage_Destroy(m_classPointer, ref evException);
-                if (evException.ErrorCode > 0) {
-                    throw new CIDRSException(evException);
+                idrs_exception exception = new idrs_exception();
+                CPageZoneGraphicExternalImage_Destroy(m_classPointer, ref exception);
+                if (exception.ErrorCode > 0) {
+                    throw new CIDRSException(exception);
                 }
                 this.m_classPointer = IntPtr.Zero;
             }
@@ -198,12 +198,12 @@ namespace IDRSNET
 
         internal IntPtr Create()
         {
-            idrs_exception evException = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
             this.m_isClassPointerFromCreate = false;
-            m_classPointer = CPageZoneTable_Create(ref evException);
-            if (evException.ErrorCode > 0)
+            m_classPointer = CPageZoneTable_Create(ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(evException);
+                throw new CIDRSException(exception);
             }
             this.m_isClassPointerFromCreate = true;
             return m_classPointer;
@@ -211,12 +211,12 @@ namespace IDRSNET
 
         internal IntPtr Create(IDRSNET.CPageZone argPageZone)
         {
-            idrs_exception evException = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
             this.m_isClassPointerFromCreate = false;
-            m_classPointer = CPageZoneTable_Create2(argPageZone == null ? IntPtr.Zero : argPageZone.GetPointer(), ref evException);
-            if (evException.ErrorCode > 0)
+            m_classPointer = CPageZoneTable_Create2(argPageZone == null ? IntPtr.Zero : argPageZone.GetPointer(), ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(evException);
+                throw new CIDRSException(exception);
             }
             this.m_isClassPointerFromCreate = true;
             return m_classPointer;
@@ -224,48 +224,48 @@ namespace IDRSNET
 
         internal Int32 GetColsCount()
         {
-            idrs_exception evException = new idrs_exception();
-            Int32 eRet = CPageZoneTable_GetColsCount(m_classPointer, ref evException);
-            if (evException.ErrorCode > 0) {
-                throw new CIDRSException(evException);
+            idrs_exception exception = new idrs_exception();
+            Int32 eRet = CPageZoneTable_GetColsCount(m_classPointer, ref exception);
+            if (exception.ErrorCode > 0) {
+                throw new CIDRSException(exception);
             }
             return eRet;
         }
 
         internal Int32 GetRowsCount()
         {
-            idrs_exception evException = new idrs_exception();
-            Int32 eRet = CPageZoneTable_GetRowsCount(m_classPointer, ref evException);
-            if (evException.ErrorCode > 0) {
-                throw new CIDRSException(evException);
+            idrs_exception exception = new idrs_exception();
+            Int32 eRet = CPageZoneTable_GetRowsCount(m_classPointer, ref exception);
+            if (exception.ErrorCode > 0) {
+                throw new CIDRSException(exception);
             }
             return eRet;
         }
 
         internal void SetColsCount(Int32 iColsCount)
         {
-            idrs_exception evException = new idrs_exception();
-            CPageZoneTable_SetColsCount(m_classPointer, iColsCount, ref evException);
-            if (evException.ErrorCode > 0) {
-                throw new CIDRSException(evException);
+            idrs_exception exception = new idrs_exception();
+            CPageZoneTable_SetColsCount(m_classPointer, iColsCount, ref exception);
+            if (exception.ErrorCode > 0) {
+                throw new CIDRSException(exception);
             }
         }
 
         internal void SetRowsCount(Int32 iRowsCount)
         {
-            idrs_exception evException = new idrs_exception();
-            CPageZoneTable_SetRowsCount(m_classPointer, iRowsCount, ref evException);
-            if (evException.ErrorCode > 0) {
-                throw new CIDRSException(evException);
+            idrs_exception exception = new idrs_exception();
+            CPageZoneTable_SetRowsCount(m_classPointer, iRowsCount, ref exception);
+            if (exception.ErrorCode > 0) {
+                throw new CIDRSException(exception);
             }
         }
 
         internal IDRSNET.CIDRSObjArray<IDRSNET.CPageTableCell> GetCells()
         {
-            idrs_exception evException = new idrs_exception();
-            IntPtr eRPtr = CPageZoneTable_GetCells(m_classPointer, ref evException);
-            if (evException.ErrorCode > 0) {
-                throw new CIDRSException(evException);
+            idrs_exception exception = new idrs_exception();
+            IntPtr eRPtr = CPageZoneTable_GetCells(m_classPointer, ref exception);
+            if (exception.ErrorCode > 0) {
+                throw new CIDRSException(exception);
             }
             if (this.m_objarrGetCells == null)
             {
@@ -273,15 +273,14 @@ namespace IDRSNET
             }
             else if (m_objarrGetCells.IsArrayPtrDifferent(eRPtr))
             {
-                IDRSNET.CIDRSObjArray<IDRSNET.CPageTableCell> eRet = new IDRSNET.CIDRSObjArray<IDRSNET.CPageTableCell>(eRPtr, true);
-                m_objarrGetCells = eRet;
+                m_objarrGetCells = new IDRSNET.CIDRSObjArray<IDRSNET.CPageTableCell>(eRPtr, true);
             }
             else
             {
-                ArrayInterface_Destroy(eRPtr, ref evException);
-                if (evException.ErrorCode > 0)
+                ArrayInterface_Destroy(eRPtr, ref exception);
+                if (exception.ErrorCode > 0)
                 {
-                    throw new CIDRSException(evException);
+                    throw new CIDRSException(exception);
                 }
             }
             return this.m_objarrGetCells;
@@ -289,10 +288,10 @@ namespace IDRSNET
 
         internal void SetCells(IDRSNET.CIDRSObjArray<IDRSNET.CPageTableCell> argCells)
         {
-            idrs_exception evException = new idrs_exception();
-            CPageZoneTable_SetCells(m_classPointer, argCells.GetPointer(), ref evException);
-            if (evException.ErrorCode > 0) {
-                throw new CIDRSException(evException);
+            idrs_exception exception = new idrs_exception();
+            CPageZoneTable_SetCells(m_classPointer, argCells.GetPointer(), ref exception);
+            if (exception.ErrorCode > 0) {
+                throw new CIDRSException(exception);
             }
         }
 
@@ -305,10 +304,10 @@ namespace IDRSNET
         {
             if (this.m_isClassPointerFromCreate && this.m_classPointer != IntPtr.Zero) {
                 if (this.m_objarrGetCells != null) { m_objarrGetCells.Dispose(); }
-                idrs_exception evException = new idrs_exception();
-                CPageZoneTable_Destroy(m_classPointer, ref evException);
-                if (evException.ErrorCode > 0) {
-                    throw new CIDRSException(evException);
+                idrs_exception exception = new idrs_exception();
+                CPageZoneTable_Destroy(m_classPointer, ref exception);
+                if (exception.ErrorCode > 0) {
+                    throw new CIDRSException(exception);
                 }
                 this.m_classPointer = IntPtr.Zero;
             }
@@ -369,12 +368,12 @@ namespace IDRSNET
 
         internal IntPtr Create()
         {
-            idrs_exception evException = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
             this.m_isClassPointerFromCreate = false;
-            m_classPointer = CPageZoneText_Create(ref evException);
-            if (evException.ErrorCode > 0)
+            m_classPointer = CPageZoneText_Create(ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(evException);
+                throw new CIDRSException(exception);
             }
             this.m_isClassPointerFromCreate = true;
             return m_classPointer;
@@ -382,12 +381,12 @@ namespace IDRSNET
 
         internal IntPtr Create(IDRSNET.CPageZone argPageZone)
         {
-            idrs_exception evException = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
             this.m_isClassPointerFromCreate = false;
-            m_classPointer = CPageZoneText_Create2(argPageZone == null ? IntPtr.Zero : argPageZone.GetPointer(), ref evException);
-            if (evException.ErrorCode > 0)
+            m_classPointer = CPageZoneText_Create2(argPageZone == null ? IntPtr.Zero : argPageZone.GetPointer(), ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(evException);
+                throw new CIDRSException(exception);
             }
             this.m_isClassPointerFromCreate = true;
             return m_classPointer;
@@ -395,10 +394,10 @@ namespace IDRSNET
 
         internal IDRSNET.CIDRSObjArray<IDRSNET.CPageParagraphsGroup> GetParagraphsGroups()
         {
-            idrs_exception evException = new idrs_exception();
-            IntPtr eRPtr = CPageZoneText_GetParagraphsGroups(m_classPointer, ref evException);
-            if (evException.ErrorCode > 0) {
-                throw new CIDRSException(evException);
+            idrs_exception exception = new idrs_exception();
+            IntPtr eRPtr = CPageZoneText_GetParagraphsGroups(m_classPointer, ref exception);
+            if (exception.ErrorCode > 0) {
+                throw new CIDRSException(exception);
             }
             if (this.m_objarrGetParagraphsGroups == null)
             {
@@ -406,15 +405,14 @@ namespace IDRSNET
             }
             else if (m_objarrGetParagraphsGroups.IsArrayPtrDifferent(eRPtr))
             {
-                IDRSNET.CIDRSObjArray<IDRSNET.CPageParagraphsGroup> eRet = new IDRSNET.CIDRSObjArray<IDRSNET.CPageParagraphsGroup>(eRPtr, true);
-                m_objarrGetParagraphsGroups = eRet;
+                m_objarrGetParagraphsGroups = new IDRSNET.CIDRSObjArray<IDRSNET.CPageParagraphsGroup>(eRPtr, true);
             }
             else
             {
-                ArrayInterface_Destroy(eRPtr, ref evException);
-                if (evException.ErrorCode > 0)
+                ArrayInterface_Destroy(eRPtr, ref exception);
+                if (exception.ErrorCode > 0)
                 {
-                    throw new CIDRSException(evException);
+                    throw new CIDRSException(exception);
                 }
             }
             return this.m_objarrGetParagraphsGroups;
@@ -422,10 +420,10 @@ namespace IDRSNET
 
         internal void SetParagraphsGroups(IDRSNET.CIDRSObjArray<IDRSNET.CPageParagraphsGroup> argParagraphsGroups)
         {
-            idrs_exception evException = new idrs_exception();
-            CPageZoneText_SetParagraphsGroups(m_classPointer, argParagraphsGroups.GetPointer(), ref evException);
-            if (evException.ErrorCode > 0) {
-                throw new CIDRSException(evException);
+            idrs_exception exception = new idrs_exception();
+            CPageZoneText_SetParagraphsGroups(m_classPointer, argParagraphsGroups.GetPointer(), ref exception);
+            if (exception.ErrorCode > 0) {
+                throw new CIDRSException(exception);
             }
         }
 
@@ -438,10 +436,10 @@ namespace IDRSNET
         {
             if (this.m_isClassPointerFromCreate && this.m_classPointer != IntPtr.Zero) {
                 if (this.m_objarrGetParagraphsGroups != null) { m_objarrGetParagraphsGroups.Dispose(); }
-                idrs_exception evException = new idrs_exception();
-                CPageZoneText_Destroy(m_classPointer, ref evException);
-                if (evException.ErrorCode > 0) {
-                    throw new CIDRSException(evException);
+                idrs_exception exception = new idrs_exception();
+                CPageZoneText_Destroy(m_classPointer, ref exception);
+                if (exception.ErrorCode > 0) {
+                    throw new CIDRSException(exception);
                 }
                 this.m_classPointer = IntPtr.Zero;
             }
@@ -506,12 +504,12 @@ namespace IDRSNET
 
         internal IntPtr Create()
         {
-            idrs_exception evException = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
             this.m_isClassPointerFromCreate = false;
-            m_classPointer = CPdfCompressionOptions_Create(ref evException);
-            if (evException.ErrorCode > 0)
+            m_classPointer = CPdfCompressionOptions_Create(ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(evException);
+                throw new CIDRSException(exception);
             }
             this.m_isClassPointerFromCreate = true;
             return m_classPointer;
@@ -519,57 +517,57 @@ namespace IDRSNET
 
         internal void SetCompressionQuality(IDRSNET.CompressionQuality evCompressionQuality)
         {
-            idrs_exception evException = new idrs_exception();
-            CPdfCompressionOptions_SetCompressionQuality(m_classPointer, evCompressionQuality, ref evException);
-            if (evException.ErrorCode > 0) {
-                throw new CIDRSException(evException);
+            idrs_exception exception = new idrs_exception();
+            CPdfCompressionOptions_SetCompressionQuality(m_classPointer, evCompressionQuality, ref exception);
+            if (exception.ErrorCode > 0) {
+                throw new CIDRSException(exception);
             }
         }
 
         internal IDRSNET.CompressionQuality GetCompressionQuality()
         {
-            idrs_exception evException = new idrs_exception();
-            IDRSNET.CompressionQuality eRet = CPdfCompressionOptions_GetCompressionQuality(m_classPointer, ref evException);
-            if (evException.ErrorCode > 0) {
-                throw new CIDRSException(evException);
+            idrs_exception exception = new idrs_exception();
+            IDRSNET.CompressionQuality eRet = CPdfCompressionOptions_GetCompressionQuality(m_classPointer, ref exception);
+            if (exception.ErrorCode > 0) {
+                throw new CIDRSException(exception);
             }
             return eRet;
         }
 
         internal void SetBitonalFormat(IDRSNET.ImageFormat evBitonalFormat)
         {
-            idrs_exception evException = new idrs_exception();
-            CPdfCompressionOptions_SetBitonalFormat(m_classPointer, evBitonalFormat, ref evException);
-            if (evException.ErrorCode > 0) {
-                throw new CIDRSException(evException);
+            idrs_exception exception = new idrs_exception();
+            CPdfCompressionOptions_SetBitonalFormat(m_classPointer, evBitonalFormat, ref exception);
+            if (exception.ErrorCode > 0) {
+                throw new CIDRSException(exception);
             }
         }
 
         internal IDRSNET.ImageFormat GetBitonalFormat()
         {
-            idrs_exception evException = new idrs_exception();
-            IDRSNET.ImageFormat eRet = CPdfCompressionOptions_GetBitonalFormat(m_classPointer, ref evException);
-            if (evException.ErrorCode > 0) {
-                throw new CIDRSException(evException);
+            idrs_exception exception = new idrs_exception();
+            IDRSNET.ImageFormat eRet = CPdfCompressionOptions_GetBitonalFormat(m_classPointer, ref exception);
+            if (exception.ErrorCode > 0) {
+                throw new CIDRSException(exception);
             }
             return eRet;
         }
 
         internal void SetColorFormat(IDRSNET.ImageFormat evColorFormat)
         {
-            idrs_exception evException = new idrs_exception();
-            CPdfCompressionOptions_SetColorFormat(m_classPointer, evColorFormat, ref evException);
-            if (evException.ErrorCode > 0) {
-                throw new CIDRSException(evException);
+            idrs_exception exception = new idrs_exception();
+            CPdfCompressionOptions_SetColorFormat(m_classPointer, evColorFormat, ref exception);
+            if (exception.ErrorCode > 0) {
+                throw new CIDRSException(exception);
             }
         }
 
         internal IDRSNET.ImageFormat GetColorFormat()
         {
-            idrs_exception evException = new idrs_exception();
-            IDRSNET.ImageFormat eRet = CPdfCompressionOptions_GetColorFormat(m_classPointer, ref evException);
-            if (evException.ErrorCode > 0) {
-                throw new CIDRSException(evException);
+            idrs_exception exception = new idrs_exception();
+            IDRSNET.ImageFormat eRet = CPdfCompressionOptions_GetColorFormat(m_classPointer, ref exception);
+            if (exception.ErrorCode > 0) {
+                throw new CIDRSException(exception);
             }
             return eRet;
         }
@@ -582,10 +580,10 @@ namespace IDRSNET
         internal void Destroy()
         {
             if (this.m_isClassPointerFromCreate && this.m_classPointer != IntPtr.Zero) {
-                idrs_exception evException = new idrs_exception();
-                CPdfCompressionOptions_Destroy(m_classPointer, ref evException);
-                if (evException.ErrorCode > 0) {
-                    throw new CIDRSException(evException);
+                idrs_exception exception = new idrs_exception();
+                CPdfCompressionOptions_Destroy(m_classPointer, ref exception);
+                if (exception.ErrorCode > 0) {
+                    throw new CIDRSException(exception);
                 }
                 this.m_classPointer = IntPtr.Zero;
             }
@@ -632,12 +630,12 @@ namespace IDRSNET
 
         internal IntPtr Create()
         {
-            idrs_exception evException = new idrs_exception();
+            idrs_exception exception = new idrs_exception();
             this.m_isClassPointerFromCreate = false;
-            m_classPointer = CPdfCustomMetadata_Create(ref evException);
-            if (evException.ErrorCode > 0)
+            m_classPointer = CPdfCustomMetadata_Create(ref exception);
+            if (exception.ErrorCode > 0)
             {
-                throw new CIDRSException(evException);
+                throw new CIDRSException(exception);
             }
             this.m_isClassPointerFromCreate = true;
             return m_classPointer;
@@ -651,10 +649,10 @@ namespace IDRSNET
         internal void Destroy()
         {
             if (this.m_isClassPointerFromCreate && this.m_classPointer != IntPtr.Zero) {
-                idrs_exception evException = new idrs_exception();
-                CPdfCustomMetadata_Destroy(m_classPointer, ref evException);
-                if (evException.ErrorCode > 0) {
-                    throw new CIDRSException(evException);
+                idrs_exception exception = new idrs_exception();
+                CPdfCustomMetadata_Destroy(m_classPointer, ref exception);
+                if (exception.ErrorCode > 0) {
+                    throw new CIDRSException(exception);
                 }
                 this.m_classPointer = IntPtr.Zero;
             }
