@@ -82,9 +82,9 @@ namespace IDRSNET
         {
             idrs_exception lclEx = new idrs_exception();
             bool ret = false;
-            int retunrValue = CFormCheckboxField_GetValue(this.m_classPointer,ref lclEx);
+            int returnValue = CFormCheckboxField_GetValue(this.m_classPointer,ref lclEx);
             if (lclEx.ErrorCode > 0) throw new CIDRSException(lclEx);
-      if(retunrValue != 0)
+      if(returnValue != 0)
       {
         ret=true;
       }
@@ -96,9 +96,9 @@ namespace IDRSNET
         {
             idrs_exception lclEx = new idrs_exception();
             bool ret = false;
-            int retunrValue = CFormCheckboxField_GetDefaultValue(this.m_classPointer,ref lclEx);
+            int returnValue = CFormCheckboxField_GetDefaultValue(this.m_classPointer,ref lclEx);
             if (lclEx.ErrorCode > 0) throw new CIDRSException(lclEx);
-      if(retunrValue != 0)
+      if(returnValue != 0)
       {
         ret=true;
       }
@@ -118,9 +118,9 @@ namespace IDRSNET
         internal string GetAlternateName()
         {
             idrs_exception lclEx = new idrs_exception();
-            IntPtr retunrValue = CFormCheckboxField_GetAlternateName(this.m_classPointer,ref lclEx);
+            IntPtr returnValue = CFormCheckboxField_GetAlternateName(this.m_classPointer,ref lclEx);
             if (lclEx.ErrorCode > 0) throw new CIDRSException(lclEx);
-            using (WGidrs_string str = new WGidrs_string(retunrValue, true))
+            using (WGidrs_string str = new WGidrs_string(returnValue, true))
             {
               return str.GetBuffer();
             }
