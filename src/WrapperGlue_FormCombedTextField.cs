@@ -92,9 +92,9 @@ namespace IDRSNET
         internal string GetValue()
         {
             idrs_exception lclEx = new idrs_exception();
-            IntPtr retunrValue = CFormCombedTextField_GetValue(this.m_classPointer,ref lclEx);
+            IntPtr returnValue = CFormCombedTextField_GetValue(this.m_classPointer,ref lclEx);
             if (lclEx.ErrorCode > 0) throw new CIDRSException(lclEx);
-            using (WGidrs_string str = new WGidrs_string(retunrValue, true))
+            using (WGidrs_string str = new WGidrs_string(returnValue, true))
             {
               return str.GetBuffer();
             }
@@ -104,9 +104,9 @@ namespace IDRSNET
         internal string GetDefaultValue()
         {
             idrs_exception lclEx = new idrs_exception();
-            IntPtr retunrValue = CFormCombedTextField_GetDefaultValue(this.m_classPointer,ref lclEx);
+            IntPtr returnValue = CFormCombedTextField_GetDefaultValue(this.m_classPointer,ref lclEx);
             if (lclEx.ErrorCode > 0) throw new CIDRSException(lclEx);
-            using (WGidrs_string str = new WGidrs_string(retunrValue, true))
+            using (WGidrs_string str = new WGidrs_string(returnValue, true))
             {
               return str.GetBuffer();
             }
@@ -134,9 +134,9 @@ namespace IDRSNET
         internal string GetAlternateName()
         {
             idrs_exception lclEx = new idrs_exception();
-            IntPtr retunrValue = CFormCombedTextField_GetAlternateName(this.m_classPointer,ref lclEx);
+            IntPtr returnValue = CFormCombedTextField_GetAlternateName(this.m_classPointer,ref lclEx);
             if (lclEx.ErrorCode > 0) throw new CIDRSException(lclEx);
-            using (WGidrs_string str = new WGidrs_string(retunrValue, true))
+            using (WGidrs_string str = new WGidrs_string(returnValue, true))
             {
               return str.GetBuffer();
             }
