@@ -126,9 +126,9 @@ namespace IDRSNET
         internal string GetValue()
         {
             idrs_exception lclEx = new idrs_exception();
-            IntPtr retunrValue = CFormDropdownField_GetValue(this.m_classPointer,ref lclEx);
+            IntPtr returnValue = CFormDropdownField_GetValue(this.m_classPointer,ref lclEx);
             if (lclEx.ErrorCode > 0) throw new CIDRSException(lclEx);
-            using (WGidrs_string str = new WGidrs_string(retunrValue, true))
+            using (WGidrs_string str = new WGidrs_string(returnValue, true))
             {
               return str.GetBuffer();
             }
@@ -138,9 +138,9 @@ namespace IDRSNET
         internal string GetDefaultValue()
         {
             idrs_exception lclEx = new idrs_exception();
-            IntPtr retunrValue = CFormDropdownField_GetDefaultValue(this.m_classPointer,ref lclEx);
+            IntPtr returnValue = CFormDropdownField_GetDefaultValue(this.m_classPointer,ref lclEx);
             if (lclEx.ErrorCode > 0) throw new CIDRSException(lclEx);
-            using (WGidrs_string str = new WGidrs_string(retunrValue, true))
+            using (WGidrs_string str = new WGidrs_string(returnValue, true))
             {
               return str.GetBuffer();
             }
@@ -151,9 +151,9 @@ namespace IDRSNET
         {
             idrs_exception lclEx = new idrs_exception();
             bool ret = false;
-            int retunrValue = CFormDropdownField_GetEditable(this.m_classPointer,ref lclEx);
+            int returnValue = CFormDropdownField_GetEditable(this.m_classPointer,ref lclEx);
             if (lclEx.ErrorCode > 0) throw new CIDRSException(lclEx);
-      if(retunrValue != 0)
+      if(returnValue != 0)
       {
         ret=true;
       }
@@ -164,22 +164,21 @@ namespace IDRSNET
         internal CIDRSObjArray<CFormFieldOptionItem> GetOptionItems()
         {
             idrs_exception lclEx = new idrs_exception();
-            IntPtr retunrValue = CFormDropdownField_GetOptionItems(this.m_classPointer,ref lclEx);
+            IntPtr returnValue = CFormDropdownField_GetOptionItems(this.m_classPointer,ref lclEx);
             if (lclEx.ErrorCode > 0) throw new CIDRSException(lclEx);
             if (m_objarrGetOptionItems == null)
             {
-                m_objarrGetOptionItems = new CIDRSObjArray<CFormFieldOptionItem>(retunrValue,true);
+                m_objarrGetOptionItems = new CIDRSObjArray<CFormFieldOptionItem>(returnValue,true);
             }
             else
             {
-                if (m_objarrGetOptionItems.IsArrayPtrDifferent(retunrValue))
+                if (m_objarrGetOptionItems.IsArrayPtrDifferent(returnValue))
                 { 
-                    CIDRSObjArray<CFormFieldOptionItem> tmpArray= new CIDRSObjArray<CFormFieldOptionItem>(retunrValue, true);
-                    m_objarrGetOptionItems = tmpArray;
+                    m_objarrGetOptionItems = new CIDRSObjArray<CFormFieldOptionItem>(returnValue, true);
                 }
                 else
                 {
-                    ArrayInterface_Destroy(retunrValue, ref lclEx);
+                    ArrayInterface_Destroy(returnValue, ref lclEx);
                     if (lclEx.ErrorCode > 0) throw new CIDRSException(lclEx);
                 }
             }
@@ -230,9 +229,9 @@ namespace IDRSNET
         internal string GetAlternateName()
         {
             idrs_exception lclEx = new idrs_exception();
-            IntPtr retunrValue = CFormDropdownField_GetAlternateName(this.m_classPointer,ref lclEx);
+            IntPtr returnValue = CFormDropdownField_GetAlternateName(this.m_classPointer,ref lclEx);
             if (lclEx.ErrorCode > 0) throw new CIDRSException(lclEx);
-            using (WGidrs_string str = new WGidrs_string(retunrValue, true))
+            using (WGidrs_string str = new WGidrs_string(returnValue, true))
             {
               return str.GetBuffer();
             }
