@@ -44,12 +44,12 @@ namespace IDRSNET
 		internal PageLayout GetPageLayout()
 		{
 			idrs_exception localIdrsException = new idrs_exception();
-			PageLayout pRetVal = COdtOutputParams_GetPageLayout(m_classPointer, ref localIdrsException);
+			PageLayout retVal = COdtOutputParams_GetPageLayout(m_classPointer, ref localIdrsException);
 			if (localIdrsException.ErrorCode > 0)
 			{
 				throw new CIDRSException(localIdrsException);
 			}
-			return pRetVal;
+			return retVal;
 		}
 		internal CJpegCompressionOptions GetJpegCompressionOptions()
 		{
@@ -59,13 +59,13 @@ namespace IDRSNET
 			{
 				throw new CIDRSException(localIdrsException);
 			}
-			CJpegCompressionOptions well = new CJpegCompressionOptions(pRetVal, true);
+			CJpegCompressionOptions result = new CJpegCompressionOptions(pRetVal, true);
 			if (IsNullObject(pRetVal) == 1)
 			{
-				well.Dispose();
+				result.Dispose();
 				return null;
 			}
-			return well;
+			return result;
 		}
 		internal void SetJpegCompressionOptions(CJpegCompressionOptions argJpegCompressionOptions)
 		{
@@ -84,13 +84,13 @@ namespace IDRSNET
 			{
 				throw new CIDRSException(localIdrsException);
 			}
-			CPageSizeOptions well = new CPageSizeOptions(pRetVal, true);
+			CPageSizeOptions result = new CPageSizeOptions(pRetVal, true);
 			if (IsNullObject(pRetVal) == 1)
 			{
-				well.Dispose();
+				result.Dispose();
 				return null;
 			}
-			return well;
+			return result;
 		}
 		internal void SetPageSizeOptions(CPageSizeOptions argPageSizeOptions)
 		{
@@ -102,7 +102,7 @@ namespace IDRSNET
 			}
 		}
 		internal WGOdtOutputParams() { WrapperGlue.SetDllImportResolver(); }
-		internal void Destroy() { if (m_isClassPointerFromCreate && m_classPointer != IntPtr.Zero) { idrs_exception Exceptions = new idrs_exception(); COdtOutputParams_Destroy(m_classPointer, ref Exceptions); if (Exceptions.ErrorCode > 0) { throw new CIDRSException(Exceptions); } m_classPointer = IntPtr.Zero; } }
+		internal void Destroy() { if (m_isClassPointerFromCreate && m_classPointer != IntPtr.Zero) { idrs_exception exception = new idrs_exception(); COdtOutputParams_Destroy(m_classPointer, ref exception); if (exception.ErrorCode > 0) { throw new CIDRSException(exception); } m_classPointer = IntPtr.Zero; } }
 		public void Dispose() { Destroy(); GC.SuppressFinalize(this); }
 		internal IntPtr GetPointer() { return m_classPointer; }
 		internal void SetPointer(IntPtr ptr) { m_classPointer = ptr; m_isClassPointerFromCreate = false; }
@@ -152,13 +152,13 @@ namespace IDRSNET
 			{
 				throw new CIDRSException(localIdrsException);
 			}
-			COcrContext well = new COcrContext(pRetVal, true);
+			COcrContext result = new COcrContext(pRetVal, true);
 			if (IsNullObject(pRetVal) == 1)
 			{
-				well.Dispose();
+				result.Dispose();
 				return null;
 			}
-			return well;
+			return result;
 		}
 		internal void SetContext(COcrContext argContext)
 		{
@@ -183,8 +183,7 @@ namespace IDRSNET
 			}
 			else if (m_objarrGetZones.IsArrayPtrDifferent(pRetVal))
 			{
-				CIDRSObjArray<COcrZoneDescription> well = new CIDRSObjArray<COcrZoneDescription>(pRetVal, true);
-				m_objarrGetZones = well;
+				m_objarrGetZones = new CIDRSObjArray<COcrZoneDescription>(pRetVal, true);
 			}
 			else
 			{
@@ -206,7 +205,7 @@ namespace IDRSNET
 			}
 		}
 		internal WGOcrZonalSettings() { WrapperGlue.SetDllImportResolver(); }
-		internal void Destroy() { if (m_isClassPointerFromCreate && m_classPointer != IntPtr.Zero) { if (m_objarrGetZones != null ) { m_objarrGetZones.Dispose(); }idrs_exception Exceptions = new idrs_exception(); COcrZonalSettings_Destroy(m_classPointer, ref Exceptions); if (Exceptions.ErrorCode > 0) { throw new CIDRSException(Exceptions); } m_classPointer = IntPtr.Zero; } }
+		internal void Destroy() { if (m_isClassPointerFromCreate && m_classPointer != IntPtr.Zero) { if (m_objarrGetZones != null ) { m_objarrGetZones.Dispose(); }idrs_exception exception = new idrs_exception(); COcrZonalSettings_Destroy(m_classPointer, ref exception); if (exception.ErrorCode > 0) { throw new CIDRSException(exception); } m_classPointer = IntPtr.Zero; } }
 		public void Dispose() { Destroy(); GC.SuppressFinalize(this); }
 		internal IntPtr GetPointer() { return m_classPointer; }
 		internal void SetPointer(IntPtr ptr) { m_classPointer = ptr; m_isClassPointerFromCreate = false; }
@@ -278,12 +277,12 @@ namespace IDRSNET
 		internal ZoneType GetType()
 		{
 			idrs_exception localIdrsException = new idrs_exception();
-			ZoneType pRetVal = COcrZoneDescription_GetType(m_classPointer, ref localIdrsException);
+			ZoneType retVal = COcrZoneDescription_GetType(m_classPointer, ref localIdrsException);
 			if (localIdrsException.ErrorCode > 0)
 			{
 				throw new CIDRSException(localIdrsException);
 			}
-			return pRetVal;
+			return retVal;
 		}
 		internal void SetType(ZoneType evZoneType)
 		{
@@ -302,13 +301,13 @@ namespace IDRSNET
 			{
 				throw new CIDRSException(localIdrsException);
 			}
-			CPolygon well = new CPolygon(pRetVal, true);
+			CPolygon result = new CPolygon(pRetVal, true);
 			if (IsNullObject(pRetVal) == 1)
 			{
-				well.Dispose();
+				result.Dispose();
 				return null;
 			}
-			return well;
+			return result;
 		}
 		internal void SetZone(CPolygon argZone)
 		{
@@ -320,7 +319,7 @@ namespace IDRSNET
 			}
 		}
 		internal WGOcrZoneDescription() { WrapperGlue.SetDllImportResolver(); }
-		internal void Destroy() { if (m_isClassPointerFromCreate && m_classPointer != IntPtr.Zero) { idrs_exception Exceptions = new idrs_exception(); COcrZoneDescription_Destroy(m_classPointer, ref Exceptions); if (Exceptions.ErrorCode > 0) { throw new CIDRSException(Exceptions); } m_classPointer = IntPtr.Zero; } }
+		internal void Destroy() { if (m_isClassPointerFromCreate && m_classPointer != IntPtr.Zero) { idrs_exception exception = new idrs_exception(); COcrZoneDescription_Destroy(m_classPointer, ref exception); if (exception.ErrorCode > 0) { throw new CIDRSException(exception); } m_classPointer = IntPtr.Zero; } }
 		public void Dispose() { Destroy(); GC.SuppressFinalize(this); }
 		internal IntPtr GetPointer() { return m_classPointer; }
 		internal void SetPointer(IntPtr ptr) { m_classPointer = ptr; m_isClassPointerFromCreate = false; }
@@ -340,12 +339,12 @@ namespace IDRSNET
 		internal OutputFormat GetOutputFormat()
 		{
 			idrs_exception localIdrsException = new idrs_exception();
-			OutputFormat pRetVal = COutputParams_GetOutputFormat(m_classPointer, ref localIdrsException);
+			OutputFormat retVal = COutputParams_GetOutputFormat(m_classPointer, ref localIdrsException);
 			if (localIdrsException.ErrorCode > 0)
 			{
 				throw new CIDRSException(localIdrsException);
 			}
-			return pRetVal;
+			return retVal;
 		}
 		internal WGOutputParams() { WrapperGlue.SetDllImportResolver(); }
 		public void Dispose() { GC.SuppressFinalize(this); }
@@ -431,43 +430,43 @@ namespace IDRSNET
 			{
 				throw new CIDRSException(localIdrsException);
 			}
-			CImage well = new CImage(pRetVal, true);
+			CImage result = new CImage(pRetVal, true);
 			if (IsNullObject(pRetVal) == 1)
 			{
-				well.Dispose();
+				result.Dispose();
 				return null;
 			}
-			return well;
+			return result;
 		}
 		internal uint GetWidth()
 		{
 			idrs_exception localIdrsException = new idrs_exception();
-			uint pRetVal = CPage_GetWidth(m_classPointer, ref localIdrsException);
+			uint retVal = CPage_GetWidth(m_classPointer, ref localIdrsException);
 			if (localIdrsException.ErrorCode > 0)
 			{
 				throw new CIDRSException(localIdrsException);
 			}
-			return pRetVal;
+			return retVal;
 		}
 		internal uint GetHeight()
 		{
 			idrs_exception localIdrsException = new idrs_exception();
-			uint pRetVal = CPage_GetHeight(m_classPointer, ref localIdrsException);
+			uint retVal = CPage_GetHeight(m_classPointer, ref localIdrsException);
 			if (localIdrsException.ErrorCode > 0)
 			{
 				throw new CIDRSException(localIdrsException);
 			}
-			return pRetVal;
+			return retVal;
 		}
 		internal uint GetResolution()
 		{
 			idrs_exception localIdrsException = new idrs_exception();
-			uint pRetVal = CPage_GetResolution(m_classPointer, ref localIdrsException);
+			uint retVal = CPage_GetResolution(m_classPointer, ref localIdrsException);
 			if (localIdrsException.ErrorCode > 0)
 			{
 				throw new CIDRSException(localIdrsException);
 			}
-			return pRetVal;
+			return retVal;
 		}
 		internal CPageContent GetPageContent()
 		{
@@ -477,13 +476,13 @@ namespace IDRSNET
 			{
 				throw new CIDRSException(localIdrsException);
 			}
-			CPageContent well = new CPageContent(pRetVal, true);
+			CPageContent result = new CPageContent(pRetVal, true);
 			if (IsNullObject(pRetVal) == 1)
 			{
-				well.Dispose();
+				result.Dispose();
 				return null;
 			}
-			return well;
+			return result;
 		}
 		internal void SetPageContent(CPageContent argPageContent)
 		{
@@ -511,13 +510,13 @@ namespace IDRSNET
 			{
 				throw new CIDRSException(localIdrsException);
 			}
-			CImage well = new CImage(pRetVal, true);
+			CImage result = new CImage(pRetVal, true);
 			if (IsNullObject(pRetVal) == 1)
 			{
-				well.Dispose();
+				result.Dispose();
 				return null;
 			}
-			return well;
+			return result;
 		}
 		internal void SetBackgroundImage(CImage argBackgroundImage)
 		{
@@ -536,16 +535,16 @@ namespace IDRSNET
 			{
 				throw new CIDRSException(localIdrsException);
 			}
-			CImage well = new CImage(pRetVal, true);
+			CImage result = new CImage(pRetVal, true);
 			if (IsNullObject(pRetVal) == 1)
 			{
-				well.Dispose();
+				result.Dispose();
 				return null;
 			}
-			return well;
+			return result;
 		}
 		internal WGPage() { WrapperGlue.SetDllImportResolver(); }
-		internal void Destroy() { if (m_isClassPointerFromCreate && m_classPointer != IntPtr.Zero) { idrs_exception Exceptions = new idrs_exception(); CPage_Destroy(m_classPointer, ref Exceptions); if (Exceptions.ErrorCode > 0) { throw new CIDRSException(Exceptions); } m_classPointer = IntPtr.Zero; } }
+		internal void Destroy() { if (m_isClassPointerFromCreate && m_classPointer != IntPtr.Zero) { idrs_exception exception = new idrs_exception(); CPage_Destroy(m_classPointer, ref exception); if (exception.ErrorCode > 0) { throw new CIDRSException(exception); } m_classPointer = IntPtr.Zero; } }
 		public void Dispose() { Destroy(); GC.SuppressFinalize(this); }
 		internal IntPtr GetPointer() { return m_classPointer; }
 		internal void SetPointer(IntPtr ptr) { m_classPointer = ptr; m_isClassPointerFromCreate = false; }
